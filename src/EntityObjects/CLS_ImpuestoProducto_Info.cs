@@ -1,0 +1,8 @@
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
+{
+    public class CLS_ImpuestoProductoInfo : CLS_ImpuestoProducto_Info
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
+
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos
+{
+    public class CLS_PagoSATInfo : CLS_Pago
+    {
+
+    }
+}
