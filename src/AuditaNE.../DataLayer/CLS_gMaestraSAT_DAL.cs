@@ -21,28 +21,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     /// <summary>
     ///     Methods for handling logic for CLS_gMaestraSAT_DAL
     /// </summary>
-    public class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
+    public partial class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
     {
-        #region  Variables
-
-        private string HeaderTableName;
-
-        #endregion
-
         #region  Region Called methods MAESTRA
-
-        /// <summary>
-        ///     Obtiene el BookName del CLS_gMaestraDAL
-        /// </summary>
-        public override string BookName
-        {
-            get { return "gMaestraSAT"; }
-        }
-
-        public override CLS_gMaestraInfo.FieldNames FieldName
-        {
-            get { return new CLS_gMaestraSATFieldNames(); }
-        }
 
         public int UpdataMetadata(CLS_gMaestraInfo gMaestraInfo)
         {

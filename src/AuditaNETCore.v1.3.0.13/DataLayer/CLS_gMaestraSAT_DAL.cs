@@ -16,7 +16,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     /// <summary>
 	/// Data Layer for class CLS_gMaestra.
 	/// </summary>
-	public class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
+	public partial class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
     {
         public String Save5(LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.CLS_gMaestraInfo MaestraInfo
             , LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.CLS_gComprobanteInfo ComprobanteInfo
@@ -126,7 +126,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.AppendLine("end");
                     sb.AppendLine("else");
                     sb.AppendLine("begin");
-                    sb.AppendLine(string.Format("select @BookId = cve_bloq, @IdMaestra = FOL_ACT from dbconf_bloq where des_bloq = '{0}' and estatus = 'A'", CLS_gMaestraSAT_DAL.BookName));
+                    sb.AppendLine(string.Format("select @BookId = cve_bloq, @IdMaestra = FOL_ACT from dbconf_bloq where des_bloq = '{0}' and estatus = 'A'", BookName));
                     sb.AppendLine("INSERT INTO gMaestraSat ( ");
                     sb.Append(XMaestraSAT.FechaTimbrado + ",");
                     sb.Append(XMaestraSAT.Folio + ",");

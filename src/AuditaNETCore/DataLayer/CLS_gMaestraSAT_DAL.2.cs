@@ -23,17 +23,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     /// <summary>
     /// Providers the access methods for the CLS_gMaestraSAT_DAL class.
     /// </summary>
-    public class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
+    public partial class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
     {
         #region Consultas
-
-        /// <summary>
-        /// Obtiene el libro
-        /// </summary>
-        public override string BookName
-        {
-            get { return "gMaestraSAT"; }
-        }
 
         public void Save4(DataTable dtCancelados)
         {

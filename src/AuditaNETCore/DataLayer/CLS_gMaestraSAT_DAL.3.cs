@@ -15,7 +15,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
-    public class CLS_gMaestraSAT_DAL : Guardata.Core.DataLayer.CLS_gMaestraDAL
+    public partial class CLS_gMaestraSAT_DAL : Guardata.Core.DataLayer.CLS_gMaestraDAL
     {
         string HeaderTableName = string.Empty;
         CLS_gMaestraSATFieldNames fieldname = new CLS_gMaestraSATFieldNames();

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
-    public class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
+    public partial class CLS_gMaestraSAT_DAL : CLS_gMaestraDAL
     {
 
         public string BuildComplementoComercioExterior(List<CLS_ComercioExteriorSATInfo> ComplementoComercioExteriorList, string ComercioExteriorTableName, string ComercioExtMercanciaTableName, string MercanciaDescEspecificaTableName)
