@@ -6,6 +6,7 @@ using System.Data;
 using System.Text;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.TypeHelper;
 using LORVAVEX.MINETRA;
 using System.Collections.Generic;

@@ -19,6 +19,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataAccess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;

@@ -21,7 +21,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.P
 
         public CLS_RecepcionPagosDAO()
         {
-            if (PROCNASA.GLOBAL.CONFIG != null)
+            if (PROCNASA.GLOBAL.CONFIG.SystemConnectionString != null)
             {
                 if (!string.IsNullOrEmpty(PROCNASA.GLOBAL.CONFIG.SystemConnectionString))
                 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Collections.Generic;
 
-using DataAccess = LORVAVEX.PROCNASA.DataAccess;
 using Entities = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using Common = LORVAVEX.MINETRA.CoreFoundation.Common;
 using Conversion = LORVAVEX.MINETRA.CoreFoundation.Common.Conversion;
@@ -11,6 +10,7 @@ using eBOOK = LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
 {
+    using DataAccess = LORVAVEX.PROCNASA.DataAccess;
     public class CLS_HistorialVerificacionArticulo69DAL
     {
         #region Constants & Variables

@@ -13,14 +13,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper
 
         public class FielNames
         {
-            public const string Id = "NUM_DOC";
-            public const string Linea = "Linea";
-            public const string Origen = "Origen";
-            public const string CfdiUUID = "CfdiUUID";
-            public const string Importado = "Importado";
-            public const string ErrorPaper = "ErrorPaper";
-            public const string PaymentNumRegistroSAP = "PaymentNumRegistroSAP";
-            public const string CFDINumRegistroSAP = "CFDINumRegistroSAP";
+            public readonly string Id = "NUM_DOC";
+            public readonly string NUM_DOC = "NUM_DOC";
+            public readonly string Linea = "Linea";
+            public readonly string Origen = "Origen";
+            public readonly string CfdiUUID = "CfdiUUID";
+            public readonly string Importado = "Importado";
+            public readonly string ErrorPaper = "ErrorPaper";
+            public readonly string PaymentNumRegistroSAP = "PaymentNumRegistroSAP";
+            public readonly string CFDINumRegistroSAP = "CFDINumRegistroSAP";
             public FielNames()
             {
             }

@@ -15,12 +15,13 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper
 
         public class FielNames
         {
-            public const string Id = "NUM_DOC";
-            public const string FileName = "FileName";
-            public const string FechaImportacion = "FechaImportacion";
-            public const string UsuarioPaper = "UsuarioPaper";
-            public const string Procesado = "Procesado";
-            public const string ErrorImportacion = "ErrorImportacion";
+            public readonly string Id = "NUM_DOC";
+            public readonly string NUM_DOC = "NUM_DOC";
+            public readonly string FileName = "FileName";
+            public readonly string FechaImportacion = "FechaImportacion";
+            public readonly string UsuarioPaper = "UsuarioPaper";
+            public readonly string Procesado = "Procesado";
+            public readonly string ErrorImportacion = "ErrorImportacion";
             public FielNames()
             {
             }

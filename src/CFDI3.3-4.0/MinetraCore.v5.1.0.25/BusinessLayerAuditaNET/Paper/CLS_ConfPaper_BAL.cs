@@ -4,6 +4,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using System;
 
 using System.IO;

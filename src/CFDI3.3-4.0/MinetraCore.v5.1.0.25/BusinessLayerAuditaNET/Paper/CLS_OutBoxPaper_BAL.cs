@@ -3,6 +3,7 @@ using System.Data;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.CoreFoundation;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;

@@ -53,6 +53,27 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69
             public const string EstatusInvestigacion = "EstatusInvestigacion";
             public const string Origen = "Origen";
         }
+        // Column names as CLS_Articulo69BDAL reads them
+        public const string _NUM_DOC = FielNames.Id;
+        public const string _RFC = FielNames.RFC;
+        public const string _RazonSocial = FielNames.RazonSocial;
+        public const string _IsArticulo69 = FielNames.IsArticulo69;
+        public const string _Tipo = FielNames.Tipo;
+        public const string _InfoSATPresunto = FielNames.InfoSATPresunto;
+        public const string _InfoDOFPresunto = FielNames.InfoDOFPresunto;
+        public const string _InfoDesvirtuaron = FielNames.InfoDesvirtuaron;
+        public const string _InfoDefinitivo = FielNames.InfoDefinitivo;
+        public const string _FechaSATPresunto = FielNames.FechaSATPresunto;
+        public const string _FechaDOFPresunto = FielNames.FechaDOFPresunto;
+        public const string _FechaSATDesvirtuaron = FielNames.FechaSATDesvirtuaron;
+        public const string _FechaDOFDesvirtuaron = FielNames.FechaDOFDesvirtuaron;
+        public const string _FechaSATDefinitivo = FielNames.FechaSATDefinitivo;
+        public const string _FechaDOFDefinitivo = FielNames.FechaDOFDefinitivo;
+        public const string _FechaListaSAT = FielNames.FechaListaSAT;
+        public const string _FechaActualizacionLista = FielNames.FechaActualizacionLista;
+        public const string _FechaValidacionRFC = FielNames.FechaValidacionRFC;
+        public const string _EstatusInvestigacion = FielNames.EstatusInvestigacion;
+        public const string _Origen = FielNames.Origen;
         #endregion
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;

@@ -6,6 +6,7 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper
 {

@@ -5,6 +5,7 @@ using System.Text;
 using System.Data.SqlClient;
 using DevExpress.XtraEditors;
 using LORVAVEX.PROCNASA;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;

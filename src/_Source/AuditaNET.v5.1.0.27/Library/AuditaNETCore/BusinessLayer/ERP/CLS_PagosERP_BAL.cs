@@ -26,7 +26,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
         /// <summary>
         /// CallBack que me permite comunicar a los widgets de las operaciones realizadas
         /// </summary>
-        public PROCNASA.BackgroundTask.CLS_BackgroundCallBack CallBack { get { return this.PagosERPDAL.CallBack; } set { this.PagosERPDAL.CallBack = value; } }
+        public EVRERA.BackgroundTask.CLS_BackgroundCallBack CallBack { get { return this.PagosERPDAL.CallBack; } set { this.PagosERPDAL.CallBack = value; } }
         /// <summary>
         /// Constructor del layer de negocio
         /// </summary>

@@ -1,0 +1,30 @@
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
+{
+    /// <summary>
+    /// Impuesto (traslado o retención) de un concepto de comprobante, renglón del libro Aud_ImpuestoProducto.
+    /// Base de CLS_ImpuestoProductoInfo (EntityObjects/CLS_ImpuestoProducto_Info.cs).
+    /// </summary>
+    public class CLS_ImpuestoProducto_Info
+    {
+        public class FieldNames
+        {
+            public const string IdDetalle = "IdDetalle";
+            public const string Tipo = "Tipo";
+            public const string Impuesto = "Impuesto";
+            public const string TipoFactor = "TipoFactor";
+            public const string TasaOCuota = "TasaOCuota";
+            public const string Base = "Base";
+            public const string Importe = "Importe";
+        }
+
+        /// <summary>Id del detalle (concepto) del comprobante.</summary>
+        public int IdDetalle { get; set; }
+        /// <summary>"Traslado" o "Retencion".</summary>
+        public string Tipo { get; set; }
+        public string Impuesto { get; set; }
+        public string TipoFactor { get; set; }
+        public string TasaOCuota { get; set; }
+        public string Base { get; set; }
+        public string Importe { get; set; }
+    }
+}

@@ -1,0 +1,105 @@
+namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.MonitorSAT
+{
+
+    /// <summary>
+    /// Solicitud de descarga masiva que espera turno para descargarse.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+    public class MonitorSATEnEsperaDeDescarga
+    {
+
+        private int proyectoIdField;
+
+        private int solicitudIdField;
+
+        private string idSolicitudField;
+
+        private string rFCSolicitanteField;
+
+        private int prioridadField;
+
+        private System.DateTime fechaRegistroField;
+
+        /// <summary>Id del proyecto al que pertenece la solicitud.</summary>
+        public int ProyectoId
+        {
+            get
+            {
+                return proyectoIdField;
+            }
+            set
+            {
+                proyectoIdField = value;
+            }
+        }
+
+        /// <summary>Id (NUM_DOC) de la solicitud en el proyecto.</summary>
+        public int SolicitudId
+        {
+            get
+            {
+                return solicitudIdField;
+            }
+            set
+            {
+                solicitudIdField = value;
+            }
+        }
+
+        /// <summary>IdSolicitud que devolvió el web service del SAT.</summary>
+        public string IdSolicitud
+        {
+            get
+            {
+                return idSolicitudField;
+            }
+            set
+            {
+                idSolicitudField = value;
+            }
+        }
+
+        /// <summary>RFC que hizo la solicitud.</summary>
+        public string RFCSolicitante
+        {
+            get
+            {
+                return rFCSolicitanteField;
+            }
+            set
+            {
+                rFCSolicitanteField = value;
+            }
+        }
+
+        /// <summary>Prioridad en la cola.</summary>
+        public int Prioridad
+        {
+            get
+            {
+                return prioridadField;
+            }
+            set
+            {
+                prioridadField = value;
+            }
+        }
+
+        /// <summary>Fecha en que entró a la cola.</summary>
+        public System.DateTime FechaRegistro
+        {
+            get
+            {
+                return fechaRegistroField;
+            }
+            set
+            {
+                fechaRegistroField = value;
+            }
+        }
+    }
+}
