@@ -1,0 +1,10 @@
+// Stand-in for Office's Microsoft.Office.Interop.Excel.XlPlatform (COM interop, not served), with Excel's values.
+namespace Microsoft.Office.Interop.Excel
+{
+    public enum XlPlatform
+    {
+        xlMacintosh = 1,
+        xlWindows = 2,
+        xlMSDOS = 3
+    }
+}
