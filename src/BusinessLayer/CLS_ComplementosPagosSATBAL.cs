@@ -1,6 +1,5 @@
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Complementos.Pagos;
 using System.Data;
-using CoreFundation.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Complementos.Pagos;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;

@@ -1,4 +1,3 @@
-using CoreFundation.Exceptions;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
 
 

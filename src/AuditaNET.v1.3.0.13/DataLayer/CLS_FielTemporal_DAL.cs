@@ -8,7 +8,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
     using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-    using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Extensions;
 
     public class CLS_FielTemporal_DAL
     {

@@ -3,7 +3,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-    using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Extensions;
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
     using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
     using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;

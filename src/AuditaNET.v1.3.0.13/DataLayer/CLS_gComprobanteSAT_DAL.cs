@@ -13,8 +13,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
     using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-    using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.Extensions;
-    using LORVAVEX.MINETRA.CoreFoundation.eBOOK.Reportes;
     using System.Xml.XPath;
 
     public class CLS_gComprobanteSAT_DAL : Guardata.Core.DataLayer.CLS_gComprobanteDAL

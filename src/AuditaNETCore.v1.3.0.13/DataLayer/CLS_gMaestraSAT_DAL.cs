@@ -7,7 +7,6 @@ using System.Text;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.PROCNASA;
 using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.PROCNASA.TypeHelper;
 using LORVAVEX.MINETRA;
 using System.Collections.Generic;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2;
 using LORVAVEX.PROCNASA.GLOBAL;

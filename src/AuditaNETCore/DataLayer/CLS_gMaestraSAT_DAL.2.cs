@@ -5,18 +5,13 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data;
 using System.Collections;
-using DevExpress.XtraEditors;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.EntityObjects.eBOOK;
-using LORVAVEX.MINETRA.CoreFoundation.EntityObjects.ADMINISTRATION;
-using LORVAVEX.MINETRA.CoreFoundation.Database;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {

@@ -11,8 +11,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
 
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-    using LORVAVEX.MINETRA.CoreFoundation.eBook.DataLayer.DefaultBooks;
-    using LORVAVEX.MINETRA.CoreFoundation.eBook.InterfaceEntities;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;

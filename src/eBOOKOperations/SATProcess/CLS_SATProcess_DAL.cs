@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Reflection;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.SATProcess;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.BackGroundProcess;
 using LORVAVEX.PROCNASA;
 using LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.DataAccess;

@@ -1,7 +1,6 @@
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Complementos;
-using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.Validadores;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos
 {

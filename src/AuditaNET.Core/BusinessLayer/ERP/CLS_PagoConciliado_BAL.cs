@@ -10,7 +10,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
     using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Properties;
     using static LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.CLS_ReportInfo;
     using LORVAVEX.PROCNASA.BackgroundTask;
-    using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.Validation;
 
     public class CLS_PagoConciliado_BAL
     {

@@ -2,7 +2,6 @@ using LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.Translation;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer

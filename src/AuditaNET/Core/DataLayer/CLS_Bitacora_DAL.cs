@@ -7,7 +7,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.MINETRA.CoreFoundation.Translation;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer

@@ -4,11 +4,8 @@ using System.Data;
 using LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.Translation;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
-using GuardataCore.Core;
-using GuardataCore.Common;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer

@@ -1,7 +1,6 @@
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.Logic.Maestra;
 using LORVAVEX.PROCNASA.DataAccess;
 using System;
 using System.Collections;

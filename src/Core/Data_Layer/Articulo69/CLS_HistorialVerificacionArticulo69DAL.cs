@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Entities = LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using Common = LORVAVEX.MINETRA.CoreFoundation.Common;
-using Conversion = LORVAVEX.MINETRA.CoreFoundation.Common.Conversion;
 using eBOOK = LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69

@@ -8,15 +8,11 @@ using GuardataEntitiesCore = LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObje
 using LORVAVEX.PROCNASA;
 using System.Windows.Forms;
 using System.Linq;
-using DevExpress.Utils;
 using System.Text;
 using System.Data.OleDb;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
-using LORVAVEX.MINETRA.Core.Logic.DataLayer;
 using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.MINETRA.Satelites.MinetraFinkok.CFDLib.Comprobante3_3;
-using LORVAVEX.MINETRA.Satelites.MinetraFinkok.CFDLib.RepComplementoPago1_0;
 using System.IO.Compression;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper

@@ -13,7 +13,6 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.ComercioExterior;
 using System.Linq;
 using CFDLib.Entities.Complementos.Nomina12;
-using CFDLib.Entities.Complementos.Nomina12.OtherPayment;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
-using DevExpress.XtraEditors;
 using LORVAVEX.PROCNASA;
 using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer;
@@ -11,7 +10,6 @@ using LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLogic;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.Pagos;
 
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
