@@ -44,7 +44,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 
         public CLS_ImpuestoProductoDAL()
         {
-            if (GLOBAL.CONFIG != null && !string.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString))
+            if (!string.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString))
                 ConnectionString = GLOBAL.CONFIG.SystemConnectionString;
             MaestraDAL = new CLS_MAESTRA();
             HeaderTableName = MaestraDAL.GetHeaderTableName(BookName); 

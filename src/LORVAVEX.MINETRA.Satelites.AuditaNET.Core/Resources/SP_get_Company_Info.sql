@@ -1,0 +1,7 @@
+-- usp_AUDITANET_GET_COMPANY_INFO: datos de la empresa para los formatos de impresión.
+CREATE PROCEDURE [dbo].[usp_AUDITANET_GET_COMPANY_INFO]
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TOP 1 * FROM Compania WHERE NUM_DOC > 0 ORDER BY NUM_DOC;
+END

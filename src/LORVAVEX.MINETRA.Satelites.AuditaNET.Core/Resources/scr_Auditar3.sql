@@ -1,0 +1,37 @@
+-- AuditaNet_Auditoria3: comprobantes del SAT (@gMaestraSAT@) contra los de la empresa (@gMaestra@), por UUID;
+-- en los de nómina agrega el recibo del SAT (@gComprobanteSATENC@ / @gRecibosSAT@)
+-- y el de la empresa (@gComprobanteENC@ / @gRecibos@).
+-- Parámetros: @ANIO, @MES, @PORFECHATIMBRADO (1 = fecha de timbrado, 0 = fecha de facturación), @ORIGEN ('' = todos).
+SELECT M.NUM_DOC AS IdSAT, E.NUM_DOC AS IdEmpresa, M.OrigenSAT AS Origen, M.TipoComprobanteSAT AS TipoComprobante,
+       M.UUIDSAT AS UUID, M.SerieSAT AS Serie, M.FolioSAT AS Folio, M.FechaFacturacionSAT AS FechaFacturacion,
+       M.FechaTimbradoSAT AS FechaTimbrado, M.RFCEmisorSAT AS RFCEmisor, M.RazonSocialEmisorSAT AS RazonSocialEmisor,
+       M.RFCReceptorSAT AS RFCReceptor, M.RazonSocialReceptorSAT AS RazonSocialReceptor, M.MonedaSAT AS Moneda,
+       M.TotalSAT AS TotalSAT, E.Total AS TotalEmpresa, ISNULL(M.TotalSAT, 0) - ISNULL(E.Total, 0) AS Diferencia,
+       M.CanceladoSAT AS CanceladoSAT, E.Cancelado AS CanceladoEmpresa,
+       RS.NumEmpleadoSAT AS NumEmpleadoSAT, RS.TotalSAT AS TotalReciboSAT,
+       RE.NumEmpleado AS NumEmpleadoEmpresa, RE.Total AS TotalReciboEmpresa,
+       CASE WHEN E.NUM_DOC IS NULL THEN 'NO REGISTRADO EN EMPRESA'
+            WHEN ISNULL(M.CanceladoSAT, 0) <> ISNULL(E.Cancelado, 0) THEN 'DIFERENCIA EN CANCELACION'
+            WHEN ABS(ISNULL(M.TotalSAT, 0) - ISNULL(E.Total, 0)) > 0.01 THEN 'DIFERENCIA EN TOTAL'
+            ELSE 'OK' END AS Resultado
+FROM @gMaestraSAT@ M
+LEFT JOIN @gMaestra@ E ON E.UUID = M.UUIDSAT AND E.NUM_DOC > 0
+LEFT JOIN @gComprobanteSATENC@ CS ON CS.IdgMaestraSAT = M.NUM_DOC AND CS.NUM_DOC > 0
+LEFT JOIN @gRecibosSAT@ RS ON RS.ComprobanteIdSAT = CS.NUM_DOC AND RS.NUM_DOC > 0
+LEFT JOIN @gComprobanteENC@ CE ON CE.UUID = M.UUIDSAT AND CE.NUM_DOC > 0
+LEFT JOIN @gRecibos@ RE ON RE.ComprobanteId = CE.NUM_DOC AND RE.NUM_DOC > 0
+WHERE M.NUM_DOC > 0
+  AND YEAR(CASE WHEN @PORFECHATIMBRADO = 1 THEN M.FechaTimbradoSAT ELSE M.FechaFacturacionSAT END) = @ANIO
+  AND MONTH(CASE WHEN @PORFECHATIMBRADO = 1 THEN M.FechaTimbradoSAT ELSE M.FechaFacturacionSAT END) = @MES
+  AND (ISNULL(@ORIGEN, '') = '' OR M.OrigenSAT = @ORIGEN)
+UNION ALL
+SELECT NULL, E.NUM_DOC, E.Origen, E.TipoComprobante, E.UUID, E.Serie, E.Folio, E.FechaFacturacion,
+       E.FechaTimbrado, E.RFCEmisor, E.RazonSocialEmisor, E.RFCReceptor, E.RazonSocialReceptor, E.Moneda,
+       NULL, E.Total, 0 - ISNULL(E.Total, 0), NULL, E.Cancelado, NULL, NULL, NULL, NULL, 'NO EXISTE EN SAT'
+FROM @gMaestra@ E
+WHERE E.NUM_DOC > 0
+  AND YEAR(CASE WHEN @PORFECHATIMBRADO = 1 THEN E.FechaTimbrado ELSE E.FechaFacturacion END) = @ANIO
+  AND MONTH(CASE WHEN @PORFECHATIMBRADO = 1 THEN E.FechaTimbrado ELSE E.FechaFacturacion END) = @MES
+  AND (ISNULL(@ORIGEN, '') = '' OR E.Origen = @ORIGEN)
+  AND NOT EXISTS (SELECT 1 FROM @gMaestraSAT@ M WHERE M.UUIDSAT = E.UUID AND M.NUM_DOC > 0)
+ORDER BY Resultado, FechaFacturacion

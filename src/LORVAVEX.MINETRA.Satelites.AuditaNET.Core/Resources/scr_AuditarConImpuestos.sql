@@ -1,0 +1,28 @@
+-- AuditaNet_AuditoriaConImpuestos: auditoría SAT contra empresa con los impuestos de cada comprobante
+-- (Aud_ImpuestosTraslados / Aud_ImpuestosRetenciones; 001 ISR, 002 IVA, 003 IEPS).
+-- Parámetros: @ANIO, @MES, @PORFECHATIMBRADO (1 = fecha de timbrado, 0 = fecha de facturación), @ORIGEN ('' = todos).
+SELECT M.NUM_DOC AS IdSAT, E.NUM_DOC AS IdEmpresa, M.OrigenSAT AS Origen, M.TipoComprobanteSAT AS TipoComprobante,
+       M.UUIDSAT AS UUID, M.SerieSAT AS Serie, M.FolioSAT AS Folio, M.FechaFacturacionSAT AS FechaFacturacion,
+       M.FechaTimbradoSAT AS FechaTimbrado, M.RFCEmisorSAT AS RFCEmisor, M.RazonSocialEmisorSAT AS RazonSocialEmisor,
+       M.RFCReceptorSAT AS RFCReceptor, M.RazonSocialReceptorSAT AS RazonSocialReceptor, M.MonedaSAT AS Moneda,
+       M.TotalSAT AS TotalSAT, E.Total AS TotalEmpresa, ISNULL(M.TotalSAT, 0) - ISNULL(E.Total, 0) AS Diferencia,
+       M.CanceladoSAT AS CanceladoSAT, E.Cancelado AS CanceladoEmpresa,
+       (SELECT SUM(T.importe) FROM Aud_ImpuestosTraslados T
+         WHERE T.IdComprobante = M.NUM_DOC AND T.impuesto IN ('002', 'IVA')) AS IvaTrasladado,
+       (SELECT SUM(T.importe) FROM Aud_ImpuestosTraslados T
+         WHERE T.IdComprobante = M.NUM_DOC AND T.impuesto IN ('003', 'IEPS')) AS IepsTrasladado,
+       (SELECT SUM(R.importe) FROM Aud_ImpuestosRetenciones R
+         WHERE R.IdComprobante = M.NUM_DOC AND R.impuesto IN ('002', 'IVA')) AS IvaRetenido,
+       (SELECT SUM(R.importe) FROM Aud_ImpuestosRetenciones R
+         WHERE R.IdComprobante = M.NUM_DOC AND R.impuesto IN ('001', 'ISR')) AS IsrRetenido,
+       CASE WHEN E.NUM_DOC IS NULL THEN 'NO REGISTRADO EN EMPRESA'
+            WHEN ISNULL(M.CanceladoSAT, 0) <> ISNULL(E.Cancelado, 0) THEN 'DIFERENCIA EN CANCELACION'
+            WHEN ABS(ISNULL(M.TotalSAT, 0) - ISNULL(E.Total, 0)) > 0.01 THEN 'DIFERENCIA EN TOTAL'
+            ELSE 'OK' END AS Resultado
+FROM gMaestraSAT M
+LEFT JOIN gMaestra E ON E.UUID = M.UUIDSAT AND E.NUM_DOC > 0
+WHERE M.NUM_DOC > 0
+  AND YEAR(CASE WHEN @PORFECHATIMBRADO = 1 THEN M.FechaTimbradoSAT ELSE M.FechaFacturacionSAT END) = @ANIO
+  AND MONTH(CASE WHEN @PORFECHATIMBRADO = 1 THEN M.FechaTimbradoSAT ELSE M.FechaFacturacionSAT END) = @MES
+  AND (ISNULL(@ORIGEN, '') = '' OR M.OrigenSAT = @ORIGEN)
+ORDER BY Resultado, FechaFacturacion
