@@ -1,4 +1,6 @@
-namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects
+// Replacement for Guardata.Core's CLS_ImpuestoProducto_Info: one tax (traslado or retención) of a concept of a CFDI, as
+// CLS_IoXMLBAL fills CLS_gComprobanteDetalleInfo.Impuesto and AuditaNET's CLS_ImpuestoProductoInfo extends it.
+namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects
 {
     /// <summary>
     /// Impuesto (traslado o retención) de un concepto de comprobante, renglón del libro Aud_ImpuestoProducto.
