@@ -40,7 +40,13 @@ namespace AuditaNETHost
             company.Columns.Add("RFC");
             company.Columns.Add("RazonSocial");
             company.Rows.Add(1, "AAA010101AAA", "Empresa de ejemplo SA de CV");
-            SqlHelper.QueueResult("[eCompany]", company);
+            for (int read = 0; read < 20; read++) SqlHelper.QueueResult("[eCompany]", company);
+            // A fresh ERP configuration book: empty when the install looks, then the row the install saved.
+            SqlHelper.QueueResult("FROM ConfigERP WHERE", new DataTable());
+            DataTable configErp = new DataTable();
+            configErp.Columns.Add("NUM_DOC", typeof(int));
+            configErp.Rows.Add(1);
+            SqlHelper.QueueResult("FROM ConfigERP WHERE", configErp);
 
             Assembly assembly = Assembly.LoadFrom(plugin);
             int failed = 0;

@@ -17,6 +17,7 @@ namespace AuditaNET.Core.Tests
     {
         protected const string Conn = "Data Source=localhost;Initial Catalog=AuditaNET;Integrated Security=True";
         protected readonly string TempDir;
+        private readonly string currentDir = Environment.CurrentDirectory;
 
         protected TestBase()
         {
@@ -55,6 +56,7 @@ namespace AuditaNET.Core.Tests
 
         public void Dispose()
         {
+            Environment.CurrentDirectory = currentDir;
             try { Directory.Delete(TempDir, true); } catch (IOException) { }
         }
     }
