@@ -843,9 +843,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                         if (nodoHijoPagosImp.HasChildNodes)
                                         {
                                             Impuestoinfo.Retenciones = new List<Guardata.Core.EntityObjects.CLS_Retencion>();
-                                            foreach (XmlNode _nodoHijoPagosImp in nodoHijoPagosImp.ChildNodes)
+                                            foreach (XmlNode _nodoHijoPagosImp in nodoHijoPagosImp.SelectNodes("*/*"))
                                             {
-                                                if (nodoHijoPagosImp.Name != prefix + "Retencion") continue;
+                                                if (_nodoHijoPagosImp.Name != prefix + "Retencion") continue;
 
                                                 var Retencioninfo = new AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_RetencionSATInfo();
                                                 foreach (XmlAttribute atributoRetencion in _nodoHijoPagosImp.Attributes)
@@ -870,9 +870,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                         if (nodoHijoPagosImp.HasChildNodes)
                                         {
                                             Impuestoinfo.Traslados = new List<Guardata.Core.EntityObjects.CLS_Traslado>();
-                                            foreach (XmlNode _nodoHijoPagosImp in nodoHijoPagosImp.ChildNodes)
+                                            foreach (XmlNode _nodoHijoPagosImp in nodoHijoPagosImp.SelectNodes("*/*"))
                                             {
-                                                if (nodoHijoPagosImp.Name != prefix + "Traslado") continue;
+                                                if (_nodoHijoPagosImp.Name != prefix + "Traslado") continue;
 
                                                 var Trasladoinfo = new AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_TrasladoSATInfo();
                                                 foreach (XmlAttribute atributoTraslado in _nodoHijoPagosImp.Attributes)
