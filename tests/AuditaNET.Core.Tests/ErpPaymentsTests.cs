@@ -144,5 +144,115 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(error.Message.Substring("ImportBulkERP: ImportBulkERP: ".Length), File.ReadAllText(Path.Combine(TempDir, "iImportBulkERP.txt")));
             Assert.Equal(0, new CLS_PagosERP_BAL().ImportBulkERP(new DataTable()));
         }
+
+        /// <summary>A row of usp_RPT_PAGOS_ERP for a supplier payment (P) whose complement matches it in every value.</summary>
+        private static readonly object[] PagoERP =
+        {
+            "RFCEmpresa", "EMP010101AAA", "OrigenComprobante", "P", "TipoComprobante", "P", "NoDocumentoPago", "D1", "SeriePago", "A",
+            "UUIDPago", "P1", "Clave", "PRV1", "RFC", "PRO010101AAA", "RazonSocial", "Proveedor Uno", "FechaPago", Old, "FormaPago", "03",
+            "Moneda", "MXN", "TipoCambio", 1.0, "MontoPago", 100.0, "FechaRegistro", "2024-01-10", "UUIDFactura", "F1",
+            "FechaFacturacion", "2024-01-05", "MonedaDR", "MXN", "TipoCambioDR", 1.0, "ImporteFactura", 100.0, "ImportePagado", 100.0,
+            "MetodoPago", "", "FechaPagoSAT", "2024-01-10", "FechaTimbradoSAT", "2024-01-11", "FechaFacturacionSAT", "2024-01-05",
+            "RFCEmisorSAT", "PRO010101AAA", "NombreEmisorSAT", "Proveedor Uno", "RFCReceptorSAT", "EMP010101AAA", "MonedaSAT", "MXN",
+            "MontoPagoSAT", 100.0, "UUIDFacturaSAT", "F1", "MonedaDRSAT", "MXN", "TipoCambioDRSAT", null, "ImportePagadoSAT", 100.0,
+            "ImporteFacturaSAT", 100.0, "MetodoPagoSAT", "PPD", "CorreoProveedor", "", "exist", true, "IdMaestra", "5", "Satellite", "AuditaNET",
+            "UUIDComplementoSAT", null, "Dif_Pago", null, "Dif_Factura", null, "TelefonoProveedor", "", "TelefonoProveedor2", "",
+        };
+
+        [Fact]
+        public void CargarReporte_ValidatesEachPaymentAgainstItsComplement_AndMarksTheTemplateByDaysElapsed()
+        {
+            QueueConfig(2);
+            SqlHelper.QueueResult("usp_RPT_PAGOS_ERP", ReportFixtures.Rows(PagoERP,
+                new object[0],
+                new object[] { "RFCReceptorSAT", "OTR010101AAA" },
+                new object[] { "NoDocumentoPago", "D3", "ImportePagadoSAT", 100.5 },
+                new object[] { "NoDocumentoPago", "D4", "ImportePagadoSAT", 150.0, "FechaPago", DateTime.Today },
+                new object[] { "NoDocumentoPago", "D5", "MonedaDR", "USD", "TipoCambioDR", 20.0, "ImportePagado", 5.0, "ImporteFactura", 5.0 },
+                new object[] { "NoDocumentoPago", "D6", "MonedaDR", "USD", "TipoCambioDR", 18.0, "ImportePagado", 5.0, "ImporteFactura", 5.0 },
+                new object[] { "NoDocumentoPago", "D7", "MetodoPago", "PUE" },
+                new object[] { "NoDocumentoPago", "D8", "UUIDFactura", "F9" },
+                new object[] { "NoDocumentoPago", "D9", "exist", false },
+                new object[] { "NoDocumentoPago", "D10", "exist", false, "FechaFacturacion", DateTime.Today.ToString("yyyy-MM-dd") },
+                new object[] { "NoDocumentoPago", "D11", "exist", false, "FechaFacturacion", "2018-08-31" },
+                new object[] { "NoDocumentoPago", "D12", "exist", false, "UUIDComplementoSAT", "C1", "UUIDPago", null }));
+            SqlHelper.QueueResult("usp_RPT_PAGOS_ERP", ReportFixtures.Rows(PagoERP, new object[0],
+                new object[] { "NoDocumentoPago", "D2", "RFCEmisorSAT", "EMP010101AAA", "RFCReceptorSAT", "PRO010101AAA" }));
+            var bal = new CLS_PagosERP_BAL();
+
+            DataSet proveedores = bal.CargarReporte("2024-01-01", "2024-01-31", "P", "");
+            DataSet clientes = bal.CargarReporte("", "", "C", "PRO010101AAA");
+
+            Assert.Equal(new[] { "EXEC usp_RPT_PAGOS_ERP -- @FHAFIN=2024-01-31 23:59:59, @FHAINI=2024-01-01 00:00:01, @RFC=, @TIPO=P",
+                "EXEC usp_RPT_PAGOS_ERP -- @FHAFIN=, @FHAINI=, @RFC=PRO010101AAA, @TIPO=C" }, Sent("usp_RPT_PAGOS_ERP").Select(e => e.ToString()));
+            Func<DataRow, string> result = r => r["msg"] + "~" + r["Errores"] + "~" + string.Concat(Enumerable.Range(1, 6).Where(i => (bool)r["Plantilla" + i]));
+            Assert.Equal(new[]
+            {
+                "OK~~",
+                "RFC Receptor no coinciden| ~RFCEmpresa,RFCReceptorSAT~5",
+                "OK~~",
+                "Importes Pagado no coinciden| ~ImportePagado,ImportePagadoSAT~2",
+                "OK~~",
+                "Importes Pagado no coinciden| Monedas no coinciden |Importes de Facturas no coinciden| ~ImportePagado,ImportePagadoSATMonedaDR,MonedaDRSATImporteFactura,ImporteFacturaSAT~5",
+                "Métodos de pago no coinciden| ~MetodoPago,MetodoPagoSAT~5",
+                "UUID de facturas no coinciden| ~UUIDFactura,UUIDFacturaSAT~6",
+                "No se encontro complemento de pago~~4",
+                "No se encontro complemento de pago~~1",
+                "Complemento no obligatorio para esta fecha.~~",
+                "No se encontro complemento de pago| UUID de Pago/Factura Pendiente.~~4",
+            }, proveedores.Tables["ALL"].Rows.Cast<DataRow>().Select(result));
+            DataTable all = proveedores.Tables["ALL"];
+            Assert.Equal("0.5", all.Rows[2]["Dif_Pago"]);
+            Assert.Equal(new object[] { false, 1, 1 }, new[] { all.Rows[0]["Notificar"], all.Rows[0]["ValidarExistencia"], all.Rows[0]["ValidarDatos"] });
+            Assert.Equal(new object[] { true, 0, 0 }, new[] { all.Rows[8]["Notificar"], all.Rows[8]["ValidarExistencia"], all.Rows[8]["ValidarDatos"] });
+            Assert.Equal(new object[] { false, 0, 0 }, new[] { all.Rows[10]["Notificar"], all.Rows[10]["ValidarExistencia"], all.Rows[10]["ValidarDatos"] });
+            Assert.Equal(1, all.Rows[11]["ValidarExistencia"]);
+
+            // One header per payment document, its invoices as detail.
+            DataTable encabezado = proveedores.Tables["Encabezado"];
+            Assert.Equal(11, encabezado.Rows.Count);
+            Assert.Equal("OK|RFC Receptor no coinciden| ", encabezado.Rows[0]["msg"]);
+            Assert.Equal(2, encabezado.Rows[0].GetChildRows("Facturas").Length);
+            Assert.False(encabezado.Columns.Contains("UUIDFactura"));
+            Assert.True(proveedores.Tables["Detalles"].Columns.Contains("UUIDFacturaSAT"));
+
+            // Client payments (C): the company issues the complement.
+            Assert.Equal(new[] { "RFC Emisor no coinciden| RFC Cliente no coinciden| ~RFCEmpresa,RFCEmisorSATRFC,RFCReceptorSAT~5", "OK~~" },
+                clientes.Tables["ALL"].Rows.Cast<DataRow>().Select(result));
+
+            SqlHelper.QueueResult("usp_RPT_PAGOS_ERP", Table(new[] { "ERRORMESSAGE" }, new object[] { "Invalid object name 'PagosERP'." }));
+            Assert.Equal("CargarReporte: CargarDatos: usp_RPT_PAGOS_ERP: Invalid object name 'PagosERP'.",
+                Assert.Throws<Exception>(() => bal.CargarReporte("", "", "P", "")).Message);
+        }
+
+        [Fact]
+        public void ErpReports_SendTheirProcedureWithTheDateRange()
+        {
+            const string otra = "Data Source=erp;Initial Catalog=Empresa2;Integrated Security=True";
+            var bal = new CLS_PagosERP_BAL();
+            DataTable answer = Table(new[] { "Total" }, new object[] { "1" });
+            SqlHelper.QueueResult("usp_RPT_ERPPAGOSEJECUTIVO", answer);
+
+            Assert.Same(answer, bal.CargarReporteEjecutivo("2024-01-01", "2024-01-31", otra));
+            Assert.Equal(otra, CONFIG.SystemConnectionString);
+            bal.CargarReporteAnualResumido(otra, "2024");
+            CONFIG.SystemConnectionString = Conn;
+            bal.CargarReportePagos("2024-02-01", "2024-02-29");
+            bal.CargarPagosSAT("2024-03-01", "2024-03-31");
+            bal.CargarReportePagosNoTimbrados("2024-04-01", "2024-04-30", "C");
+            Assert.Null(bal.CargarReportePagos("", ""));
+            Assert.Null(bal.CargarPagosSAT(null, "2024-03-31"));
+
+            Assert.Equal(new[]
+            {
+                otra + " EXEC usp_RPT_ERPPAGOSEJECUTIVO -- @FHAFIN=2024-01-31 23:59:59, @FHAINI=2024-01-01 00:00:01",
+                otra + " EXEC usp_RPT_REPORTERESUMIDOANUALPAGOS -- @ANIO=2024",
+                Conn + " EXEC usp_RPT_PAGOSERP_AUDITANET -- @FHAFIN=2024-02-29 23:59:59, @FHAINI=2024-02-01 00:00:01",
+                Conn + " EXEC usp_RPT_PAGOS_AUDITANET -- @FHAFIN=2024-03-31 23:59:59, @FHAINI=2024-03-01 00:00:01",
+                Conn + " EXEC usp_RPT_PAGOSERP_NOEMITIDOS_AUDITANET -- @FHAFIN=2024-04-30, @FHAINI=2024-04-01, @TIPO=C",
+            }, SqlHelper.Log.Select(e => e.ConnectionString + " " + e));
+            Assert.Equal(typeof(int), SqlHelper.Log[1].Parameters.Single().Value.GetType());
+            Assert.Throws<Exception>(() => bal.CargarReporteAnualResumido(otra, "dos mil"));
+        }
     }
 }
