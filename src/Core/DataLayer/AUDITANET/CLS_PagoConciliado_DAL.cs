@@ -1111,6 +1111,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                     MontoPagoSAT = o.First().Field<double>("MontoPagoSAT"),
                     CorreoProveedor = o.First().Field<string>("CorreoProveedor"),
                     Mensajes = string.Join("|", o.Select(i => i.Field<string>("Mensajes")).Distinct()),
+                    NUM_DOC = o.First().Field<int>("NUM_DOC"),
                     Index = index++,
                     ExisteSAT = o.Max(i => i.Field<bool>("ExisteSAT")),
                     DatosCorrectos = o.Min(i => i.Field<bool>("DatosCorrectos")),
