@@ -254,5 +254,78 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(typeof(int), SqlHelper.Log[1].Parameters.Single().Value.GetType());
             Assert.Throws<Exception>(() => bal.CargarReporteAnualResumido(otra, "dos mil"));
         }
+
+        /// <summary>A row of usp_PAGOSERP_CONCILIAR: an invoice of a supplier payment whose complement matches it in every value.</summary>
+        private static readonly object[] Conciliado =
+        {
+            "RFCEmpresa", "EMP010101AAA", "OrigenComprobante", "P", "TipoComprobante", "P", "NoDocumentoPago", "D1", "SeriePago", "A",
+            "FolioPago", "1", "UUIDPago", "P1", "Clave", "PRV1", "RFC", "PRO010101AAA", "RazonSocial", "Proveedor Uno", "FechaPago", Old,
+            "FormaPago", "03", "Moneda", "MXN", "TipoCambio", 1.0, "MontoPago", 100.0, "FechaRegistro", "2024-01-10", "UUIDFactura", "F1",
+            "FechaFacturacion", "2024-01-05", "MonedaDR", "MXN", "TipoCambioDR", 1.0, "ImporteFactura", 100.0, "ImportePagado", 100.0,
+            "MetodoPago", "", "FechaPagoSAT", "2024-01-10", "FechaTimbradoSAT", "2024-01-11", "FechaFacturacionSAT", "2024-01-05",
+            "RFCEmisorSAT", "PRO010101AAA", "NombreEmisorSAT", "Proveedor Uno", "RFCReceptorSAT", "EMP010101AAA", "MonedaSAT", "MXN",
+            "MontoPagoSAT", 100.0, "UUIDFacturaSAT", "F1", "MonedaDRSAT", "MXN", "TipoCambioDRSAT", null, "ImportePagadoSAT", 100.0,
+            "ImporteFacturaSAT", 100.0, "MetodoPagoSAT", "PPD", "CorreoProveedor", "", "UUIDPagoSAT", "P1", "TipoCambioSAT", 1.0,
+            "DiferenciaFactura", null, "DiferenciaPago", null, "ExisteSAT", true, "ExisteEmpresa", true, "EstatusPagoSAT", false,
+            "EstatusPagoERPEnSAT", true, "SustitucionPago", false,
+        };
+
+        [Fact]
+        public void ConciliarPagos_ReconcilesMonthByMonth_ValidatesEachInvoice_AndStagesThePaymentsForTheBulkCopy()
+        {
+            CLS_HostRegistry.Add("PagosConciliados", new CLS_BookInfo { Id = 52, Name = "PagosConciliados" });
+            CONFIG.SystemConnectionString = "Data Source=127.0.0.1,1;Initial Catalog=AuditaNET;User ID=sa;Password=x;Connect Timeout=1";
+            var callBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack();
+            var bal = new CLS_PagoConciliado_BAL { CallBack = callBack };
+            QueueConfig();
+            DataTable enero = new DataTable(), febreroMarzo = ReportFixtures.Rows(Conciliado,
+                new object[0],
+                new object[] { "NoDocumentoPago", "D2", "RFCEmisorSAT", "OTR010101AAA" },
+                new object[] { "NoDocumentoPago", "D3", "ImportePagadoSAT", 100.5 },
+                new object[] { "NoDocumentoPago", "D4", "EstatusPagoSAT", true },
+                new object[] { "NoDocumentoPago", "D5", "SustitucionPago", true },
+                new object[] { "NoDocumentoPago", "D6", "MonedaDR", "USD", "TipoCambioDR", 20.0, "ImportePagado", 5.0, "ImporteFactura", 5.0 },
+                new object[] { "NoDocumentoPago", "D7", "UUIDFactura", "F9", "FechaPago", DateTime.Today },
+                new object[] { "NoDocumentoPago", "D8", "ExisteSAT", false, "UUIDPagoSAT", null },
+                new object[] { "NoDocumentoPago", "D9", "ExisteSAT", false, "UUIDPagoSAT", null, "FechaFacturacion", "2018-08-31" },
+                new object[] { "NoDocumentoPago", "D10", "ExisteSAT", false, "UUIDPagoSAT", null, "EstatusPagoSAT", true },
+                new object[] { "NoDocumentoPago", null });
+            SqlHelper.QueueResult("usp_PAGOSERP_CONCILIAR", enero);
+            SqlHelper.QueueResult("usp_PAGOSERP_CONCILIAR", febreroMarzo);
+            DataTable pagos = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "CVE_BLOQ", 0, "USUARIO", "", "NoDocumentoPago", "", "Mensajes", "", "Plantillas", "", "Obligatorio", false });
+            DataTable facturas = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "NoDocumentoPago", "", "UUIDFactura", "", "Mensajes", "" });
+            SqlHelper.QueueResult("FROM PagosConciliados WHERE 1=0", pagos);
+            SqlHelper.QueueResult("FROM PagosConciliados_DET WHERE 1=0", facturas);
+            SqlHelper.QueueScalar("dbconf_bloq", 200);
+            SqlHelper.QueueScalar("dbconf_bloq", 200);
+            SqlHelper.QueueScalar("dbconf_bloq", 211);
+
+            var error = Assert.Throws<Exception>(() => bal.ConciliarPagos("2024-01-01", "2024-03-31", "P", "PRO010101AAA"));
+
+            Assert.Equal(new[]
+            {
+                "EXEC usp_PAGOSERP_CONCILIAR -- @FHAFIN=2024-01-31, @FHAINI=2024-01-01, @ISRFCorNDP=, @RFC=PRO010101AAA, @TIPO=P",
+                "EXEC usp_PAGOSERP_CONCILIAR -- @FHAFIN=2024-03-31, @FHAINI=2024-02-01, @ISRFCorNDP=, @RFC=PRO010101AAA, @TIPO=P",
+            }, Sent("usp_PAGOSERP_CONCILIAR").Select(e => e.ToString()));
+            Assert.Equal(string.Join("\n", new[]
+            {
+                "OK~~~True", "RFC Proveedor no coinciden| ~RFC,RFCEmisorSAT~5~True", "OK~~~True", "Pago Cancelado~~4~True",
+                "OK| El pago fue sustituido~~~True", "OK~~~True", "UUID de facturas no coinciden| ~UUIDFactura,UUIDFacturaSAT~3~True",
+                "No se encontró complemento de pago~~4~True", "Complemento no obligatorio para esta fecha.~~~False",
+                "No se encontró complemento de pago| Pago Cancelado~~4~True", "OK~~~True",
+            }), string.Join("\n", febreroMarzo.Rows.Cast<DataRow>().Select(r => r["Mensajes"] + "~" + r["Errores"] + "~" + r["Plantillas"] + "~" + r["Obligatorio"])));
+
+            // Each payment is staged with its invoices under fresh folios; SQL Server alone takes them (transactional SqlBulkCopy).
+            Assert.Equal(Enumerable.Range(200, 11), pagos.Rows.Cast<DataRow>().Select(r => (int)r["NUM_DOC"]));
+            Assert.Equal(new object[] { 52, "ADM", "D4", "Pago Cancelado", "4" }, new[] { pagos.Rows[3]["CVE_BLOQ"], pagos.Rows[3]["USUARIO"], pagos.Rows[3]["NoDocumentoPago"], pagos.Rows[3]["Mensajes"], pagos.Rows[3]["Plantillas"] });
+            Assert.Equal("", pagos.Rows[10]["NoDocumentoPago"]);
+            Assert.Equal(new object[] { 206, "D7", "F9" }, new[] { facturas.Rows[6]["NUM_DOC"], facturas.Rows[6]["NoDocumentoPago"], facturas.Rows[6]["UUIDFactura"] });
+            Assert.Contains("SaveResults: InsertBulk: ", error.Message);
+            Assert.DoesNotContain(callBack.Responses, r => r.StepCustom == "FINISHED");
+
+            SqlHelper.QueueResult("usp_PAGOSERP_CONCILIAR", Table(new[] { "ERRORMESSAGE" }, new object[] { "Conversion failed" }));
+            Assert.Equal("ConciliarPagos: ConciliarPagosByMonths: Conciliar: usp_RPT_CONCILIACION_PAGOSERP: Conversion failed",
+                Assert.Throws<Exception>(() => bal.ConciliarPagos("2024-05-02", "2024-05-20", "P", "")).Message);
+        }
     }
 }
