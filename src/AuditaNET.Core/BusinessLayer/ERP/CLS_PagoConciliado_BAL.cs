@@ -892,7 +892,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
         {
             try
             {
-                return PagoConciliadoDAL.VerificarPagosNoConciliados(inicio, final , Tipo);
+                return PagoConciliadoDAL.VerificarPagosNoConciliados(Tipo, inicio, final);
             }
             catch (Exception ex)
             {
