@@ -327,5 +327,84 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("ConciliarPagos: ConciliarPagosByMonths: Conciliar: usp_RPT_CONCILIACION_PAGOSERP: Conversion failed",
                 Assert.Throws<Exception>(() => bal.ConciliarPagos("2024-05-02", "2024-05-20", "P", "")).Message);
         }
+
+        [Fact]
+        public void ErpReportDefinitions_AreRegisteredWithTheirResources_AndUpdatedOnlyWhileTheChkMay()
+        {
+            var bal = new CLS_PagoConciliado_BAL();
+            int conciliacion = bal.GetOrCreateReportPagosERPConciliados();
+            bal.GetOrCreateReportPagosERPNoEmitidos();
+            bal.GetOrCreateReportPagosERPEstatusRFC();
+
+            foreach (var c in new[] { ("ReporteConciliacionPagosERP", "scr_PAGOSERP_CONCILIACION", "@FHAINI,@FHAFIN,@ORIGEN,@TIPO,@RFC,@ISRFCorNDP"),
+                ("ReportePagosERPNoEmitidos", "scr_PAGOSERP_NOEMITIDOS", "@FHAINI,@FHAFIN,@ORIGEN"), ("ReporteEstatusRFCPagosERP", "scr_PAGOSERP_ESTATUSRFC", "@RFC,@ORIGEN,@TIPO") })
+            {
+                CLS_ReportInfo report = ReportFixtures.Report(c.Item1);
+                Assert.Equal(CLS_ReportInfo.eReportType.QueryBase, report.ReportType);
+                Assert.Equal(ReportFixtures.Res(c.Item2), report.SQLStatement);
+                Assert.Equal(c.Item3, ReportFixtures.Questions(c.Item1));
+            }
+            Assert.Equal("PAGOS", CLS_HostRegistry.Find<CLS_ReportQuestionInfo>("ReporteConciliacionPagosERP/@TIPO").DefaultValue);
+            var estatus = CLS_HostRegistry.Find<CLS_ReportQuestionInfo>("ReporteEstatusRFCPagosERP/@TIPO");
+            Assert.True(estatus.SoloLectura && estatus.DefaultValue == "ESTATUS");
+
+            CLS_ReportInfo kept = ReportFixtures.Report("ReporteConciliacionPagosERP");
+            kept.SQLStatement = "SELECT 1";
+            Assert.Equal(conciliacion, bal.GetOrCreateReportPagosERPConciliados());
+            Assert.Equal(ReportFixtures.Res("scr_PAGOSERP_CONCILIACION"), kept.SQLStatement);
+            kept.SQLStatement = "SELECT 1";
+            kept.ActualizarPorChk = false;
+            Assert.Equal(conciliacion, bal.GetOrCreateReportPagosERPConciliados());
+            Assert.Equal("SELECT 1", kept.SQLStatement);
+            Assert.Equal(3, CLS_HostRegistry.List<CLS_ReportInfo>().Count);
+        }
+
+        [Fact]
+        public void ReconciliationQueries_RunTheHostReports_AndCleaningDeletesTheDocuments()
+        {
+            var bal = new CLS_PagoConciliado_BAL();
+            bal.GetOrCreateReportPagosERPConciliados();
+            bal.GetOrCreateReportPagosERPNoEmitidos();
+            bal.GetOrCreateReportPagosERPEstatusRFC();
+            SqlHelper.QueueResult("ReporteConciliacionPagosERP", Table(new[] { "NUM_DOC", "NoDocumentoPago" }, new object[] { "1", "D1" }));
+            SqlHelper.QueueResult("ReporteConciliacionPagosERP", Table(new[] { "NUM_DOC", "UUIDFactura" }, new object[] { "1", "F1" }, new object[] { "1", "F2" }));
+
+            DataSet conciliacion = bal.GetConciliacionPagos("2024-01-01", "2024-01-31", "P", "PRO010101AAA", "RFC");
+            bal.GetReportPagosERPNoEmitidos("", "", "C");
+            bal.GetEstatusPagos("PRO010101AAA", "P");
+            bal.GetDetallesEstatusDePago("PRO010101AAA", "P");
+
+            Assert.Equal(2, conciliacion.Tables["Pagos"].Rows[0].GetChildRows("Facturas").Length);
+            Assert.Equal(new[]
+            {
+                "EXEC ReporteConciliacionPagosERP -- @FHAFIN=2024-01-31 23:59:59, @FHAINI=2024-01-01 00:00:01, @IsRFCorNDP=RFC, @ORIGEN=P, @RFC=PRO010101AAA, @TIPO=PAGOS",
+                "EXEC ReporteConciliacionPagosERP -- @FHAFIN=2024-01-31 23:59:59, @FHAINI=2024-01-01 00:00:01, @IsRFCorNDP=RFC, @ORIGEN=P, @RFC=PRO010101AAA, @TIPO=FACTURAS",
+                "EXEC ReportePagosERPNoEmitidos -- @FHAFIN=, @FHAINI=, @ORIGEN=C",
+                "EXEC ReporteEstatusRFCPagosERP -- @ORIGEN=P, @RFC=PRO010101AAA, @TIPO=ESTATUS",
+                "EXEC ReporteEstatusRFCPagosERP -- @ORIGEN=P, @RFC=PRO010101AAA, @TIPO=DETALLES",
+            }, SqlHelper.Log.Select(e => e.ToString()));
+
+            SqlHelper.ClearLog();
+            bal.VerificarPagosNoConciliados("2024-01-01", "2024-01-31", "P");
+            string verificar = SqlHelper.Log.Single().CommandText;
+            Assert.StartsWith("SELECT DISTINCT DET.NUM_DOC, ERP.NoDocumentoPago PAGOSERP from PagosConciliados_DET DET", verificar);
+            Assert.Contains("WHERE DET.ExisteSAT = 0 AND ERP.OrigenComprobante = 'P'  AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)", verificar);
+            Assert.Contains("FROM PagosERP ERP" + Environment.NewLine + "LEFT OUTER JOIN PagosConciliados_DET FACTURA ON FACTURA.IdPagoERP = ERP.NUM_DOC", verificar);
+
+            SqlHelper.ClearLog();
+            InDir(TempDir, () => bal.DeleteByNoDocumentoPago("'D1','D2'"));
+            bal.DeleteNoDocumentoPago("2024-01-01", "2024-01-31", "P'");
+            Assert.Equal("'D1','D2'", File.ReadAllText(Path.Combine(TempDir, "DeletePagos.txt")));
+            Assert.Equal("DELETE DET FROM PagosConciliados_DET DET INNER JOIN PagosConciliados ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.NoDocumentoPago IN('D1','D2');", SqlHelper.Log[0].CommandText);
+            Assert.Equal("DELETE FROM PagosConciliados WHERE NoDocumentoPago IN('D1','D2');", SqlHelper.Log[1].CommandText);
+            string limpiar = SqlHelper.Log[2].CommandText;
+            Assert.Contains("ERP.OrigenComprobante = 'P'''  AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)", limpiar);
+            Assert.Contains("DELETE CONCILIADOS FROM PagosConciliados CONCILIADOS INNER JOIN #PAGOSERP P ON P.PAGOSERP = CONCILIADOS.NoDocumentoPago", limpiar);
+
+            new CLS_PagoConciliado_DAL().GetStatusProveedorByRFC("PRO'1", 10m);
+            string estatus = SqlHelper.Log.Last().CommandText;
+            Assert.Contains("WHERE RFC = 'PRO''1' GROUP BY RFC;", estatus);
+            Assert.Contains("*  100 AS FLOAT), 2) < 10 THEN 'CORRECTO' ", estatus);
+        }
     }
 }
