@@ -306,6 +306,14 @@ namespace AuditaNET.Core.Tests
             DataSet single = new CLS_Reportes_EvveTra_DAL().GetReporteEgresos(DateTime.Today, DateTime.Today, "");
             Assert.Equal(new[] { "ENC" }, single.Tables.Cast<DataTable>().Select(t => t.TableName));
             Assert.Null(new CLS_Reportes_EvveTra_DAL().GetReporteEgresos(DateTime.Today, DateTime.Today, ""));
+
+            // Its procedure is created from the resource when the database lacks it, and left alone otherwise.
+            SqlHelper.ClearLog();
+            new CLS_Reportes_EvveTra_DAL().VerifyStoreProcedureEgresos();
+            SqlHelper.QueueScalar("name='SP_REPORT_EGRESOS_EVVETRA'", 1);
+            new CLS_Reportes_EvveTra_DAL().VerifyStoreProcedureEgresos();
+            Assert.Equal(Res("SP_REPORT_EGRESOS_EVVETRA"), Assert.Single(Sent("CREATE PROCEDURE")).CommandText);
+            Assert.Equal(3, SqlHelper.Log.Count);
         }
 
         [Fact]
