@@ -1199,7 +1199,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
                 foreach (DataRow rw in this.BooksList.Find(x => x.BookName == "MercanciaDescripcionEspecificaSAT").DataContent.Rows)
                 {
                     rw["NUM_DOC"] = this.IdMercanciaDescripcionEspecificaSAT + Convert.ToInt32(rw["NUM_DOC"].ToString());
-                    rw["OperacionIdSAT"] = this.IdComercioExteriorSAT + Convert.ToInt32(rw["OperacionIdSAT"].ToString());
+                    rw["OperacionIdSAT"] = this.IdComercioExteriorMercanciaSAT + Convert.ToInt32(rw["OperacionIdSAT"].ToString());
                 }
                 this.BulkIns(this.MaestraTableName, this.BooksList.Find(x => x.BookName == "gMaestraSat").DataContent);
                 this.BulkIns(this.ComprobanteTableName, this.BooksList.Find(x => x.BookName == "gComprobanteSATENC").DataContent);
