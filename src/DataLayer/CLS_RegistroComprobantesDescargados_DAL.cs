@@ -378,7 +378,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             {
                 string gMaestraTableName = m_dbMaestra_DAL.GetHeaderTableName(m_gMaestraSAT_DAL.BookName);
 
-                string OnlyUUIDs = string.IsNullOrEmpty(UUIDs) ? string.Empty : string.Format("and gmS.UUIDSAT in ({0})");
+                string OnlyUUIDs = string.IsNullOrEmpty(UUIDs) ? string.Empty : string.Format("and UUIDSAT in ({0})", UUIDs);
 
                 string FromDate = string.Format("{0}-{1}-{2}", StartDate.Year, StartDate.Month, StartDate.Day);
                 string ToDate = string.Format("{0}-{1}-{2}", EndDate.Year, EndDate.Month, EndDate.Day);
