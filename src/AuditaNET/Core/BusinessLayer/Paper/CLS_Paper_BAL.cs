@@ -164,7 +164,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper
             {
                 if (!String.IsNullOrEmpty(OutputDirectory) && !String.IsNullOrEmpty(fullFileName))
                 {
-                    FileName = fullFileName.Split('\\').Last();
+                    FileName = Path.GetFileName(fullFileName);
                     if (OutputDirectory.Trim() != String.Empty)
                     {
                         OutDir = Path.Combine(OutputDirectory,

@@ -108,7 +108,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper
       {
         if (!string.IsNullOrEmpty(OutputDirectory) && !string.IsNullOrEmpty(fullFileName))
         {
-          string str2 = fullFileName.Split('\\')[fullFileName.Split('\\').Length - 1];
+          string str2 = Path.GetFileName(fullFileName);
           if (OutputDirectory.Trim() != string.Empty)
             path1 = 
             
