@@ -763,7 +763,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
                 {
                     dtBOLETINADOSIndividual.TableName = "RFCExternos";
                     dsVALIDATIONS.Tables.Add(dtBOLETINADOSIndividual);
-                    dtFACTURAS.TableName = "Facturas1";
+                    dtFACTURAS.TableName = "Facturas";
                     dsVALIDATIONS.Tables.Add(dtFACTURAS);
 
                     ValidarDatatable = true;
