@@ -7,6 +7,7 @@ using System.Reflection;
 using Dalvatix.Services;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69;
+using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
 using Xunit;
 
@@ -63,6 +64,149 @@ namespace AuditaNET.Core.Tests
             service.Start();
             Setting("AuditaNETCore_mx_com_dalvatix_www_DalvatixService", service.Url);
             return service;
+        }
+
+        private static readonly string[] Staging69 = { "FHA_ALTA", "USUARIO", "RFC", "Nombre", "Tipo", "Persona", "FechaIni", "Monto", "FechaPub", "Eliminado", "Descargado", "FHA_CAMBIO", "FHA_CAMBIO_SAT", "FHA_CAMBIO_DOC" };
+        private static readonly string[] Staging69B = { "FHA_ALTA", "USUARIO", "RFC", "Nombre", "Tipo", "Infosatpresunto", "fhasatpresunto", "Infodofpresunto", "fhadofpresunto",
+            "fhasatdesvirtuaron", "Infodesvirtuaron", "fhadofdesvirtuaron", "Infodefinitivo", "fhasatdefinitivos", "fhadofdefinitivos", "Infosentenciafavorable",
+            "fhasatsentenciafavorable", "Infosentenciafavorable2", "fhadofsentenciafavorable", "Descargado", "Eliminado", "FHA_CAMBIO", "FHA_CAMBIO_SAT", "FHA_CAMBIO_DOC" };
+        private const string Heading69 = "RFC,RAZÓN SOCIAL,TIPO PERSONA,SUPUESTO,FECHAS DE PRIMERA PUBLICACION,MONTO,FECHA DE PUBLICACIÓN";
+
+        /// <summary>Points the SAT list settings at files in TempDir: each article 69 list holds its heading and the SAT's
+        /// placeholder row only (exigibles one column more), the 69-B lists are the 69-B test list; the catalogue pages
+        /// carry the update date. Queues the staging tables' structure and the database's column counts.</summary>
+        private void PrepareListDownload()
+        {
+            string[] lists69 = { "Cancelados", "CondonadosMultas", "CondonadosConcursoMercantil", "CondonadosRecargos", "CondonadosDecreto",
+                "RetornoInversiones", "Exigibles", "Firmes", "NoLocalizados", "Sentencias", "Eliminados" };
+            string[] tables69 = { "fileCancelados", "fileCondonadosMultas", "fileCondonadosMercantil", "fileCondonadosRecargos", "fileCondonadosDecreto",
+                "fileRetornoInversiones", "fileExigibles", "fileFirmes", "fileNoLocalizados", "fileSentencias", "fileEliminados" };
+            for (int i = 0; i < lists69.Length; i++)
+            {
+                string extra = lists69[i] == "Exigibles" ? ",ENTIDAD FEDERATIVA" : "";
+                File.WriteAllText(Path.Combine(TempDir, lists69[i] + ".csv"), Heading69 + extra + "\r\nXXXXXXXXXXXX,SIN RFC,F,CANCELADOS,01/01/2015,,\r\n");
+                Setting(lists69[i], new Uri(Path.Combine(TempDir, lists69[i] + ".csv")).AbsoluteUri);
+                Queue("select top(0) * from " + tables69[i], Staging69);
+                SqlHelper.QueueScalar("TABLE_NAME = '" + tables69[i] + "'", 7);
+            }
+            foreach (string list in new[] { "Definitivos", "Desvirtuados", "Presuntos", "SentenciasFavorables" })
+            {
+                Setting(list, new Uri(Data("Articulo69/Listado_Completo_69-B.csv")).AbsoluteUri);
+                Queue("select top(0) * from file" + list, Staging69B);
+            }
+            foreach (string page in new[] { "69", "69B" })
+            {
+                File.WriteAllText(Path.Combine(TempDir, "Lista" + page + ".html"), "<html><body><table><tr>\n<td class=\"auto-style2\" >Información actualizada al "
+                    + (page == "69" ? "12" : "15") + " de enero de 2024.</td>\n</tr></table></body></html>");
+                Setting("URLCatalogo" + page, new Uri(Path.Combine(TempDir, "vinculo.html")).AbsoluteUri + "?page=Lista" + page + ".html");
+            }
+        }
+
+        /// <summary>Where the job keeps the lists: its own string, beside the program (here the test host). Under Mono the '\\'
+        /// are no separators: the folders and files are entries of the host's folder whose names start with this text.</summary>
+        private static readonly string ListFolder = System.Windows.Forms.Application.StartupPath + @"\TEMP\Articulo69\";
+
+        private static string[] ListFolderEntries(string startsWith)
+        {
+            return Directory.GetFileSystemEntries(Path.GetDirectoryName(ListFolder + "x")).Where(e => e.StartsWith(ListFolder + startsWith)).ToArray();
+        }
+
+        private static void DeleteListFolder()
+        {
+            foreach (string entry in ListFolderEntries(""))
+                if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry);
+        }
+
+        private static string[] RunListDownload(CLS_Articulo69BAL bal)
+        {
+            var callBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack();
+            bal.LoadBlacklistIndividual(callBack);
+            return callBack.Responses.Select(r => r.StepCustom + ": " + r.MssgGral + r.MssgError).ToArray();
+        }
+
+        [Fact]
+        public void LoadBlacklistIndividual_DownloadsZipsAndStagesTheLists_UpToTheBulkCopy_ThenMailsTheSummary()
+        {
+            PrepareListDownload();
+            DeleteListFolder();
+            try
+            {
+                // The bulk copy opens its own SqlConnection: no SQL Server here, so let it give up after a second.
+                var bal = new CLS_Articulo69BAL { ConnectionString = Conn + ";Connect Timeout=1" };
+                string[] steps = RunListDownload(bal);
+
+                Assert.StartsWith("MensajeAlSplash: Revisamos", steps[0]);
+                Assert.StartsWith("ErrorEnProceso: CLS_ListanegraBAL.SaveIndividual: Process File Definitivos.csv: regitro: 2", steps.Last());
+                Assert.Contains("IF OBJECT_ID(@Nombre, 'U') IS NULL", SqlHelper.Log[0].CommandText);
+                Assert.Equal(File.ReadAllText(Data("Articulo69/Listado_Completo_69-B.csv")), File.ReadAllText(ListFolder + @"Files\Presuntos.csv"));
+                Assert.Contains("ENTIDAD FEDERATIVA", File.ReadAllText(ListFolder + @"Files\exigibles.csv"));
+                Assert.Equal(15, ListFolderEntries(@"Files\").Count(e => e.EndsWith(".csv")));
+                string zip = Assert.Single(ListFolderEntries(@"Historial\LN-" + DateTime.Now.ToString("yyyyMMdd")));
+                Assert.True(Ionic.Zip.ZipFile.IsZipFile(zip));
+
+                // Each article 69 list: truncated, read, its columns checked; none has a row to stage but the SAT's placeholder.
+                Assert.Equal(12, Sent("truncate table file").Length);
+                CLS_Articulo69DAL dal = Field<CLS_Articulo69DAL>(bal, "_Articulo69DAO");
+                DataTable totals = Field<DataTable>(dal, "Dt_Totales");
+                Assert.Equal(11, totals.Rows.Count);
+                Assert.All(totals.Rows.Cast<DataRow>(), r => Assert.Equal(0, r["Total"]));
+                DataRow exigibles = totals.Select("Estatus = 'fileExigibles'")[0];
+                Assert.Equal(new object[] { 7, 8, 1, "ENTIDADFEDERATIVA" }, new[] { exigibles["ColumnasBD"], exigibles["ColumnasDoc"], exigibles["Dif_Columnas"], exigibles["ColumExtras"] });
+                Assert.Equal(0, totals.Select("Estatus = 'fileFirmes'")[0]["Dif_Columnas"]);
+
+                // The first 69-B list is staged, then the bulk copy stops the job: nothing is moved into LN69 / LN69b.
+                DataTable staged = Field<DataTable>(dal, "dt_lista69b");
+                Assert.Equal(new[] { "CCC030303CC2", "DDD040404DD3" }, staged.Rows.Cast<DataRow>().Select(r => r["RFC"]));
+                DataRow definitivo = staged.Rows[0];
+                Assert.Equal("FACTURADORA ONEIL SA DE CV", definitivo["Nombre"]);
+                Assert.Equal("Definitivo", definitivo["Tipo"]);
+                Assert.Equal("10/02/2021", definitivo["fhasatpresunto"]);
+                Assert.Equal("500-05-2021-1001 de fecha 10 de febrero de 2021", definitivo["Infodofpresunto"]);
+                Assert.Equal(DateTime.Today, Convert.ToDateTime(definitivo["FHA_ALTA"]));
+                Assert.Equal("15 de enero de 2024", definitivo["FHA_CAMBIO_SAT"]);
+                Assert.Equal("15 de enero de 2024", definitivo["FHA_CAMBIO_DOC"]);
+                Assert.Equal("12 de enero de 2024", Field<string>(dal, "FechaPublicacionSAT_69"));
+                Assert.Empty(Sent("truncate table fileDesvirtuados"));
+                Assert.Empty(Sent("INSERT INTO LN69"));
+
+                // 9.4: the summary of the download, mailed to the list administrator; a column difference raises the alert.
+                CLS_Email.ClearSentMessages();
+                dal.EnviarResultadosDescargas("", null);
+                CLS_Email.CLS_EmailMessage mail = Assert.Single(CLS_Email.SentMessages);
+                Assert.Equal("Alerta Resumen de Diferencias en lista Negras", mail.Subject);
+                Assert.Equal(new[] { "avisos@mail.example" }, mail.To);
+                Assert.Contains("Importacion Satisfactoria", mail.Body);
+                Assert.Contains("<TD WIDTH=150>Exigibles</TD>", mail.Body);
+                Assert.Contains("<TD WIDTH=200>ENTIDADFEDERATIVA</TD>", mail.Body);
+                Assert.DoesNotContain("@Row", mail.Body);
+                Assert.Equal(11, mail.Body.Split(new[] { "<TR>" }, StringSplitOptions.None).Length - 1);
+            }
+            finally
+            {
+                DeleteListFolder();
+            }
+        }
+
+        [Fact]
+        public void LoadBlacklistIndividual_StopsAtA69BListWithoutTheSatTitleLine()
+        {
+            PrepareListDownload();
+            string lines = File.ReadAllText(Data("Articulo69/Listado_Completo_69-B.csv"));
+            File.WriteAllText(Path.Combine(TempDir, "SinTitulo.csv"), lines.Substring(lines.IndexOf("No,RFC", StringComparison.Ordinal)));
+            Setting("Definitivos", new Uri(Path.Combine(TempDir, "SinTitulo.csv")).AbsoluteUri);
+            try
+            {
+                string[] steps = RunListDownload(new CLS_Articulo69BAL());
+
+                Assert.StartsWith("ErrorEnProceso: CLS_ListanegraBAL.SaveIndividual: Process File Definitivos.csv: regitro: ", steps.Last());
+                Assert.Single(Sent("truncate table fileDefinitivos"));
+                Assert.Empty(Sent("truncate table fileDesvirtuados"));
+                Assert.Throws<Exception>(() => new CLS_Articulo69DAL().EnviarResultadosDescargas("", null));
+            }
+            finally
+            {
+                DeleteListFolder();
+            }
         }
 
         [Fact]
