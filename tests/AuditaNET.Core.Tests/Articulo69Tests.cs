@@ -53,9 +53,14 @@ namespace AuditaNET.Core.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>Queues the database's answer; each column takes the type of its value in the first row.</summary>
         private static void Queue(string contains, string[] columns, params object[][] rows)
         {
-            SqlHelper.QueueResult(contains, Table(columns, rows));
+            var table = new DataTable();
+            for (int i = 0; i < columns.Length; i++)
+                table.Columns.Add(columns[i], rows.Length > 0 && rows[0][i] != null ? rows[0][i].GetType() : typeof(string));
+            foreach (object[] row in rows) table.Rows.Add(row);
+            SqlHelper.QueueResult(contains, table);
         }
 
         private DalvatixServiceHost StartService()
@@ -207,6 +212,181 @@ namespace AuditaNET.Core.Tests
             {
                 DeleteListFolder();
             }
+        }
+
+        [Fact]
+        public void GetBoletinados_MatchesTheListWithClientsSuppliersOrBoth_AndGetBoletinadosRFC()
+        {
+            var lists = new (Func<int, DataTable> Get, Func<string, DataTable> GetRFC, string Table, string List)[]
+            {
+                (t => new CLS_Articulo69BAL().GetBoletinados(t), r => new CLS_Articulo69BAL().GetBoletinadosRFC(r), "RFCArticulo69", "FROM LN69 AS LN"),
+                (t => new CLS_Articulo69B_BAL().GetBoletinados(t), r => new CLS_Articulo69B_BAL().GetBoletinadosRFC(r), "RFCArticulo69B", "FROM LN69b AS LN"),
+            };
+            foreach (var list in lists)
+            {
+                foreach (var (tipo, clients, suppliers, where) in new[] { (0, 1, 1, ""), (1, 0, 1, "WHERE ORIGEN='Proveedores'"), (2, 1, 0, "WHERE ORIGEN='Clientes'") })
+                {
+                    SqlHelper.ClearLog();
+                    Assert.Null(list.Get(tipo));
+                    string sql = Assert.Single(SqlHelper.Log).CommandText;
+                    Assert.StartsWith("TRUNCATE TABLE " + list.Table + Environment.NewLine, sql);
+                    Assert.Equal(clients + suppliers, sql.Split(new[] { "INSERT INTO " + list.Table + "(" }, StringSplitOptions.None).Length - 1);
+                    Assert.Equal(clients == 1, sql.Contains("1,'', 'Clientes'") && sql.Contains(list.List + " WHERE RFC IN (SELECT RFC FROM ECLIENT WHERE NUM_DOC > 0)"));
+                    Assert.Equal(suppliers == 1, sql.Contains("1,'', 'Proveedores'") && sql.Contains(list.List + " WHERE RFC IN (SELECT RFC FROM eSupplier WHERE NUM_DOC > 0)"));
+                    Assert.Contains("UPDATE " + list.Table + " SET @NUM_DOC = NUM_DOC= @NUM_DOC + 1 WHERE NUM_DOC IS NULL", sql);
+                    Assert.EndsWith("SELECT * FROM " + list.Table + " " + where, sql);
+                }
+                Queue("TRUNCATE TABLE " + list.Table, new[] { "RFC", "Origen" }, new object[] { "AAA010101AAA", "Clientes" });
+                Assert.Equal("AAA010101AAA", list.Get(2).Rows[0]["RFC"]);
+
+                Queue(" on " + list.Table + ".rfc = ln.rfc", new[] { "ID", "RFC" }, new object[] { 4, "AAA010101AAA" });
+                Assert.Single(list.GetRFC("'AAA010101AAA', 'O''NEIL'").Rows);
+                Assert.Contains("ln.rfc in ('AAA010101AAA','O''NEIL')", SqlHelper.Log.Last().CommandText, StringComparison.OrdinalIgnoreCase);
+                Assert.Null(list.GetRFC(""));
+                Assert.Contains("ln.rfc in ('')", SqlHelper.Log.Last().CommandText, StringComparison.OrdinalIgnoreCase);
+            }
+        }
+
+        [Fact]
+        public void GetListaRFC_BuildsItsDateOriginAndRfcFilters()
+        {
+            var bal = new CLS_Articulo69BAL();
+            bal.GetListaRFC("2024-01-01", "2024-01-31", "FechaInicial", "Clientes");
+            string sql = SqlHelper.Log.Last().CommandText;
+            Assert.Contains("SELECT distinct rfc from RFCArticulo69 where num_doc>0  and dateadd(dd, datediff(dd, 0, [FechaInicial]), 0) BETWEEN "
+                + "dateadd(dd, datediff(dd, 0, '2024-01-01'), 0) and dateadd(dd, datediff(dd, 0, '2024-01-31'), 0)  and origen ='Clientes'", sql);
+            bal.GetListaRFC("", "", "Todos", "Todos");
+            Assert.Contains("SELECT distinct rfc from RFCArticulo69 where num_doc>0    " + Environment.NewLine, SqlHelper.Log.Last().CommandText);
+            bal.GetListaRFC("", "", "Todos", "Proveedores", "");
+            Assert.Contains("where num_doc>0 and rfc in('')    and origen ='Proveedores'", SqlHelper.Log.Last().CommandText);
+            bal.GetListaRFC("'AAA010101AAA','BBB020202BB1'");
+            Assert.Contains("where num_doc>0 and rfc in ('AAA010101AAA','BBB020202BB1')", SqlHelper.Log.Last().CommandText);
+            bal.GetListaRFCById("4,9");
+            Assert.Contains("where num_doc > 0 and NUM_DOC in ('4','9')", SqlHelper.Log.Last().CommandText);
+
+            Queue("from RFCArticulo69 A69", new[] { "ID", "RFC" }, new object[] { 4, "AAA010101AAA" });
+            Assert.Single(bal.GetListaRFC().Rows);
+            Assert.Contains("from Digitalizador_Articulo69 where NUM_DOC > 0 and TipoArticulo = 0", SqlHelper.Log.Last().CommandText);
+            bal.GetListaRFC2(JustNew: true);
+            Assert.Contains("AND CAST(A69. FHA_ALTA AS DATE)= CAST(GETDATE() AS DATE)", SqlHelper.Log.Last().CommandText);
+            Assert.Equal(SqlHelper.Log.Last().CommandText, File.ReadAllText(Path.Combine(TempDir, "RFCUnicos.txt")));
+
+            new CLS_Articulo69B_BAL().GetListaRFC("'CCC030303CC2'");
+            sql = SqlHelper.Log.Last().CommandText;
+            Assert.Contains("from Digitalizador_Articulo69 where NUM_DOC >0 and TipoArticulo =1", sql);
+            Assert.Contains("SELECT distinct rfc from RFCArticulo69B where num_doc>0 and  rfc in ('CCC030303CC2')", sql);
+        }
+
+        [Fact]
+        public void GetRelatedInvoices_PerListOriginAndRfc()
+        {
+            Queue("#fact_auditanet", new[] { "RFC", "UUIDSAT" }, new object[] { "AAA010101AAA", "6F1C3A0E-0001-4C1B-9A57-111111111111" });
+            Assert.Single(new CLS_Articulo69BAL().GetRelatedInvoices().Rows);
+            string sql = SqlHelper.Log.Last().CommandText;
+            Assert.Contains("select distinct rfc into #rfcsproveedores from RFCArticulo69 where num_doc>0 and Origen = 'Proveedores' " + Environment.NewLine, sql);
+            Assert.Contains("inner join gMaestra GM on r.RFC = GM.RFCEmisor", sql);
+            Assert.DoesNotContain("@gMaestra", sql);
+            Assert.Equal(sql, File.ReadAllText(Path.Combine(TempDir, "Consulta2.txt")));
+
+            new CLS_Articulo69BAL().GetRelatedInvoicesByRFC("AAA010101AAA");
+            Assert.Contains("from RFCArticulo69 where num_doc>0 and Origen = 'Clientes' and rfc = 'AAA010101AAA'", SqlHelper.Log.Last().CommandText);
+            new CLS_Articulo69B_BAL().GetRelatedInvoicesByRFC("CCC030303CC2");
+            Assert.Contains("from RFCArticulo69B where num_doc>0 and Origen = 'Proveedores' and rfc = 'CCC030303CC2'", SqlHelper.Log.Last().CommandText);
+
+            new CLS_Articulo69BAL().GetRelatedInvoicesCallBack(1, 2);
+            Assert.Contains("select distinct rfc into #tmpRFC from RFCArticulo69B where num_doc>0 and Origen = 'Clientes'", SqlHelper.Log.Last().CommandText);
+            new CLS_Articulo69B_BAL().GetRelatedInvoicesCallBack(1, 1);
+            Assert.Contains("into #tmpRFC from RFCArticulo69B where num_doc>0 and Origen = 'Proveedores'", SqlHelper.Log.Last().CommandText);
+        }
+
+        [Fact]
+        public void RfcStatusOriginSuppliersClientsAndTodaysCheck()
+        {
+            new CLS_Articulo69BAL().ValidarEstatusRFC("AAA010101AAA", 2);
+            new CLS_Articulo69B_BAL().ValidarEstatusRFC("CCC030303CC2", 1);
+            CLS_SqlLogEntry[] procedures = SqlHelper.Log.Where(e => e.CommandType == CommandType.StoredProcedure).ToArray();
+            Assert.All(procedures, p => Assert.Equal("usp_rpt_Articulo69_EstatusRFC", p.CommandText));
+            Assert.Equal("@ARTICULO=69 @ORIGEN=2 @RFC=AAA010101AAA", string.Join(" ", procedures[0].Parameters.Select(p => p.Key + "=" + p.Value)));
+            Assert.Equal("@ARTICULO=69B @ORIGEN=1 @RFC=CCC030303CC2", string.Join(" ", procedures[1].Parameters.Select(p => p.Key + "=" + p.Value)));
+
+            var bal = new CLS_Articulo69BAL();
+            Queue("from eSupplier where", new[] { "RFC" }, new object[] { "AAA010101AAA" });
+            Assert.Equal("Proveedores", bal.ValidarOrigenRFC("AAA010101AAA"));
+            Queue("from eClient where num_doc>0 and rfc='BBB020202BB1'", new[] { "RFC" }, new object[] { "BBB020202BB1" });
+            Assert.Equal("Clientes", new CLS_Articulo69B_BAL().ValidarOrigenRFC("BBB020202BB1"));
+            Assert.Equal("", bal.ValidarOrigenRFC("ZZZ990909ZZ9"));
+
+            Queue("FROM eSupplier WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 3, "AAA010101AAA", "Proveedor Uno" });
+            Queue("FROM eClient WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 8, "BBB020202BB1", "Cliente Uno" });
+            DataTable both = bal.GetSuppliersAndClient();
+            Assert.Equal(new[] { "AAA010101AAA Proveedores 3", "BBB020202BB1 Clientes 8" }, both.Rows.Cast<DataRow>().Select(r => r["RFC"] + " " + r["Origen"] + " " + r["ID"]));
+            Queue("FROM eClient WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 8, "BBB020202BB1", "Cliente Uno" });
+            SqlHelper.ClearLog();
+            Assert.Equal("Clientes", new CLS_Articulo69B_BAL().GetSuppliersOrClient("Clientes").Rows.Cast<DataRow>().Single()["Origen"]);
+            Assert.Empty(Sent("eSupplier"));
+
+            SqlHelper.QueueScalar("from ln69 where", DateTime.Today.AddHours(6));
+            SqlHelper.QueueScalar("from ln69b where", DateTime.Today.AddDays(-1));
+            Assert.True(bal.isVerifiedToday());
+            Assert.False(new CLS_Articulo69B_BAL().isVerifiedToday());
+            Assert.False(bal.isVerifiedToday());
+            Assert.Equal(default(DateTime), bal.FechaActualizacion());
+        }
+
+        [Fact]
+        public void RfcRecords_SaveInsertUpdateReadStatusAndDelete()
+        {
+            var bal = new CLS_Articulo69BAL();
+            var info = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_Articulo69Info
+                { RFC = "BBB020202BB1", RazonSocial = "SERVICIOS O'HARA SA DE CV", IsArticulo69 = true, Tipo = "FIRMES", EstatusInvestigacion = "", Origen = "Proveedores" };
+            int id = bal.Save(info);
+            string insert = Assert.Single(Sent("INSERT INTO RFCArticulo69 ")).CommandText;
+            Assert.StartsWith("INSERT INTO RFCArticulo69 (NUM_DOC, RFC, RazonSocial, IsArticulo69, Tipo,", insert);
+            Assert.Contains("VALUES (" + id + ", 'BBB020202BB1', 'SERVICIOS O''HARA SA DE CV', 1, 'FIRMES',", insert);
+            info.Id = 7;
+            Assert.Equal(7, bal.Save(info));
+            Assert.EndsWith("Origen = 'Proveedores' WHERE NUM_DOC = 7", Assert.Single(Sent("UPDATE RFCArticulo69 SET")).CommandText);
+            Assert.Equal(0, bal.Save(null));
+            Assert.Equal(0, bal.Insertar(null));
+
+            DataTable rows = bal.CreateDefaultResultTableStructureArticulo69();
+            rows.Rows.Add(false, 12L, "AAA010101AAA", "COMERCIALIZADORA DEL NORTE", "NO LOCALIZADOS", false, "Cerrado", "", "M", "2020-03-15", "", "", "", "", "Clientes");
+            bal.Insertar(rows.Rows[0]);
+            Assert.Contains("'AAA010101AAA', 'COMERCIALIZADORA DEL NORTE', 0, 'NO LOCALIZADOS', 'Cerrado'", SqlHelper.Log.Last().CommandText);
+            bal.Update(rows.Rows[0]);
+            Assert.EndsWith("WHERE NUM_DOC = 12", SqlHelper.Log.Last().CommandText);
+
+            Queue("num_doc =12)", new[] { "NUM_DOC", "RFC", "RazonSocial", "IsArticulo69", "Tipo", "EstatusInvestigacion", "Message", "Persona", "FechaInicial", "FechaPublicacion", "Origen" },
+                new object[] { 12, "AAA010101AAA", "COMERCIALIZADORA DEL NORTE", true, "NO LOCALIZADOS", "Cerrado", null, "M", "2020-03-15", "", "Clientes" });
+            var read = bal.GetEntityObject(12);
+            Assert.Equal(("AAA010101AAA", true, new DateTime(2020, 3, 15), DateTime.MinValue, "Clientes"), (read.RFC, read.IsArticulo69, read.FechaInicial, read.FechaPublicacion, read.Origen));
+            Assert.Null(bal.GetEntityObject(13));
+
+            bal.CambiarEstatusInvestigacion("4, 9", "En revisión");
+            Assert.Equal("UPDATE RFCArticulo69 SET EstatusInvestigacion = 'En revisión' WHERE NUM_DOC in ('4','9');", SqlHelper.Log.Last().CommandText);
+            var bal69B = new CLS_Articulo69B_BAL();
+            bal69B.CambiarEstatusInvestigacion("4, 9", "O'K");
+            Assert.Equal("UPDATE RFCArticulo69B SET EstatusInvestigacion = 'O''K' WHERE NUM_DOC in (4,9);", SqlHelper.Log.Last().CommandText);
+            int sent = SqlHelper.Log.Count;
+            Assert.Throws<Exception>(() => bal69B.CambiarEstatusInvestigacion("4) OR (1=1", "Cerrado"));
+            Assert.Equal(sent, SqlHelper.Log.Count);
+
+            bal69B.DeleteByRFC("O'NEIL");
+            Assert.Equal("UPDATE RFCArticulo69B SET NUM_DOC = (NUM_DOC * -1) WHERE NUM_DOC >0 and RFC='O''NEIL';", SqlHelper.Log.Last().CommandText);
+            Assert.Equal(1, bal.DeleteRFC());
+            Assert.Equal("UPDATE A SET A.NUM_DOC = A.NUM_DOC * -1 from RFCArticulo69 A left join eClient c on A.rfc = c.rfc AND(C.NUM_DOC > 0) LEFT JOIN "
+                + "eSupplier P ON A.RFC = P.RFC AND (P.NUM_DOC > 0) where(c.rfc is null) AND(P.RFC IS NULL) AND(A.NUM_DOC > 0) ", SqlHelper.Log.Last().CommandText);
+
+            var info69B = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_Articulo69BInfo
+                { RFC = "CCC030303CC2", RazonSocial = "FACTURADORA", Tipo = "Definitivo", InfoDefinitivo = "500-05-2021-2002", Origen = "Clientes" };
+            bal69B.Save(info69B);
+            Assert.Contains("'CCC030303CC2', 'FACTURADORA', 0, 'Definitivo',", Assert.Single(Sent("INSERT INTO RFCArticulo69B ")).CommandText);
+            Queue("from RFCArticulo69B where (num_doc >0) and (num_doc =5)", new[] { "NUM_DOC", "RFC", "RazonSocial", "IsArticulo69", "Tipo", "InfoSATPresunto", "InfoDOFPresunto",
+                "InfoDesvirtuaron", "InfoDefinitivo", "FechaSATPresunto", "FechaDOFPresunto", "FechaSATDesvirtuaron", "FechaDOFDesvirtuaron", "FechaSATDefinitivo",
+                "FechaDOFDefinitivo", "EstatusInvestigacion", "Origen" },
+                new object[] { 5, "CCC030303CC2", "FACTURADORA", false, "Definitivo", null, null, null, "500-05-2021-2002", "2021-02-10", null, null, null, "2021-08-05", "", "", "Clientes" });
+            var read69B = bal69B.GetEntityObject(5);
+            Assert.Equal((5, "500-05-2021-2002", new DateTime(2021, 8, 5), DateTime.MinValue), (read69B.Id, read69B.InfoDefinitivo, read69B.FechaSATDefinitivo, read69B.FechaDOFDefinitivo));
         }
 
         [Fact]
