@@ -5,8 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Dalvatix.Services;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
+using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
 using Xunit;
@@ -107,7 +112,7 @@ namespace AuditaNET.Core.Tests
             }
         }
 
-        /// <summary>Where the job keeps the lists: its own string, beside the program (here the test host). Under Mono the '\\'
+        /// <summary>Where the job keeps the lists: its own string, beside the program (here the test host). Under Mono the '\'
         /// are no separators: the folders and files are entries of the host's folder whose names start with this text.</summary>
         private static readonly string ListFolder = System.Windows.Forms.Application.StartupPath + @"\TEMP\Articulo69\";
 
@@ -203,7 +208,7 @@ namespace AuditaNET.Core.Tests
             {
                 string[] steps = RunListDownload(new CLS_Articulo69BAL());
 
-                Assert.StartsWith("ErrorEnProceso: CLS_ListanegraBAL.SaveIndividual: Process File Definitivos.csv: regitro: ", steps.Last());
+                Assert.StartsWith("ErrorEnProceso: CLS_ListanegraBAL.SaveIndividual: Process File Definitivos.csv: regitro: startIndex cannot be larger", steps.Last());
                 Assert.Single(Sent("truncate table fileDefinitivos"));
                 Assert.Empty(Sent("truncate table fileDesvirtuados"));
                 Assert.Throws<Exception>(() => new CLS_Articulo69DAL().EnviarResultadosDescargas("", null));
@@ -337,7 +342,7 @@ namespace AuditaNET.Core.Tests
         public void RfcRecords_SaveInsertUpdateReadStatusAndDelete()
         {
             var bal = new CLS_Articulo69BAL();
-            var info = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_Articulo69Info
+            var info = new CLS_Articulo69Info
                 { RFC = "BBB020202BB1", RazonSocial = "SERVICIOS O'HARA SA DE CV", IsArticulo69 = true, Tipo = "FIRMES", EstatusInvestigacion = "", Origen = "Proveedores" };
             int id = bal.Save(info);
             string insert = Assert.Single(Sent("INSERT INTO RFCArticulo69 ")).CommandText;
@@ -377,7 +382,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("UPDATE A SET A.NUM_DOC = A.NUM_DOC * -1 from RFCArticulo69 A left join eClient c on A.rfc = c.rfc AND(C.NUM_DOC > 0) LEFT JOIN "
                 + "eSupplier P ON A.RFC = P.RFC AND (P.NUM_DOC > 0) where(c.rfc is null) AND(P.RFC IS NULL) AND(A.NUM_DOC > 0) ", SqlHelper.Log.Last().CommandText);
 
-            var info69B = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Articulo69.CLS_Articulo69BInfo
+            var info69B = new CLS_Articulo69BInfo
                 { RFC = "CCC030303CC2", RazonSocial = "FACTURADORA", Tipo = "Definitivo", InfoDefinitivo = "500-05-2021-2002", Origen = "Clientes" };
             bal69B.Save(info69B);
             Assert.Contains("'CCC030303CC2', 'FACTURADORA', 0, 'Definitivo',", Assert.Single(Sent("INSERT INTO RFCArticulo69B ")).CommandText);
@@ -387,6 +392,139 @@ namespace AuditaNET.Core.Tests
                 new object[] { 5, "CCC030303CC2", "FACTURADORA", false, "Definitivo", null, null, null, "500-05-2021-2002", "2021-02-10", null, null, null, "2021-08-05", "", "", "Clientes" });
             var read69B = bal69B.GetEntityObject(5);
             Assert.Equal((5, "500-05-2021-2002", new DateTime(2021, 8, 5), DateTime.MinValue), (read69B.Id, read69B.InfoDefinitivo, read69B.FechaSATDefinitivo, read69B.FechaDOFDefinitivo));
+        }
+
+        private static void QueueCompany()
+        {
+            Queue("FROM [eCompany]", new[] { "RFC", "RazonSocial" }, new object[] { "EDE010101AB1", "EMPRESA DEMO SA DE CV" });
+        }
+
+        [Fact]
+        public void SendEmailResult_ReadsTheCompanies_AndStopsWhereTheLicenceServiceRefuses()
+        {
+            File.WriteAllText(Path.Combine(TempDir, "EmpresasAuditaNETConfig.xml"), "<EmpresasAuditaNET><Empresa><Descripcion>Comercializadora Demo</Descripcion>"
+                + "<Sucursal><Descripcion>Matriz</Descripcion><Proyecto>3</Proyecto><Division>Norte</Division></Sucursal></Empresa></EmpresasAuditaNET>");
+            CLS_Email.ClearSentMessages();
+            Exception refused = Assert.Throws<Exception>(() => new CLS_Articulo69BAL().SendEmailResult("0", "1", "1"));
+            Assert.Equal("SendEmailResult: No se ha configurado los datos de la compañia.", refused.Message);
+            QueueCompany();
+            refused = Assert.Throws<Exception>(() => new CLS_Articulo69B_BAL().SendEmailResult("0", "1", "1"));
+            Assert.Equal("SendEmailResult: No se ha configurado el correo de salida (F5).", refused.Message);
+
+            new CLS_ClientConfiguration().Save(new CLS_EstuderConfigurationInfo { SmtpLogin = "auditoria@empresa.example", SmtpServer = "smtp.empresa.example" });
+            QueueCompany();
+            new CLS_Articulo69BAL().SendEmailResult("0", "1", "1");
+            QueueCompany();
+            refused = Assert.Throws<Exception>(() => new CLS_Articulo69B_BAL().SendEmailResult("1", "1", "0"));
+            Assert.Equal("SendEmailResult: GetEmpresasAuditaNET: Servicio de licencias: la licencia no es válida. ", refused.Message);
+
+            Assert.Empty(CLS_Email.SentMessages);
+            Assert.Empty(Sent("#Articulo69"));
+            Assert.False(Directory.Exists(Path.Combine(TempDir, "Temp")));
+        }
+
+        [Fact]
+        public void MailTemplatesAndHtmlTables()
+        {
+            var bal = new CLS_Articulo69BAL();
+            var bal69B = new CLS_Articulo69B_BAL();
+            var templates = new CLS_EmailTemplate();
+            bal.VerifyMailTemplate();
+            bal69B.VerifyMailTemplate();
+            Assert.Equal("Resumen Consolidado Lista Negra", templates.GetEmailTemplate("EnvioCorreoArt69").Subject);
+            Assert.Contains("verificación del Art. 69B", templates.GetEmailTemplate("EnvioCorreoArt69B").Body);
+            CLS_EmailTemplateInfo own = templates.GetEmailTemplate("EnvioCorreoArt69");
+            own.Subject = "Resumen propio";
+            templates.Save(own);
+            bal.VerifyMailTemplate();
+            Assert.Equal("Resumen propio", templates.GetEmailTemplate("EnvioCorreoArt69").Subject);
+
+            Assert.Equal(0, bal.GetOrCreateTemplateArticulo69());
+            Assert.Null(templates.GetEmailTemplate(CLS_Articulo69BAL.PlantillaArticulo69));
+            QueueCompany();
+            Assert.True(bal69B.GetOrCreateTemplateArticulo69B() > 0);
+            Assert.Equal("notificaciones@correo.example", templates.GetEmailTemplate("Notificacion De Estatus Articulo69B").EmailSender);
+            new CLS_ClientConfiguration().Save(new CLS_EstuderConfigurationInfo { SmtpLogin = "auditoria@empresa.example" });
+            QueueCompany();
+            bal.GetOrCreateTemplateArticulo69();
+            CLS_EmailTemplateInfo estatus = templates.GetEmailTemplate(CLS_Articulo69BAL.PlantillaArticulo69);
+            Assert.Equal(("auditoria@empresa.example", "Reporte de Estados de RFCs bajo el Articulo 69"), (estatus.EmailSender, estatus.Subject));
+            Assert.Contains("Total de RFC: @TOTAL", estatus.Body);
+
+            DataTable rows = bal.CreateDefaultResultTableStructureArticulo69();
+            rows.Rows.Add(false, 4L, "AAA010101AAA", "COMERCIALIZADORA DEL NORTE", "NO LOCALIZADOS", true, "En revisión", "Listado", "M", "2020-03-15 0:00:00", "", "", "", "", "Proveedores");
+            rows.Rows.Add(false, 9L, "BBB020202BB1", "SERVICIOS O'HARA", "FIRMES", false, "", "", "M", "", "2019-07-20 0:00:00", "", "", "", "Clientes");
+            string html = bal.GetPlantillaArticulo69(rows);
+            Assert.Contains("<p>  <strong>Total de RFC: 2</strong></p>", html);
+            Assert.Contains("<td width='46'>&#10003;</td>", html);
+            Assert.Contains("<td width='46'>X</td>", html);
+            Assert.Contains("<td width='192'>2020-03-15</td>", html);
+            Assert.Contains("<td width='190'>2019-07-20</td>", html);
+            Assert.Equal(html.Substring(html.IndexOf("<center>", StringComparison.Ordinal)), bal.GetBodyPlantillaArticulo69(rows));
+            Assert.Equal("<p>No se encontraron clientes/proveedores con incidencias.</p>" + Environment.NewLine, bal.GetBodyPlantillaArticulo69(rows.Clone()));
+
+            DataTable rows69B = bal69B.CreateDefaultResultTableStructureArticulo69B();
+            DataRow row = rows69B.NewRow();
+            row["ID"] = 5L; row["RFC"] = "CCC030303CC2"; row["IsArticulo69"] = true; row["InfoDOFpresunto"] = "500-05-2021-1001"; row["InfoDefinitivo"] = "500-05-2021-2002";
+            rows69B.Rows.Add(row);
+            html = bal69B.GetPlantillaArticulo69B(rows69B);
+            Assert.Contains("Listado de RFC bajo el Articulo 69B", html);
+            Assert.Contains("<td width='192'><p>500-05-2021-1001</p></td>", html);
+            Assert.Contains("<td width='190'>500-05-2021-2002</td>", html);
+        }
+
+        [Fact]
+        public void VerificationHistory_SavedReadPerBranch_AndItsTotals()
+        {
+            var history = new CLS_HistorialVerificacionArticulo69BAL();
+            var info = new CLS_HistorialVerificacionArticulo69Info { TotalVericacion = 40, CantidadEncontrados = 2, MontoTotalFacturas = 2320.5, Articulo = "69", Message = "OK", Accion = "Verificar" };
+            int id = history.Save(info);
+            Assert.Contains("VALUES (" + id + ", ", Assert.Single(Sent("INSERT INTO HistorialVerificacionArticulo69 (NUM_DOC, FechaVerificacion, TotalVericacion,")).CommandText);
+            info.Id = id;
+            history.Save(info);
+            Assert.EndsWith("MontoTotalFacturas = 2320.5, Articulo = '69', Message = 'OK', Accion = 'Verificar' WHERE NUM_DOC = " + id, SqlHelper.Log.Last().CommandText);
+
+            var dal = new CLS_HistorialVerificacionArticulo69DAL();
+            int sent = SqlHelper.Log.Count;
+            Assert.Null(dal.GetLastHistorial(""));
+            Assert.Equal(sent, SqlHelper.Log.Count);
+            Queue("where num_doc > 0  and Articulo = '69B' order by FHA_ALTA desc", new[] { "NUM_DOC", "FechaVerificacion", "TotalVericacion", "CantidadEncontrados",
+                "CantidadRFCProveedores", "TotalComprobantesProveedores", "MontoTotalProveedores", "CantidadRFCClientes", "TotalComprobantesClientes", "MontoTotalClientes",
+                "TotalComprobantes", "MontoTotalFacturas", "Articulo", "Message", "Accion" },
+                new object[] { 6, new DateTime(2024, 1, 15), 40, 2, 1, 3, 1160.5, 1, 1, -300.0, 4, 860.5, "69B", "OK", "Verificar" });
+            var last = dal.GetLastHistorial("69B");
+            Assert.Equal((6, new DateTime(2024, 1, 15), 3, 860.5, "69B"), (last.Id, last.FechaVerificacion, last.TotalComprobantesProveedores, last.MontoTotalFacturas, last.Articulo));
+            const string branch = "Server = sucursal; Database = AuditaNETNorte; User Id = u; Password = p;";
+            dal.GetHistorialSucursales(branch, "Comercializadora O'Hara", "Norte", "69");
+            CLS_SqlLogEntry branchQuery = SqlHelper.Log.Last();
+            Assert.Equal(branch, branchQuery.ConnectionString);
+            Assert.Contains("'Comercializadora O''Hara' as Empresa,'Norte' as Division" + Environment.NewLine + "from HistorialVerificacionArticulo69", branchQuery.CommandText);
+            Assert.Contains("where num_doc > 0 and Articulo='69' order by FHA_ALTA desc", branchQuery.CommandText);
+            dal.Delete(6);
+            Assert.Equal("UPDATE HistorialVerificacionArticulo69 SET NUM_DOC = (NUM_DOC * -1) WHERE NUM_DOC = 6;", SqlHelper.Log.Last().CommandText);
+
+            // GuardarBitacoraVerificacion is private and nothing calls it; nothing fills its list of own RFCs either.
+            var bal = new CLS_Articulo69BAL();
+            MethodInfo save = typeof(CLS_Articulo69BAL).GetMethod("GuardarBitacoraVerificacion", BindingFlags.NonPublic | BindingFlags.Instance);
+            object[] arguments = { 40, 2, "'AAA010101AAA','BBB020202BB1'", "OK", "Verificar" };
+            Assert.IsType<Exception>(Assert.Throws<TargetInvocationException>(() => save.Invoke(bal, arguments)).InnerException);
+            typeof(CLS_Articulo69BAL).GetField("dtRFCsInternos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bal, Table(new[] { "RFC", "Origen" },
+                new object[] { "AAA010101AAA", "Proveedores" }, new object[] { "BBB020202BB1", "Clientes" }, new object[] { "CCC030303CC2", "Proveedores" }));
+            Field<DataTable>(bal, "dtFACTURAS").Merge(TypedInvoices(("AAA010101AAA", 1000m, "Proveedores"), ("AAA010101AAA", 160.5m, "Proveedores"),
+                ("BBB020202BB1", -300m, "Clientes"), ("CCC030303CC2", 50m, "Proveedores")));
+            save.Invoke(bal, arguments);
+            Assert.Contains(", 40, 2, 1, 2, 1160.5, 1, 1, -300, 3, 860.5, '69', 'OK', 'Verificar')", SqlHelper.Log.Last().CommandText);
+        }
+
+        private static DataTable TypedInvoices(params (string Rfc, decimal Total, string Origen)[] invoices)
+        {
+            var table = new DataTable();
+            table.Columns.Add("RFC");
+            table.Columns.Add("UUIDSAT");
+            table.Columns.Add("TotalSAT", typeof(decimal));
+            table.Columns.Add("Origen");
+            foreach (var invoice in invoices) table.Rows.Add(invoice.Rfc, Guid.NewGuid().ToString(), invoice.Total, invoice.Origen);
+            return table;
         }
 
         [Fact]
