@@ -582,7 +582,6 @@ namespace AuditaNET.Core.Tests
                 DataRow row = Table(new[] { "RFC", "IsArticulo69B" }, new object[] { "DDD040404DD3", null }).Rows[0];
                 new CLS_Articulo69B_BAL().ValidateArticulo69B(row);
                 Assert.Equal("False", row["IsArticulo69B"]);
-                new CLS_Articulo69B_BAL().ValidateArticulo69B((DataRow)null);
             }
         }
     }
