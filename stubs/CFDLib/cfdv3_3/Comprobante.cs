@@ -26,6 +26,7 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_3
             TipoCambio = 1m;
         }
 
+        [XmlElement("CfdiRelacionados")] public ComprobanteCfdiRelacionados CfdiRelacionados { get; set; }
         [XmlElement("Emisor")] public ComprobanteEmisor Emisor { get; set; }
         [XmlElement("Receptor")] public ComprobanteReceptor Receptor { get; set; }
         [XmlArray("Conceptos"), XmlArrayItem("Concepto", IsNullable = false)] public List<ComprobanteConcepto> Conceptos { get; set; }

@@ -1,8 +1,8 @@
 // Replacement for the maker's Guardata.Core LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer.CLS_IoXMLBAL: reading of
 // CFDI XML files (3.2 / 3.3) for the import: validation of a stamped CFDI (its content kept as a DataSet, one table per
 // element name with the element's attributes as columns), the CFDI's origin for the company (issued to clients, received
-// from suppliers, payroll), the voucher (CLS_gComprobanteInfo header and concepts) built from the CFDI, and the local
-// hotel tax (ISH). AuditaNET's CLS_IoXML_BAL derives from it.
+// from suppliers, payroll), the voucher (CLS_gComprobanteInfo header, related CFDIs and concepts) built from the CFDI, and
+// the local hotel tax (ISH). AuditaNET's CLS_IoXML_BAL derives from it.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -237,6 +237,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                 info.ReceptorRFC = Comprobante.Receptor.Rfc; info.ReceptorRazonSocial = Comprobante.Receptor.Nombre;
                 info.ReceptorResidenciafiscal = Comprobante.Receptor.ResidenciaFiscal; info.ReceptorNumregidtrib = Comprobante.Receptor.NumRegIdTrib;
                 info.ReceptorUsoCFDI = Comprobante.Receptor.UsoCFDI;
+            }
+            if (Comprobante.CfdiRelacionados != null)
+            {
+                info.CfdiRelacionadoTipoRelacion = Comprobante.CfdiRelacionados.TipoRelacion;
+                info.CfdiRelacionadoUUID = string.Join(",", Comprobante.CfdiRelacionados.CfdiRelacionado.Select(r => r.UUID));
             }
             Timbre(info, Comprobante.Complemento == null ? null : Comprobante.Complemento.Any);
             info.Detalle = (Comprobante.Conceptos ?? new List<cfdv3_3.ComprobanteConcepto>()).Select(Concepto).ToList();
