@@ -170,7 +170,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                             }
 
 
-                            this.gMaestraDAL.Update(gMaestraInfo, new CLS_gMaestraInfo.FieldNames());
+                            this.gMaestraDAL.Update(gMaestraInfo, new CLS_gMaestraSATFieldNames());
                         }
                     }
 
