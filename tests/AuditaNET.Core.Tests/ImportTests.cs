@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using LORVAVEX.MINETRA.CoreFoundation;
+using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer;
@@ -49,12 +51,11 @@ namespace AuditaNET.Core.Tests
             return io.GetXMLInfo3_3(new CLS_gMaestraInfo(), cfdv3_3.Comprobante.LoadFromFile(Data(file)), new CLS_BitacoraInfo());
         }
 
-        static string Import(string file, DataRow result = null)
+        static void Import(string file, DataRow result = null)
         {
             var info = new CLS_gMaestraInfo();
             var bitacora = new CLS_BitacoraInfo();
             new CLS_gMaestraSAT_BAL().ImportComprobante(ref info, ref bitacora, Company, new FileInfo(file), result);
-            return string.Join("\n", SqlHelper.Log.Select(e => e.CommandText));
         }
 
         #region 2.1 Parse a CFDI 3.2 / 3.3
@@ -69,10 +70,10 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("Abril 2019", info.Mes + " " + info.Año);
             var iva = Assert.Single(CLS_IoXML_BAL.ImpuestosTrasladados);
             Assert.Equal(("IVA", 0.16f, 240f, "Tasa"), (iva.impuesto, iva.tasa, iva.importe, iva.tipoFactor));
-            Assert.Equal("Marzo 2019", Parse33(Parser("Fecha de Facturación"), "import/factura33.xml").Mes + " 2019");
+            Assert.Equal("Marzo", Parse33(Parser("Fecha de Facturación"), "import/factura33.xml").Mes);
 
             var io = Parser("");
-            CLS_gMaestraInfo servicio = Parse33(io, "import/servicio33.xml");
+            Parse33(io, "import/servicio33.xml");
             var comprobante = cfdv3_3.Comprobante.LoadFromFile(Data("import/servicio33.xml"));
             io.SetRetencionesLocales33(comprobante);
             io.SetTrasladosLocales33(comprobante);
@@ -111,7 +112,7 @@ namespace AuditaNET.Core.Tests
         {
             QueueConfig("Fecha de Facturación");
             var result = Table(new[] { "Resultado" }, new object[] { "" }).Rows[0];
-            string sent = Import(Data("import/factura33.xml"), result);
+            Import(Data("import/factura33.xml"), result);
 
             var batch = Assert.Single(Sent("INSERT INTO gMaestraSat")).CommandText;
             Assert.Contains("where uuidSAT = '" + Uuid + "'", batch);
@@ -139,6 +140,386 @@ namespace AuditaNET.Core.Tests
             Import(fake, result);
             Assert.Empty(SqlHelper.Log);
             Assert.Contains("XML", (string)result["Resultado"]);
+        }
+
+        [Fact]
+        public void ImportComprobante_SavesThePayrollReceiptAndLinksIt()
+        {
+            QueueConfig("Fecha de Facturación");
+            CLS_HostRegistry.Add("gComprobanteSATENC", new CLS_BookInfo { Id = 31, Name = "gComprobanteSATENC" });
+            Import(Data("import/nomina33.xml"));
+            const string uuid = "2A3B4C5D-6E7F-4809-9A1B-2C3D4E5F6A7B", clave = "PEPJ800101AB11202019030120190315" + "2A3B4C5D6E7F48099A1B2C3D4E5F6A7BPagodenómina";
+
+            Assert.Contains("'Recibos de Nómina',0,'Comercial Auditada SA de CV','Juan Perez Perez'", Assert.Single(Sent("INSERT INTO gMaestraSat")).CommandText);
+            string recibo = Assert.Single(Sent("INSERT INTO gRecibosSAT (")).CommandText;
+            Assert.Contains("'" + clave + "', 'N15'", recibo);
+            Assert.Contains("5000.00, 4400.00", recibo);
+            Assert.Equal(2, Sent("INSERT INTO gRecibosSAT_DET").Length);
+            string link = Assert.Single(Sent("UPDATE gRecibosSAT SET")).CommandText;
+            Assert.Contains("COMPROBANTEBOOKIDSAT=31", link);
+            Assert.Contains("UUIDSAT='" + uuid + "'", link);
+            Assert.Contains("CLAVENOMINASAT='" + clave + "'", link);
+            Assert.Contains("UPDATE gMaestraSAT SET ClaveNominaSAT='" + clave + "' WHERE UUIDSAT='" + uuid + "'", link);
+        }
+
+        #endregion
+
+        #region 2.3 Batch import: staged rows before the bulk copy
+
+        [Fact]
+        public void ImportComprobante2_StagesTheRowsAndProcessdtsNumbersThemBeforeTheBulkCopy()
+        {
+            QueueConfig("Fecha de Facturación");
+            const string record = "NUM_DOC CVE_BLOQ FHA_ALTA USUARIO NUMDOCPADRE BLQPADRE CONT_ENC ";
+            var t = new[]
+            {
+                Table((record + "FechaTimbradoSAT FolioSAT OrigenSAT IdPDFSAT RazonSocialEmisorSAT RazonSocialReceptorSAT RFCEmisorSAT RFCReceptorSAT "
+                    + "SerieSAT SubtotalSAT TotalSAT TipoComprobanteSAT AgrupacionIdSAT AnioSAT MesSAT CanceladoSAT MonedaSAT TipoCambioSAT InformacionSAT "
+                    + "IsValidSAT ClaveNominaSAT TipoNominaSAT PeriodicidadPagoSAT FechaPagoSAT FechaFacturacionSAT CanceladoContabilizadoSAT AcuseCanceladoSAT "
+                    + "IvaSAT UUIDSAT DescuentoSAT ISHPorcentajeSAT ISHImporteSAT VersionSAT FormaDePagoSAT MetodoDePagoSAT LugarExpedicionSAT XMLSAT").Split(' ')),
+                Table((record + "CantidadConLetraSAT CondicionesDePagoSAT DescuentoSAT EmisorCalleSAT EmisorCodigoPostalSAT EmisorColoniaSAT EmisorEstadoSAT "
+                    + "EmisorMunicipioSAT EmisorNoExteriorSAT EmisorPaisSAT EmisorRazonSocialSAT EmisorRFCSAT FechaTimbradoSAT FolioSAT FormaDePagoSAT IdgMaestraSAT "
+                    + "IvaSAT SATNoCertificadoSAT ReceptorCalleSAT ReceptorCodigoPostalSAT ReceptorColoniaSAT ReceptorEstadoSAT ReceptorMunicipioSAT "
+                    + "ReceptorNoExteriorSAT ReceptorPaisSAT ReceptorRazonSocialSAT ReceptorRFCSAT SelloCFDSAT SATSelloSAT SerieSAT SubtotalSAT TotalSAT UUIDSAT "
+                    + "ConfirmacionSAT TipoRelacionSAT CfdiRelacionadoUUIDSAT ReceptorResidenciafiscalSAT ReceptorNumRegIdTribSAT ReceptorUsoCFDISAT").Split(' ')),
+                Table(("NUM_DOC CVE_BLOQ FHA_ALTA USUARIO CONT_DET Cantidad Descripcion Importe NoIdentificacion Unidad ValorUnitario ClaveProducto "
+                    + "ClaveProdServ ClaveUnidad DescuentoConcepto TrasladoBase TrasladoImpuesto TrasladoTipoFactor TrasladoTasaoCuota TrasladoImporte "
+                    + "RetencionBase RetencionImpuesto RetencionTipoFactor RetencionTasaoCuota RetencionImporte").Split(' ')),
+                Table((record + "IdComprobante impuesto tasa importe").Split(' ')), Table((record + "IdComprobante impuesto importe").Split(' ')),
+                new DataTable(), new DataTable(), new DataTable(), new DataTable(), new DataTable(), new DataTable(), Table(new[] { "NUM_DOC" })
+            };
+            var n = new int[8];
+            var info = new CLS_gMaestraInfo();
+            var bitacora = new CLS_BitacoraInfo();
+            var bal = new CLS_gMaestraSAT_BAL();
+            bal.ImportComprobante2(ref info, ref bitacora, Company, new FileInfo(Data("import/factura33.xml")), null, ref t[0], ref t[1], ref t[2], ref t[3], ref t[4],
+                ref t[5], ref t[6], ref t[7], ref t[8], ref t[9], ref t[10], 0, 0, ref n[0], ref n[1], ref n[2], ref n[3], ref n[4], ref n[5], ref n[6], ref n[7]);
+            Assert.Empty(Sent("gMaestraSat ("));
+            Assert.Equal(new object[] { Uuid, "AAA010101AAA", "1740", "Marzo", "240" }, new[] { "UUIDSAT", "RFCEmisorSAT", "TotalSAT", "MesSAT", "IvaSAT" }.Select(c => t[0].Rows[0][c]));
+            Assert.Equal(new object[] { "LAP-01", "MOU-02" }, t[2].Rows.Cast<DataRow>().Select(r => r["NoIdentificacion"]));
+            Assert.Equal(new object[] { "IVA", "240" }, new[] { "impuesto", "importe" }.Select(c => t[3].Rows[0][c]));
+            Assert.Equal(1, n[0]);
+
+            string[] books = { "gmaestraSAT", "gComprobanteSATENC", "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones", "ComplementosPagosPagoSAT",
+                "ComplementosPagosDoctoRelacionadoSAT", "ComplementosPagosImpuestosSAT", "ComplementosPagosRetencionSAT", "ComplementosPagosTrasladoSAT", "gBitacoraSAT", "gRecibosSAT" };
+            LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString = Conn + ";Connect Timeout=1";
+            for (int i = 0; i < books.Length; i++) SqlHelper.QueueScalar("des_bloq = '" + books[i] + "'", 100 * (i + 1));
+            bal.Processdts(t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[11], t[10], 1, 1, n[0], n[1], 0, 0, 0, 0, 0, 0, 0);
+
+            Assert.Contains("fol_act = (fol_act + 1) where des_bloq = 'gmaestraSAT'", Sent("des_bloq = 'gmaestraSAT'")[0].CommandText);
+            Assert.Equal(new object[] { "100", "200", "100" }, new[] { t[0].Rows[0]["NUM_DOC"], t[1].Rows[0]["NUM_DOC"], t[1].Rows[0]["IdgMaestraSAT"] });
+            Assert.Equal(new object[] { "200", "200" }, t[2].Rows.Cast<DataRow>().Select(r => r["NUM_DOC"]));
+            Assert.Equal(new object[] { "300", "100" }, new[] { t[3].Rows[0]["NUM_DOC"], t[3].Rows[0]["IdComprobante"] });
+            Assert.Contains("'gBitacoraSAT'", Assert.Single(Sent("INSERT INTO gBitacoraSAT")).CommandText);
+            Assert.Empty(Sent("set CVE_BLOQ"));
+        }
+
+        #endregion
+
+        #region 2.4 - 2.9 Save, metadata, period, output name, product codes
+
+        [Fact]
+        public void Save_AttachesThePdfBesideTheXml()
+        {
+            string xml = Path.Combine(TempDir, "factura.xml");
+            File.Copy(Data("import/factura33.xml"), xml);
+            File.WriteAllBytes(Path.Combine(TempDir, "factura.pdf"), new byte[] { 0x25, 0x50, 0x44, 0x46 });
+            var info = new CLS_gMaestraInfo { uuid = Uuid, RFCEmisor = "AAA010101AAA", Total = 1740, Origen = "Proveedores", TipoComprobante = "ingreso", AgrupacionId = "10" };
+            var bal = new CLS_gMaestraSAT_BAL();
+
+            int id = bal.Save(info, xml, null);
+            var pdf = CLS_HostRegistry.Find<CLS_FileAttachInfo>("AuditaNETPDF/" + id);
+            Assert.Equal(("factura.pdf", 4, pdf.Id), (pdf.FileName, pdf.FileData.Length, info.IdPDF));
+            Assert.Contains("'" + Uuid + "'", Assert.Single(Sent("INSERT INTO gMaestraSAT")).CommandText);
+            var update = Assert.Single(Sent("UPDATE gMaestraSAT")).CommandText;
+            Assert.Contains("IdPDFSAT = " + pdf.Id, update);
+            Assert.Contains("NUM_DOC = " + id, update);
+
+            info.Total = 1800;
+            Assert.Equal(id, bal.Save(info, xml, null));
+            Assert.Contains("TotalSAT = 1800", Sent("UPDATE gMaestraSAT")[1].CommandText);
+            Assert.Single(Sent("INSERT INTO"));
+        }
+
+        [Fact]
+        public void Save5_SendsOneBatchPerPayrollReceiptAndStopsAtTheFirstError()
+        {
+            var io = Parser("");
+            CLS_gMaestraInfo info = Parse33(io, "import/nomina33.xml");
+            info.XML = File.ReadAllText(Data("import/nomina33.xml"));
+            info.AgrupacionId = "12";
+            var comprobante = cfdv3_3.Comprobante.LoadFromFile(Data("import/nomina33.xml"));
+            var voucher = CLS_IoXML_BAL.CreategComprobanteObject(null, comprobante, null);
+            var nominas = CFDLib.Entities.Complementos.Nomina12.NominaEntity.FromComplemento(comprobante.Complemento.Any);
+            nominas.Add(CFDLib.Entities.Complementos.Nomina12.NominaEntity.Load(comprobante.Complemento.Any[0]));
+            nominas[1].TotalPercepciones = 1000; nominas[1].TotalDeducciones = 0;
+            var dal = new CLS_gMaestraSAT_DAL();
+            Func<string> save5 = () => dal.Save5(info, voucher, io.GetImpuestosTrasladados(), io.GetImpuestosRetenidos(), "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones",
+                "gComprobanteSATENC", "gComprobanteSATENC_DET", nominas, "gRecibosSAT", new LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2.Comprobante(), "1.2");
+            const string uuid = "2A3B4C5D-6E7F-4809-9A1B-2C3D4E5F6A7B";
+
+            SqlHelper.QueueResult("uuidSAT = '" + uuid + "'", Table(new[] { "ErrorMessage" }, new object[] { "" }));
+            SqlHelper.QueueResult("uuidSAT = '" + uuid + "-1'", Table(new[] { "ErrorMessage" }, new object[] { "" }));
+            Assert.Equal("", save5());
+            var batches = Sent("INSERT INTO gMaestraSat");
+            Assert.Equal(2, batches.Length);
+            Assert.Contains("'PEPJ800101AB1','N',5000,4400,'" + uuid + "'", batches[0].CommandText);
+            Assert.Contains("'PEPJ800101AB1','N',1000,1000,'" + uuid + "-1'", batches[1].CommandText);
+            Assert.Contains("INSERT INTO gRecibosSAT", batches[1].CommandText);
+
+            SqlHelper.ClearLog();
+            info.uuid = uuid;
+            SqlHelper.QueueResult("uuidSAT = '" + uuid + "'", Table(new[] { "ErrorMessage" }, new object[] { "Violation of PRIMARY KEY constraint" }));
+            Assert.Equal("Violation of PRIMARY KEY constraint", save5());
+            Assert.Single(SqlHelper.Log);
+            Assert.Equal("", dal.Save5(info, voucher, null, null, "", "", "", "", nominas, "", null, "1.1"));
+            Assert.Single(SqlHelper.Log);
+        }
+
+        [Fact]
+        public void SaveMetadata_InsertsANewUuidAndUpdatesAKnownOne()
+        {
+            var bal = new CLS_gMaestraSAT_BAL();
+            var info = new CLS_gMaestraInfo { uuid = Uuid, RFCEmisor = "AAA010101AAA", Año = 2019, Mes = "Marzo", Total = 1740, TipoComprobante = "ingreso", Origen = "Proveedores", AgrupacionId = "10" };
+            int id = bal.SaveMetadata(info);
+            Assert.True(id > 0);
+            var insert = Assert.Single(Sent("INSERT INTO gMaestraSAT")).CommandText;
+            Assert.Contains("'" + Uuid + "'", insert);
+            Assert.Contains("'AAA010101AAA'", insert);
+
+            SqlHelper.QueueResult("(UUIDSAT = '" + Uuid + "')", Table(new[] { "Num_doc" }, new object[] { "41" }));
+            info.Cancelado = true;
+            Assert.Equal(41, bal.SaveMetadata(info));
+            var update = Assert.Single(Sent("UPDATE gMaestraSAT")).CommandText;
+            Assert.Contains("CanceladoSAT = 1", update);
+            Assert.Contains("NUM_DOC = 41", update);
+            Assert.Equal("SaveMetadata: No se recibio entidad para trabajar", Assert.Throws<Exception>(() => bal.SaveMetadata(null)).Message);
+        }
+
+        [Fact]
+        public void ChangeDatetype_RebasesThePeriodOnTheChosenDate()
+        {
+            var bal = new CLS_gMaestraSAT_BAL();
+            var info = new CLS_gMaestraInfo { ID = 41, uuid = Uuid, FechaTimbrado = new DateTime(2019, 4, 1), FechaFacturacion = new DateTime(2018, 12, 31), Origen = "Proveedores", AgrupacionId = "10" };
+            Assert.True(bal.ChangeDatetype(info, "Fecha de Timbrado"));
+            Assert.Equal("Abril 2019", info.Mes + " " + info.Año);
+            Assert.Contains("MesSAT = 'Abril'", Assert.Single(Sent("UPDATE gMaestraSAT")).CommandText);
+            Assert.True(bal.ChangeDatetype(info, "Fecha de Facturación"));
+            Assert.Equal("Diciembre 2018", info.Mes + " " + info.Año);
+            Assert.False(bal.ChangeDatetype(info, ""));
+            Assert.False(bal.ChangeDatetype(new CLS_gMaestraInfo(), "Fecha de Timbrado"));
+            Assert.Equal(2, Sent("UPDATE gMaestraSAT").Length);
+        }
+
+        [Fact]
+        public void GetMaestraOutputFileName_FillsThePatternFromTheRecordOrUsesTheUuid()
+        {
+            var bal = new CLS_gMaestraSAT_BAL();
+            var info = new CLS_gMaestraInfo { ID = 41, uuid = Uuid };
+            QueueConfig("", "[RFCEMISORSAT]_[SERIESAT]-[FOLIOSAT]");
+            SqlHelper.QueueResult("(NUM_DOC = 41)", Table(new[] { "NUM_DOC", "RFCEmisorSAT", "SerieSAT", "FolioSAT" }, new object[] { "41", "AAA010101AAA", "A", "1001" }));
+            Assert.Equal("AAA010101AAA_A-1001", bal.GetMaestraOutputFileName(info));
+            QueueConfig("");
+            Assert.Equal(Uuid, bal.GetMaestraOutputFileName(info));
+        }
+
+        [Fact]
+        public void SetCodesToProducts_GivesUnclassifiedProductsACodeAndCopiesItToTheConcepts()
+        {
+            Assert.True(new CLS_gMaestraSAT_BAL().SetCodesToProducts());
+            string sql = Assert.Single(SqlHelper.Log).CommandText;
+            Assert.Contains("UPDATE eProduct" + Environment.NewLine + "SET CLAVE = 'SC_' + CAST( NUEVASCLAVES.NUEVACLAVE AS NVARCHAR(100))", sql);
+            Assert.Contains("P.CLAVE='Sin clasificar'", sql);
+            Assert.Contains("SET gComprobanteSATENC_DET.NOIDENTIFICACION = P.CLAVE", sql);
+            Assert.Contains("CD.NOIDENTIFICACION='Sin clasificar'", sql);
+        }
+
+        #endregion
+
+        #region 2.10 Taxes per concept, 2.11 look-ups
+
+        [Fact]
+        public void GuardaImpuestosDeLosProductos_StagesOneRowPerConceptTaxBeforeTheBulkCopy()
+        {
+            LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString = Conn + ";Connect Timeout=1";
+            CLS_HostRegistry.Add("Aud_ImpuestoProducto", new CLS_BookInfo { Id = 57, Name = "Aud_ImpuestoProducto" });
+            DataTable staged = Table("CVE_BLOQ FHA_ALTA USUARIO NUMDOCPADRE BLQPADRE CONT_ENC Num_Doc Base IdDetalle Importe Impuesto TasaOCuota Tipo TipoFactor".Split(' '));
+            SqlHelper.QueueResult("FROM Aud_ImpuestoProducto WHERE 1=0", staged);
+            foreach (int folio in new[] { 300, 300, 302 }) SqlHelper.QueueScalar("des_bloq = 'Aud_ImpuestoProducto'", folio);
+            SqlHelper.QueueScalar("select XmlSAT from gMaestraSAT where UUIDSAT = '7E8F9A0B", File.ReadAllText(Data("import/servicio33.xml")));
+            SqlHelper.QueueScalar("Enc.IdgMaestraSAT = 41 and Det.noIdentificacion = '' and Det.Descripcion = 'Personal de limpieza'", 801);
+            var dal = new CLS_ImpuestoProductoDAL { CallBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack() };
+            string cwd = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = TempDir;
+                dal.GuardaImpuestosDeLosProductos(Table(new[] { "uuidsat", "NUM_DOC" }, new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }), 100);
+            }
+            finally { Environment.CurrentDirectory = cwd; }
+
+            Assert.Equal(new[] { "300 801 Traslado 002 Tasa 0.160000 1000.00 160.00 57", "301 801 Retencion 002 Tasa 0.060000 1000.00 60.00 57" },
+                staged.Rows.Cast<DataRow>().Select(r => string.Join(" ", new[] { "Num_Doc", "IdDetalle", "Tipo", "Impuesto", "TipoFactor", "TasaOCuota", "Base", "Importe", "CVE_BLOQ" }.Select(c => r[c]))));
+            Assert.Single(Sent("fol_act = (fol_act + 2) where des_bloq = 'Aud_ImpuestoProducto'"));
+            var error = dal.CallBack.Responses.Single(r => r.StepCustom == "ERROR");
+            Assert.StartsWith("ProcessData: InsertBulk:", error.StrValue);
+            Assert.Equal(error.StrValue.Substring("ProcessData: ".Length), File.ReadAllText(Path.Combine(TempDir, "Bitacora.txt")));
+        }
+
+        [Fact]
+        public void LookUps_AnswerFromTheRowsTheDatabaseHolds()
+        {
+            var bal = new CLS_gMaestraSAT_BAL();
+            SqlHelper.QueueScalar("UUIDSAT = '" + Uuid + "'", 1);
+            Assert.True(bal.ExistComprobante(Uuid));
+            Assert.False(bal.ExistComprobante("otro"));
+
+            SqlHelper.QueueResult("UUIDSAT = '" + Uuid + "'", Table(new[] { "Num_doc", "UUIDSAT", "RFCEmisorSAT", "TotalSAT", "CanceladoSAT" }, new object[] { "41", Uuid, "AAA010101AAA", "1740", "1" }));
+            CLS_gMaestraInfo found = bal.GetEntityObjectByUUID(Uuid, Conn);
+            Assert.Equal((41, "AAA010101AAA", 1740.0, true), (found.ID, found.RFCEmisor, found.Total, found.Cancelado));
+
+            bal.GetTableSchema("gComprobanteSATENC", "2");
+            Assert.Single(Sent("SELECT * FROM gComprobanteSATENC_DET WHERE 1=0"));
+            SqlHelper.QueueResult("like '2019-03%'", Table(new[] { "UUIDSAT" }, new object[] { "ABC" }, new object[] { "DEF" }));
+            Assert.Equal(new[] { "ABC", "DEF" }, bal.getuuids("2019-03"));
+            bal.Delete(41);
+            Assert.Single(Sent("DELETE FROM gMaestraSAT WHERE NUM_DOC = 41"));
+        }
+
+        #endregion
+
+        #region 3. Cancellations
+
+        [Fact]
+        public void Save4_RegistersEachCancelledCfdiAndMarksItsProcessRow()
+        {
+            string[] cols = { "UUID", "FechaEmision", "FechaTimbrado", "EmisorRS", "ReceptorRS", "EmisorRFC", "ReceptorRFC", "Total", "TipoComprobante", "FechaCancelacion" };
+            SqlHelper.QueueResult("SATProcessCanc", Table(cols,
+                new object[] { Uuid, "2019-03-31 23:50:00", "2019-04-01 00:05:00", "Proveedora del Norte", "Comercial Auditada", "AAA010101AAA", "BBB020202BBB", "1740", "Ingreso", "2019-06-01 10:00:00" },
+                new object[] { "NC-1", "2019-04-05 09:00:00", "2019-04-05 09:02:00", "Proveedora del Norte", "Comercial Auditada", "AAA010101AAA", "BBB020202BBB", "290", "Egreso", "2019-06-02 10:00:00" },
+                new object[] { "MAL-1", "sin fecha", "", "", "", "", "", "0", "Ingreso", "" }));
+            var dal = new CLS_gMaestraSAT_DAL();
+            dal.Save4(dal.GetComprobanteCancelado(7));
+
+            Assert.Contains("Canc.SessionId = 7", Assert.Single(Sent("SATProcessCanc")).CommandText);
+            var batches = Sent("INSERT INTO gMaestraSat");
+            Assert.Equal(2, batches.Length);
+            Assert.Contains("AgrupacionIdSAT = 10,MesSAT = 'Marzo',CanceladoSAT = 1,FechaCancelacionSAT = '2019-06-01 10:00:00'", batches[0].CommandText);
+            Assert.Contains("@Total, '" + Uuid + "','ingreso',2019,'Marzo','1'", batches[0].CommandText);
+            Assert.Equal("1740", batches[0].Parameters.Single(p => p.Key == "@Total").Value);
+            Assert.Contains("AgrupacionIdSAT = 12,MesSAT = 'Abril'", batches[1].CommandText);
+            var marks = Sent("UPDATE SATProcessCFDI");
+            Assert.Equal(new[] { "Imported=1 OK " + Uuid, "Imported=1 OK NC-1", "Imported=0 MAL-1" },
+                marks.Select(m => (m.CommandText.Contains("Imported=1") ? "Imported=1 OK " : "Imported=0 ") + m.Parameters[1].Value));
+            Assert.Equal(new object[] { "OK", "OK" }, marks.Take(2).Select(m => m.Parameters[0].Value));
+            Assert.NotEqual("OK", marks[2].Parameters[0].Value);
+        }
+
+        [Fact]
+        public void CancellationStatus_IsWrittenByIdAndByUuid()
+        {
+            var bal = new CLS_gMaestraSAT_BAL();
+            bal.ActualizarFechaEstatusSAT(new CLS_gMaestraInfo { ID = 41, FechaCancelacion = new DateTime(2019, 6, 1, 10, 0, 0) });
+            bal.ActualizarFechaEstatusSAT(new CLS_gMaestraInfo { ID = 42 });
+            var updates = Sent("update gMaestraSAT set FechaCambioEstatusSAT = case when FechaCambioEstatusSAT is null then getDate()");
+            Assert.EndsWith("FechaCancelacionSAT = '2019-06-01 10:00:00' where num_doc = 41", updates[0].CommandText);
+            Assert.EndsWith("FechaCancelacionSAT = null where num_doc = 42", updates[1].CommandText);
+
+            SqlHelper.ClearLog();
+            Assert.True(LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess.CLS_SATProcess_DAL.SetStatusByUUIDs(new List<string[]> { new[] { Uuid, "2019-06-01 10:00:00" }, new[] { "NC-1", "" } }, "Cancelado en el SAT"));
+            string sql = Assert.Single(SqlHelper.Log).CommandText;
+            Assert.Contains("INFORMACIONSAT='Cancelado en el SAT', FECHACAMBIOESTATUSSAT=CASE WHEN FECHACAMBIOESTATUSSAT IS NULL THEN", sql);
+            Assert.Contains(", FechaCancelacionSAT = '2019-06-01 10:00:00' WHERE UUIDSAT LIKE '" + Uuid + "%';", sql);
+            Assert.Contains("ELSE FECHACAMBIOESTATUSSAT END WHERE UUIDSAT LIKE 'NC-1%';", sql);
+            Assert.True(LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess.CLS_SATProcess_DAL.SetStatusByUUIDs(new List<string[]>(), ""));
+            Assert.Single(SqlHelper.Log);
+        }
+
+        [Fact]
+        public void OracleExport_SelectsTheCancelledCfdisAndStopsAtTheOracleConnection()
+        {
+            const string export = "Data Source=erp;Initial Catalog=Empresa2;Integrated Security=True";
+            var bal = new CLS_gMaestraSAT_BAL();
+            QueueConfig("Fecha de Timbrado");
+            SqlHelper.QueueResult("FROM gMaestraSAT", Table(new[] { "UUIDSAT", "FechaNum", "Exportado" }, new object[] { Uuid, "20190601", "" }));
+            DataTable canceladas = bal.GetFacturasCanceladasFenreVik("2019-06-01", "2019-06-30", false, "Proveedores", "BBB020202BBB", export, 3);
+            var select = Assert.Single(Sent("FROM gMaestraSAT"));
+            Assert.Equal(export, select.ConnectionString);
+            Assert.Contains("WHERE CanceladoSAT =1 AND DATEADD(dd, DATEDIFF(dd, 0, FechaTimbradoSAT), 0) BETWEEN DATEADD(dd, DATEDIFF(dd, 0, '2019-06-01'), 0)", select.CommandText);
+            Assert.Contains("'BBB020202BBB' as RFCEmpresa", select.CommandText);
+
+            var ex = Assert.Throws<Exception>(() => bal.GetCanceladosOracle("ora.example", "TCP", "1521", "ERP", "", "auditor", "secreta",
+                "SELECT * FROM FACT_CANCELADAS", canceladas, new DevExpress.XtraSplashScreen.SplashScreenManager(), "FACT_CANCELADAS"));
+            Assert.StartsWith("ORA-12541", ex.Message);
+            Assert.Contains("ora.example:1521", ex.Message);
+            Assert.DoesNotContain("secreta", ex.Message);
+            Assert.Equal("", canceladas.Rows[0]["Exportado"]);
+        }
+
+        [Fact]
+        public void UpdateCalendarioPago_WritesTheNoteInTheOtherCompanyDatabase()
+        {
+            const string erp = "Data Source=erp;Initial Catalog=Empresa2;Integrated Security=True";
+            var bal = new CLS_gMaestraSAT_BAL();
+            SqlHelper.QueueResult("(UUIDSAT = '" + Uuid + "')", Table(new[] { "Num_doc" }, new object[] { "41" }));
+            Assert.Equal(41, bal.UpdateCalendarioPago(new CLS_gMaestraInfo { uuid = Uuid, Observaciones1 = "Pago programado 15/07/2019" }, erp));
+            var update = Assert.Single(Sent("UPDATE gMaestraSAT"));
+            Assert.Equal(erp, update.ConnectionString);
+            Assert.Contains("ObservacionesSAT1 = 'Pago programado 15/07/2019'", update.CommandText);
+            Assert.Contains("NUM_DOC = 41", update.CommandText);
+            Assert.Equal(erp, Sent("(UUIDSAT = '" + Uuid + "')")[0].ConnectionString);
+
+            Assert.Equal(0, bal.UpdateCalendarioPago(new CLS_gMaestraInfo { uuid = "otro" }, erp));
+            Assert.Single(Sent("UPDATE gMaestraSAT"));
+            Assert.Equal("UpdateCalendarioPago: No se recibio entidad para trabajar", Assert.Throws<Exception>(() => bal.UpdateCalendarioPago(null, erp)).Message);
+        }
+
+        [Fact]
+        public void GetComprobantesRechazados_AsksForTheMonthsRejectedCfdisWithTheirSatStatus()
+        {
+            var rows = Table(new[] { "UUID", "ESTATUSSAT", "ESTATUSINTERNO" }, new object[] { Uuid, "CANCELADO", "RECHAZADA" });
+            SqlHelper.QueueResult("CREATE TABLE #RESULT", rows);
+            Assert.Same(rows, new CLS_gMaestraSAT_BAL().GetComprobantesRechazados(2019, 3, 1, "''PROVEEDORES''"));
+            string sql = Assert.Single(SqlHelper.Log).CommandText;
+            foreach (string part in new[] { "SET @ANIO =2019", "SET @MES =3", "SET @PORFECHATIMBRADO =1", "SET @ORIGEN ='''PROVEEDORES'''", "FROM gMaestra '",
+                "ISNULL(MAESTRA.CanceladoSAT,0) = 0 THEN 'VIGENTE' ELSE 'CANCELADO'" })
+                Assert.Contains(part, sql);
+        }
+
+        #endregion
+
+        #region 7.1 Foreign-trade complement
+
+        [Fact]
+        public void ComercioExterior_IsParsedAndSavedWithItsMercancias()
+        {
+            var io = Parser("");
+            CLS_gMaestraInfo info = Parse33(io, "import/exportacion33.xml");
+            info.XML = "<xml/>";
+            var cce = Assert.Single(io.GetComercioExteriorList());
+            Assert.Equal(("1.1", "2", "FOB", 19.2m, 2000m), (cce.Version, cce.TipoOperacion, cce.Incoterm, cce.TipoCambioUSD, cce.TotalUSD));
+            Assert.Equal(("Av. Constitucion", "NLE", "USA"), (cce.Emisor.Domicilio.Calle, cce.Emisor.Domicilio.Estado, cce.Receptor.Domicilio.Pais));
+            Assert.Equal(new[] { "LAP-01 84713001 1 1500.00", "MOU-02 84716001 2 500.00" }, cce.Mercancias.Select(m => $"{m.NoIdentificacion} {m.FraccionArancelaria} {m.CantidadAduana} {m.ValorDolares}"));
+            Assert.Equal("Lumen LX-14 SN0001", cce.Mercancias[0].DescripcionesEspecificas.Select(d => $"{d.Marca} {d.Modelo} {d.NumeroSerie}").Single());
+
+            var dal = new CLS_gMaestraSAT_DAL();
+            int idMaestra = 0;
+            SqlHelper.QueueResult("ComercioExteriorSAT", Table(new[] { "ErrorMessage", "IdMaestra" }, new object[] { "", "15" }));
+            string error = dal.Save2(info, CLS_IoXML_BAL.CreategComprobanteObject(null, cfdv3_3.Comprobante.LoadFromFile(Data("import/exportacion33.xml")), null),
+                io.GetImpuestosTrasladados(), io.GetImpuestosRetenidos(), "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones", "gComprobanteSATENC", "gComprobanteSATENC_DET",
+                "Aud_ImpuestoProducto", "", "", "", "", "", ref idMaestra, ComplementoComercioExteriorList: io.GetComercioExteriorList(),
+                htnComercioExt: "ComercioExteriorSAT", htnComercioExtMercancia: "ComercioExteriorMercanciaSAT", htnMercanciaDescEspecificas: "MercanciaDescripcionEspecificaSAT");
+            Assert.Equal(("", 15), (error, idMaestra));
+            string batch = Assert.Single(SqlHelper.Log).CommandText;
+            Assert.Contains("'1.1','','2','A1',0,'','','FOB',0,'',19.2000,2000.00,", batch);
+            Assert.Contains("'LAP-01','84713001','06',1,1500.00,1500.00,@IdComercioExt)", batch);
+            Assert.Contains("'MOU-02','84716001','06',2,250.00,500.00,@IdComercioExt)", batch);
+            Assert.Contains("'Lumen','LX-14','','SN0001',@IdComercioExtMercancia)", batch);
+
+            var sinMercancias = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.ComercioExterior.CLS_ComercioExteriorSATInfo { Version = "1.1", Incoterm = "CIF" };
+            string sql = dal.BuildComplementoComercioExterior(new[] { sinMercancias }.ToList(), "ComercioExteriorSAT", "ComercioExteriorMercanciaSAT", "MercanciaDescripcionEspecificaSAT");
+            Assert.Contains("Insert into ComercioExteriorSAT", sql);
+            Assert.Contains("'CIF'", sql);
+            Assert.DoesNotContain("Insert into ComercioExteriorMercanciaSAT", sql);
         }
 
         #endregion
