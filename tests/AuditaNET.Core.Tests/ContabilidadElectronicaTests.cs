@@ -120,7 +120,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("'03'", header["MesSAT"]);
             Assert.Equal("'AAA010101AAA'", header["RFC"]);
             Assert.Equal("'1.3'", header["Version"]);
-            var cuentas = Sent("INSERT INTO Aud_CatalogoCuenta_DET").Select(e => Fields(e.CommandText)).ToArray();
+            var cuentas = Sent("INSERT INTO Aud_CatalogoCuentaDET").Select(e => Fields(e.CommandText)).ToArray();
             Assert.Equal(2, cuentas.Length);
             Assert.All(cuentas, c => Assert.Equal(id.ToString(), c["NUM_DOC"]));
             Assert.Equal(new[] { "100", "102.01" }, cuentas.Select(c => c["CodAgrup"]));
@@ -132,8 +132,8 @@ namespace AuditaNET.Core.Tests
             catalogo.Ctas[1].Desc = "Bancos";
             Assert.Equal(id, (int)Call("Update", catalogo));
             Assert.EndsWith("WHERE NUM_DOC = " + id, Assert.Single(Sent("UPDATE Aud_CatalogoCuenta SET")).CommandText);
-            Assert.Single(Sent("DELETE FROM Aud_CatalogoCuenta_DET WHERE NUM_DOC = " + id));
-            Assert.Equal("'Bancos'", Fields(Sent("INSERT INTO Aud_CatalogoCuenta_DET").Last().CommandText)["Desc"]);
+            Assert.Single(Sent("DELETE FROM Aud_CatalogoCuentaDET WHERE NUM_DOC = " + id));
+            Assert.Equal("'Bancos'", Fields(Sent("INSERT INTO Aud_CatalogoCuentaDET").Last().CommandText)["Desc"]);
 
             LORVAVEX.PROCNASA.DataAccess.SqlHelper.ClearLog();
             Call("Delete", 0, "03");
@@ -142,7 +142,7 @@ namespace AuditaNET.Core.Tests
             Call("Delete", 2024, "03");
             Assert.Equal(new[]
             {
-                "DELETE DET FROM Aud_CatalogoCuenta_DET DET INNER JOIN Aud_CatalogoCuenta ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.MesSAT = 3 AND ENC.AnioSAT = '2024';",
+                "DELETE DET FROM Aud_CatalogoCuentaDET DET INNER JOIN Aud_CatalogoCuenta ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.MesSAT = 3 AND ENC.AnioSAT = '2024';",
                 "DELETE FROM Aud_CatalogoCuenta WHERE MesSAT = 3 AND AnioSAT = '2024';"
             }, LORVAVEX.PROCNASA.DataAccess.SqlHelper.Log.Select(e => e.CommandText));
         }

@@ -26,7 +26,7 @@ namespace AuditaNET.Core.Tests
             {
                 SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(new[] { "NUM_DOC", "TxtPath", "DiferenciaCantidades", "FechaEntradaVigor" },
                     new object[] { "7", "Pagos ERP", "1.00", "2018-09-01" }));
-                SqlHelper.QueueResult("FROM ConfigERP_DET", Table(new[] { "IdPlantilla", "DMinimo", "DMaximo" },
+                SqlHelper.QueueResult("FROM ConfigERPDET", Table(new[] { "IdPlantilla", "DMinimo", "DMaximo" },
                     new object[] { "1", "0", "0" }, new object[] { "2", "0", "0" }, new object[] { "3", "0", "0" },
                     new object[] { "4", "4", "0" }, new object[] { "5", "4", "0" }, new object[] { "6", "4", "0" }));
             }
@@ -66,8 +66,8 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("Solicitud de Complemento Falta Factura", templates[5].DisplayName);
             Assert.Contains("UPDATE ConfigERP SET", Assert.Single(Sent("UPDATE ConfigERP")).CommandText);
             Assert.EndsWith("WHERE NUM_DOC = 7", Sent("UPDATE ConfigERP").Single().CommandText);
-            Assert.Equal(templates.Select((t, i) => string.Format("INSERT INTO ConfigERP_DET (NUM_DOC, IdPlantilla, DMinimo, DMaximo) VALUES (7, {0}, {1}, 0)", t.Id, i < 3 ? 0 : 4)),
-                Sent("INSERT INTO ConfigERP_DET").Select(e => e.CommandText));
+            Assert.Equal(templates.Select((t, i) => string.Format("INSERT INTO ConfigERPDET (NUM_DOC, IdPlantilla, DMinimo, DMaximo) VALUES (7, {0}, {1}, 0)", t.Id, i < 3 ? 0 : 4)),
+                Sent("INSERT INTO ConfigERPDET").Select(e => e.CommandText));
 
             // Configured already: read back, nothing written.
             SqlHelper.ClearLog();
@@ -130,7 +130,7 @@ namespace AuditaNET.Core.Tests
             Assert.StartsWith("DELETE FROM PagosERP WHERE NoDocumentoPago in ('D0','D1','D2',", deletes[0]);
             Assert.Equal(500, deletes[0].Count(c => c == ',') + 1);
             Assert.Equal("DELETE FROM PagosERP WHERE NoDocumentoPago in ('D500','D501');", deletes[1]);
-            Assert.Equal(new[] { "DELETE FROM PagosConciliados_DET;", "DELETE FROM PagosConciliados;" }, Sent("DELETE FROM PagosConciliados").Select(e => e.CommandText));
+            Assert.Equal(new[] { "DELETE FROM PagosConciliadosDET;", "DELETE FROM PagosConciliados;" }, Sent("DELETE FROM PagosConciliados").Select(e => e.CommandText));
 
             Assert.Equal(500, schema.Rows.Count);
             DataRow first = schema.Rows[0], last = schema.Rows[499];
@@ -295,7 +295,7 @@ namespace AuditaNET.Core.Tests
             DataTable pagos = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "CVE_BLOQ", 0, "USUARIO", "", "NoDocumentoPago", "", "Mensajes", "", "Plantillas", "", "Obligatorio", false });
             DataTable facturas = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "NoDocumentoPago", "", "UUIDFactura", "", "Mensajes", "" });
             SqlHelper.QueueResult("FROM PagosConciliados WHERE 1=0", pagos);
-            SqlHelper.QueueResult("FROM PagosConciliados_DET WHERE 1=0", facturas);
+            SqlHelper.QueueResult("FROM PagosConciliadosDET WHERE 1=0", facturas);
             SqlHelper.QueueScalar("dbconf_bloq", 200);
             SqlHelper.QueueScalar("dbconf_bloq", 200);
             SqlHelper.QueueScalar("dbconf_bloq", 211);
@@ -387,15 +387,15 @@ namespace AuditaNET.Core.Tests
             SqlHelper.ClearLog();
             bal.VerificarPagosNoConciliados("2024-01-01", "2024-01-31", "P");
             string verificar = SqlHelper.Log.Single().CommandText;
-            Assert.StartsWith("SELECT DISTINCT DET.NUM_DOC, ERP.NoDocumentoPago PAGOSERP from PagosConciliados_DET DET", verificar);
+            Assert.StartsWith("SELECT DISTINCT DET.NUM_DOC, ERP.NoDocumentoPago PAGOSERP from PagosConciliadosDET DET", verificar);
             Assert.Contains("WHERE DET.ExisteSAT = 0 AND ERP.OrigenComprobante = 'P'  AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)", verificar);
-            Assert.Contains("FROM PagosERP ERP" + Environment.NewLine + "LEFT OUTER JOIN PagosConciliados_DET FACTURA ON FACTURA.IdPagoERP = ERP.NUM_DOC", verificar);
+            Assert.Contains("FROM PagosERP ERP" + Environment.NewLine + "LEFT OUTER JOIN PagosConciliadosDET FACTURA ON FACTURA.IdPagoERP = ERP.NUM_DOC", verificar);
 
             SqlHelper.ClearLog();
             InDir(TempDir, () => bal.DeleteByNoDocumentoPago("'D1','D2'"));
             bal.DeleteNoDocumentoPago("2024-01-01", "2024-01-31", "P'");
             Assert.Equal("'D1','D2'", File.ReadAllText(Path.Combine(TempDir, "DeletePagos.txt")));
-            Assert.Equal("DELETE DET FROM PagosConciliados_DET DET INNER JOIN PagosConciliados ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.NoDocumentoPago IN('D1','D2');", SqlHelper.Log[0].CommandText);
+            Assert.Equal("DELETE DET FROM PagosConciliadosDET DET INNER JOIN PagosConciliados ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.NoDocumentoPago IN('D1','D2');", SqlHelper.Log[0].CommandText);
             Assert.Equal("DELETE FROM PagosConciliados WHERE NoDocumentoPago IN('D1','D2');", SqlHelper.Log[1].CommandText);
             string limpiar = SqlHelper.Log[2].CommandText;
             Assert.Contains("ERP.OrigenComprobante = 'P'''  AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)", limpiar);

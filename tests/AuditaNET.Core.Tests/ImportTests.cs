@@ -154,7 +154,7 @@ namespace AuditaNET.Core.Tests
             string recibo = Assert.Single(Sent("INSERT INTO gRecibosSAT (")).CommandText;
             Assert.Contains("'" + clave + "', 'N15'", recibo);
             Assert.Contains("5000.00, 4400.00", recibo);
-            Assert.Equal(2, Sent("INSERT INTO gRecibosSAT_DET").Length);
+            Assert.Equal(2, Sent("INSERT INTO gRecibosSATDET").Length);
             string link = Assert.Single(Sent("UPDATE gRecibosSAT SET")).CommandText;
             Assert.Contains("COMPROBANTEBOOKIDSAT=31", link);
             Assert.Contains("UUIDSAT='" + uuid + "'", link);
@@ -255,7 +255,7 @@ namespace AuditaNET.Core.Tests
             nominas[1].TotalPercepciones = 1000; nominas[1].TotalDeducciones = 0;
             var dal = new CLS_gMaestraSAT_DAL();
             Func<string> save5 = () => dal.Save5(info, voucher, io.GetImpuestosTrasladados(), io.GetImpuestosRetenidos(), "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones",
-                "gComprobanteSATENC", "gComprobanteSATENC_DET", nominas, "gRecibosSAT", new LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2.Comprobante(), "1.2");
+                "gComprobanteSATENC", "gComprobanteSATDET", nominas, "gRecibosSAT", new LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2.Comprobante(), "1.2");
             const string uuid = "2A3B4C5D-6E7F-4809-9A1B-2C3D4E5F6A7B";
 
             SqlHelper.QueueResult("uuidSAT = '" + uuid + "'", Table(new[] { "ErrorMessage" }, new object[] { "" }));
@@ -330,7 +330,7 @@ namespace AuditaNET.Core.Tests
             string sql = Assert.Single(SqlHelper.Log).CommandText;
             Assert.Contains("UPDATE eProduct" + Environment.NewLine + "SET CLAVE = 'SC_' + CAST( NUEVASCLAVES.NUEVACLAVE AS NVARCHAR(100))", sql);
             Assert.Contains("P.CLAVE='Sin clasificar'", sql);
-            Assert.Contains("SET gComprobanteSATENC_DET.NOIDENTIFICACION = P.CLAVE", sql);
+            Assert.Contains("SET gComprobanteSATDET.NOIDENTIFICACION = P.CLAVE", sql);
             Assert.Contains("CD.NOIDENTIFICACION='Sin clasificar'", sql);
         }
 
@@ -378,7 +378,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal((41, "AAA010101AAA", 1740.0, true), (found.ID, found.RFCEmisor, found.Total, found.Cancelado));
 
             bal.GetTableSchema("gComprobanteSATENC", "2");
-            Assert.Single(Sent("SELECT * FROM gComprobanteSATENC_DET WHERE 1=0"));
+            Assert.Single(Sent("SELECT * FROM gComprobanteSATDET WHERE 1=0"));
             SqlHelper.QueueResult("like '2019-03%'", Table(new[] { "UUIDSAT" }, new object[] { "ABC" }, new object[] { "DEF" }));
             Assert.Equal(new[] { "ABC", "DEF" }, bal.getuuids("2019-03"));
             bal.Delete(41);
@@ -505,7 +505,7 @@ namespace AuditaNET.Core.Tests
             int idMaestra = 0;
             SqlHelper.QueueResult("ComercioExteriorSAT", Table(new[] { "ErrorMessage", "IdMaestra" }, new object[] { "", "15" }));
             string error = dal.Save2(info, CLS_IoXML_BAL.CreategComprobanteObject(null, cfdv3_3.Comprobante.LoadFromFile(Data("import/exportacion33.xml")), null),
-                io.GetImpuestosTrasladados(), io.GetImpuestosRetenidos(), "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones", "gComprobanteSATENC", "gComprobanteSATENC_DET",
+                io.GetImpuestosTrasladados(), io.GetImpuestosRetenidos(), "Aud_ImpuestosTraslados", "Aud_ImpuestosRetenciones", "gComprobanteSATENC", "gComprobanteSATDET",
                 "Aud_ImpuestoProducto", "", "", "", "", "", ref idMaestra, ComplementoComercioExteriorList: io.GetComercioExteriorList(),
                 htnComercioExt: "ComercioExteriorSAT", htnComercioExtMercancia: "ComercioExteriorMercanciaSAT", htnMercanciaDescEspecificas: "MercanciaDescripcionEspecificaSAT");
             Assert.Equal(("", 15), (error, idMaestra));

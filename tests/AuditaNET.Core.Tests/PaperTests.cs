@@ -382,7 +382,7 @@ namespace AuditaNET.Core.Tests
 
             int id = dal.Insert(log);
             Assert.Equal("1", Fields(Single("INSERT INTO BitacoraPaper ("))["Procesado"]);
-            var lines = Sent("INSERT INTO BitacoraPaper_DET").Select(e => Fields(e.CommandText)).ToArray();
+            var lines = Sent("INSERT INTO BitacoraPaperDET").Select(e => Fields(e.CommandText)).ToArray();
             Assert.Equal(2, lines.Length);
             Assert.All(lines, l => Assert.Equal(id.ToString(), l["NUM_DOC"]));
             Assert.Equal(new[] { "1", "0" }, lines.Select(l => l["Importado"]));
@@ -393,9 +393,9 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(0, dal.ValidarArchivo("otro.txt"));
 
             dal.CargarBitacora("pagos.txt");
-            Assert.Contains("from BitacoraPaper BP left outer join BitacoraPaper_DET BD on BP.NUM_DOC=BD.NUM_DOC where filename='pagos.txt' and procesado=1", Single("left outer join"));
+            Assert.Contains("from BitacoraPaper BP left outer join BitacoraPaperDET BD on BP.NUM_DOC=BD.NUM_DOC where filename='pagos.txt' and procesado=1", Single("left outer join"));
             DataTable detail = Table(new[] { "Linea" }, new object[] { 1 });
-            SqlHelper.QueueResult("from BitacoraPaper_DET BD where BD.NUM_DOC=" + id, detail);
+            SqlHelper.QueueResult("from BitacoraPaperDET BD where BD.NUM_DOC=" + id, detail);
             Assert.Same(detail, dal.CargarDetallesBitacora(id));
 
             SqlHelper.QueueResult("FROM BitacoraPaper WHERE (NUM_DOC > 0) AND (NUM_DOC = " + id + ")",

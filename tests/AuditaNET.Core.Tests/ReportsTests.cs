@@ -98,7 +98,7 @@ namespace AuditaNET.Core.Tests
                 .Replace("@Observ", "gMaestraObservaciones"), anioMes);
             AssertReport(bal.GetOrCreateReporteComprobantesDetalladoSAT, "Comprobantes_Con_Detalle_SAT", Res("scr_ComprobantesDetalladoSAT")
                 .Replace("GMAESTRASAT", "gMaestraSAT").Replace("GCOMPROBANTESATENC", "gComprobanteSATENC")
-                .Replace("GCOMPROBANTESATDET", "gComprobanteSATENC_DET").Replace("COMPLEMENTOSPAGOSPAGOSAT", "ComplementosPagosPagoSAT"),
+                .Replace("GCOMPROBANTESATDET", "gComprobanteSATDET").Replace("COMPLEMENTOSPAGOSPAGOSAT", "ComplementosPagosPagoSAT"),
                 "@FHAINI,@FHAFIN,@ORIGEN,@TIPO,@RFC_EMISOR,@RFC_RECEPTOR");
             AssertReport(bal.GetOrCreateUpdatePaymentId, "AuditaNet_ActualizarIdPago", Res("scr_CorreccionPagosId"), "@FHA_ALTA_INIPARAM,@FHA_ALTA_FINPARAM");
             string comparativo = Res("ReporteComparativo_Cliente_Proveedor").Replace("@ComprobanteENC", "gComprobanteSATENC");
@@ -244,7 +244,7 @@ namespace AuditaNET.Core.Tests
                 (bal.GetOrCreateReportReporteFacturaResumen, "ReporteFacturasResumen", Res("scr_ReporteFacturasResumen")
                     .Replace("<GMAESTRASAT>", "gMaestraSAT").Replace("<GCOMPROBANTESATENC>", "gComprobanteSATENC"), "@FECHA_I,@FECHA_F,@ORIGEN"),
                 (bal.GetOrCreateReportReporteFacturaDetallado, "ReporteFacturasDetallado", Res("scr_ReporteFacturasDetallado")
-                    .Replace("<GCOMPROBANTESATENC>", "gComprobanteSATENC").Replace("<GCOMPROBANTESATDET>", "gComprobanteSATENC_DET"), "@FECHA_I,@FECHA_F,@ORIGEN"),
+                    .Replace("<GCOMPROBANTESATENC>", "gComprobanteSATENC").Replace("<GCOMPROBANTESATDET>", "gComprobanteSATDET"), "@FECHA_I,@FECHA_F,@ORIGEN"),
                 (bal.GetOrCreateReportReporteVentasxCliente, "GetVentasCliente_100", Res("scr_GetVentasCliente_100")
                     .Replace("<GMAESTRASAT>", "gMaestraSAT").Replace("<GCOMPROBANTESATENC>", "gComprobanteSATENC"), "@FECHAINICIAL,@FECHAFINAL"),
                 (bal.GetOrCreateReportReporteVentasxProducto, "GetVentasProducto_100", Res("scr_GetVentasProducto_100"), "@FECHAINICIAL,@FECHAFINAL"),
@@ -349,7 +349,7 @@ namespace AuditaNET.Core.Tests
             Assert.StartsWith("Declare @nQuery nvarchar(max)", sql);
             Assert.Contains("SET @nQuery = N'SELECT GCOMPROBANTESATENC.IDGMAESTRASAT, GCOMPROBANTESATENC.TOTALSAT,", sql);
             Assert.Contains("GMAESTRASAT.FECHAFACTURACIONSAT, GMAESTRASAT.VersionSAT, GMAESTRASAT.MonedaSAT,", sql);
-            Assert.Contains("FROM GCOMPROBANTESATENC_DET LEFT OUTER JOIN GCOMPROBANTESATENC ON GCOMPROBANTESATENC_DET.NUM_DOC = GCOMPROBANTESATENC.NUM_DOC", sql);
+            Assert.Contains("FROM GCOMPROBANTESATDET LEFT OUTER JOIN GCOMPROBANTESATENC ON GCOMPROBANTESATDET.NUM_DOC = GCOMPROBANTESATENC.NUM_DOC", sql);
             Assert.Contains("JOIN GMAESTRASAT ON GMAESTRASAT.NUM_DOC = GCOMPROBANTESATENC.IDGMAESTRASAT", sql);
             Assert.Contains("WHERE  GCOMPROBANTESATENC.IDGMAESTRASAT IN ('+@gMaestraIds+')'", sql);
             Assert.EndsWith("exec (@nQuery)" + Environment.NewLine, sql);

@@ -251,7 +251,7 @@ namespace AuditaNET.Core.Tests
                 { "ComplementosPagosRetencionSAT", 1 }, { "gRecibosSAT", 1 }, { "ComercioExteriorSAT", 700 }, { "ComercioExteriorMercanciaSAT", 800 },
                 { "MercanciaDescripcionEspecificaSAT", 900 } };
             foreach (var folio in folios) SqlHelper.QueueScalar("des_bloq = '" + folio.Key + "'", folio.Value);
-            SqlHelper.QueueScalar("IDENT_CURRENT('gComprobanteSATENC_DET')", 50);
+            SqlHelper.QueueScalar("IDENT_CURRENT('gComprobanteSATDET')", 50);
 
             Assert.NotEqual(string.Empty, dal.InsertBooksSAT());
 

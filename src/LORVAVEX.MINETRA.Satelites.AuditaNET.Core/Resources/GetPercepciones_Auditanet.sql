@@ -1,4 +1,4 @@
--- AUDITANET_GET_RECIBOS_PERCEPCION: percepciones de los recibos de nómina del comprobante dado (gRecibosSAT / gRecibosSAT_DET).
+-- AUDITANET_GET_RECIBOS_PERCEPCION: percepciones de los recibos de nómina del comprobante dado (gRecibosSAT / gRecibosSATDET).
 CREATE PROCEDURE [dbo].[AUDITANET_GET_RECIBOS_PERCEPCION]
     @IdgMaestraSAT numeric(18, 0)
 AS
@@ -9,7 +9,7 @@ BEGIN
            ISNULL(D.ImporteGravadoSAT, 0) + ISNULL(D.ImporteExentoSAT, 0) AS Importe
     FROM gRecibosSAT R
     INNER JOIN gComprobanteSATENC C ON C.NUM_DOC = R.ComprobanteIdSAT AND C.NUM_DOC > 0
-    INNER JOIN gRecibosSAT_DET D ON D.NUM_DOC = R.NUM_DOC
+    INNER JOIN gRecibosSATDET D ON D.NUM_DOC = R.NUM_DOC
     WHERE R.NUM_DOC > 0
       AND C.IdgMaestraSAT = @IdgMaestraSAT
       AND LEFT(UPPER(LTRIM(D.TipoMovimientoSAT)), 1) = 'P'

@@ -4,7 +4,7 @@ SELECT D.ClaveProdServ, D.noIdentificacion AS NoIdentificacion, MAX(D.Descripcio
        MAX(D.unidad) AS Unidad, SUM(D.Cantidad) AS Cantidad, AVG(D.valorUnitario) AS PrecioPromedio,
        SUM(D.Importe) AS Importe, COUNT(DISTINCT C.NUM_DOC) AS Facturas, MAX(M.FechaFacturacionSAT) AS UltimaFecha
 FROM gComprobanteSATENC C
-INNER JOIN gComprobanteSATENC_DET D ON D.NUM_DOC = C.NUM_DOC
+INNER JOIN gComprobanteSATDET D ON D.NUM_DOC = C.NUM_DOC
 INNER JOIN gMaestraSAT M ON M.NUM_DOC = C.IdgMaestraSAT AND M.NUM_DOC > 0
 WHERE C.NUM_DOC > 0
   AND C.ReceptorRFCSAT = @RFC

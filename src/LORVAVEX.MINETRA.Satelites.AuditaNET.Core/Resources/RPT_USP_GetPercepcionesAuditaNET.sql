@@ -12,7 +12,7 @@ BEGIN
     FROM gMaestraSAT M
     INNER JOIN gComprobanteSATENC C ON C.IdgMaestraSAT = M.NUM_DOC AND C.NUM_DOC > 0
     INNER JOIN gRecibosSAT R ON R.ComprobanteIdSAT = C.NUM_DOC AND R.NUM_DOC > 0
-    INNER JOIN gRecibosSAT_DET D ON D.NUM_DOC = R.NUM_DOC
+    INNER JOIN gRecibosSATDET D ON D.NUM_DOC = R.NUM_DOC
     WHERE M.NUM_DOC > 0
       AND LEFT(UPPER(LTRIM(D.TipoMovimientoSAT)), 1) = 'P'
       AND ',' + REPLACE(@gMaestraIds, ' ', '') + ',' LIKE '%,' + CAST(M.NUM_DOC AS varchar(20)) + ',%'

@@ -17,7 +17,7 @@ BEGIN
                  CAST(ISNULL(D.TrasladoBase, 0) AS float) AS BaseIva, CAST(ISNULL(D.TrasladoImporte, 0) AS float) AS ImporteIVA
           FROM gMaestraSAT M
           INNER JOIN gComprobanteSATENC C ON C.IdgMaestraSAT = M.NUM_DOC AND C.NUM_DOC > 0
-          INNER JOIN gComprobanteSATENC_DET D ON D.NUM_DOC = C.NUM_DOC
+          INNER JOIN gComprobanteSATDET D ON D.NUM_DOC = C.NUM_DOC
           WHERE M.NUM_DOC > 0 AND M.OrigenSAT = 'PROVEEDORES' AND ISNULL(M.CanceladoSAT, 0) = 0
             AND M.FechaFacturacionSAT >= CONVERT(datetime, @FHAINI, 120)
             AND M.FechaFacturacionSAT < DATEADD(day, 1, CONVERT(datetime, @FHAFN, 120))
@@ -30,7 +30,7 @@ BEGIN
                  CAST(ISNULL(D.RetencionBase, 0) AS float), CAST(ISNULL(D.RetencionImporte, 0) AS float)
           FROM gMaestraSAT M
           INNER JOIN gComprobanteSATENC C ON C.IdgMaestraSAT = M.NUM_DOC AND C.NUM_DOC > 0
-          INNER JOIN gComprobanteSATENC_DET D ON D.NUM_DOC = C.NUM_DOC
+          INNER JOIN gComprobanteSATDET D ON D.NUM_DOC = C.NUM_DOC
           WHERE M.NUM_DOC > 0 AND M.OrigenSAT = 'PROVEEDORES' AND ISNULL(M.CanceladoSAT, 0) = 0
             AND M.FechaFacturacionSAT >= CONVERT(datetime, @FHAINI, 120)
             AND M.FechaFacturacionSAT < DATEADD(day, 1, CONVERT(datetime, @FHAFN, 120))

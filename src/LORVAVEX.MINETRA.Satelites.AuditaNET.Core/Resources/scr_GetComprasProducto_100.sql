@@ -7,7 +7,7 @@ FROM (SELECT D.ClaveProdServ, D.noIdentificacion AS NoIdentificacion, MAX(D.Desc
              SUM(D.Cantidad) AS Cantidad, SUM(D.Importe * ISNULL(NULLIF(M.TipoCambioSAT, 0), 1)) AS Importe
       FROM gMaestraSAT M
       INNER JOIN gComprobanteSATENC C ON C.IdgMaestraSAT = M.NUM_DOC AND C.NUM_DOC > 0
-      INNER JOIN gComprobanteSATENC_DET D ON D.NUM_DOC = C.NUM_DOC
+      INNER JOIN gComprobanteSATDET D ON D.NUM_DOC = C.NUM_DOC
       WHERE M.NUM_DOC > 0
         AND M.OrigenSAT = 'PROVEEDORES'
         AND M.TipoComprobanteSAT = 'INGRESO'

@@ -10,7 +10,7 @@ IF @TIPO = 'FACTURAS'
            D.MetodoPagoSAT, D.ImporteFactura, D.ImporteFacturaSAT, D.ImportePagado, D.ImportePagadoSAT,
            D.DiferenciaFactura, D.DiferenciaPago, D.Mensajes AS MensajesFactura, D.Errores
     FROM PagosConciliados H
-    INNER JOIN PagosConciliados_DET D ON D.NUM_DOC = H.NUM_DOC
+    INNER JOIN PagosConciliadosDET D ON D.NUM_DOC = H.NUM_DOC
     WHERE H.NUM_DOC > 0
       AND (ISNULL(CONVERT(varchar(30), @FHAINI), '') = '' OR H.FechaPago >= @FHAINI)
       AND (ISNULL(CONVERT(varchar(30), @FHAFIN), '') = '' OR H.FechaPago < DATEADD(day, 1, @FHAFIN))

@@ -3,7 +3,7 @@
 SELECT H.NUM_DOC AS Id, H.OrigenComprobante, H.NoDocumentoPago, H.Clave, H.RFC, H.RazonSocial, H.FechaPago,
        H.FormaPago, H.Moneda, H.MontoPago, H.UUIDPago, H.UUIDPagoSAT, H.FechaPagoSAT, H.MontoPagoSAT,
        H.ExisteSAT, H.DatosCorrectos, H.Notificar, H.CorreoProveedor, H.Mensajes,
-       (SELECT COUNT(*) FROM PagosConciliados_DET D WHERE D.NUM_DOC = H.NUM_DOC) AS Facturas,
+       (SELECT COUNT(*) FROM PagosConciliadosDET D WHERE D.NUM_DOC = H.NUM_DOC) AS Facturas,
        DATEDIFF(day, H.FechaPago, GETDATE()) AS DiasTranscurridos
 FROM PagosConciliados H
 WHERE H.NUM_DOC > 0

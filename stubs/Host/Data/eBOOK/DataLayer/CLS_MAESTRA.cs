@@ -1,6 +1,7 @@
 // Stand-in for the MINETRA host platform's LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.CLS_MAESTRA: finds the tables
 // of a book. One naming rule everywhere: a book's header table is named as the book, its detail table is the book's
-// name + "_DET"; a book's id is the Id of the CLS_BookInfo registered in CLS_HostRegistry under that name (0 if none).
+// name with "DET" in place of a final "ENC", or with "DET" added (gComprobanteSATENC -> gComprobanteSATDET,
+// BitacoraPaper -> BitacoraPaperDET, as AuditaNET's own code names them); a book's id is the Id of the CLS_BookInfo registered in CLS_HostRegistry under that name (0 if none).
 using System;
 using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
@@ -9,7 +10,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
 {
     public class CLS_MAESTRA
     {
-        public const string DetailSuffix = "_DET";
+        public const string DetailSuffix = "DET";
 
         public string ConnectionString { get; set; }
 
@@ -19,10 +20,11 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer
             return BookName ?? string.Empty;
         }
 
-        /// <summary>The detail table of the book: the book's name + "_DET".</summary>
+        /// <summary>The detail table of the book: its name with DET for a final ENC, or with DET added.</summary>
         public string GetDetailTableName(string BookName)
         {
-            return string.IsNullOrEmpty(BookName) ? string.Empty : BookName + DetailSuffix;
+            if (string.IsNullOrEmpty(BookName)) return string.Empty;
+            return (BookName.EndsWith("ENC") ? BookName.Substring(0, BookName.Length - 3) : BookName) + DetailSuffix;
         }
 
         /// <summary>The detail table of the registered book with this id ("" if none).</summary>
