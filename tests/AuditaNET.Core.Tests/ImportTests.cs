@@ -510,7 +510,7 @@ namespace AuditaNET.Core.Tests
                 htnComercioExt: "ComercioExteriorSAT", htnComercioExtMercancia: "ComercioExteriorMercanciaSAT", htnMercanciaDescEspecificas: "MercanciaDescripcionEspecificaSAT");
             Assert.Equal(("", 15), (error, idMaestra));
             string batch = Assert.Single(SqlHelper.Log).CommandText;
-            Assert.Contains("'1.1','','2','A1',0,'','','FOB',0,'',19.2000,2000.00,", batch);
+            Assert.Contains("'1.1','','2','A1',0,'','','FOB',0,'',19.2000,2000.00,'987654321','USA',", batch);
             Assert.Contains("'LAP-01','84713001','06',1,1500.00,1500.00,@IdComercioExt)", batch);
             Assert.Contains("'MOU-02','84716001','06',2,250.00,500.00,@IdComercioExt)", batch);
             Assert.Contains("'Lumen','LX-14','','SN0001',@IdComercioExtMercancia)", batch);

@@ -303,6 +303,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                                 break;
                                         }
                                     }
+                                    ComercioExterior.Propietario = Peopietarioinfo;
                                 }
 
                                 foreach (XmlNode Receptor in nodoHijo.GetElementsByTagName("cce11:Receptor"))
@@ -1041,6 +1042,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                                 break;
                                         }
                                     }
+                                    ComercioExterior.Propietario = Peopietarioinfo;
                                 }
 
                                 foreach (XmlNode Receptor in nodoHijo.GetElementsByTagName("cce11:Receptor"))
