@@ -208,6 +208,9 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(160m, detalle[0]["TrasladoImporte"]);
             Assert.Equal(10m, detalle[0]["RetencionImporte"]);
             Assert.Equal("43211500", detalle[2]["ClaveProdServ"]);
+            // The concept's taxes, one row each, linked to their concept.
+            Assert.Equal(new[] { "0 Traslado 002 160.00", "0 Retencion 001 10.00", "2 Traslado 002 0.00" },
+                Rows(dal, "Aud_ImpuestoProducto").Select(r => $"{r["IdDetalle"]} {r["Tipo"]} {r["Impuesto"]} {r["Importe"]}"));
 
             DataRow[] traslados = Rows(dal, "Aud_ImpuestosTraslados");
             Assert.Equal(new object[] { 0, 2 }, traslados.Select(r => r["IdComprobante"]));

@@ -276,6 +276,11 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.BusinessLayer
                 detalle.Ret_Base = Number(retencion.Base); detalle.Ret_Impuesto = retencion.Impuesto; detalle.Ret_TipoFactor = retencion.TipoFactor;
                 detalle.Ret_TasaoCuota = Number(retencion.TasaOCuota); detalle.Ret_Importe = Number(retencion.Importe);
             }
+            // Every tax of the concept, one item each (the concept's taxes by product).
+            foreach (var t in traslados)
+                detalle.Impuesto.Add(new CLS_ImpuestoProducto_Info { Tipo = "Traslado", Impuesto = t.Impuesto, TipoFactor = t.TipoFactor, TasaOCuota = t.TasaOCuota, Base = t.Base, Importe = t.Importe });
+            foreach (var r in c.Impuestos.Retenciones ?? new List<cfdv3_3.ComprobanteConceptoImpuestosRetencion>())
+                detalle.Impuesto.Add(new CLS_ImpuestoProducto_Info { Tipo = "Retencion", Impuesto = r.Impuesto, TipoFactor = r.TipoFactor, TasaOCuota = r.TasaOCuota, Base = r.Base, Importe = r.Importe });
             return detalle;
         }
 
