@@ -13,7 +13,7 @@ namespace LORVAVEX.PROCNASA.GLOBAL
         /// <summary>Connection string of the Estuder (users, menus, configuration) database.</summary>
         public static string EstuderConnectionString { get; set; } = string.Empty;
 
-        /// <summary>The licence serial of the install, as the host read it.</summary>
-        public static string LicenseSerial { get; set; } = string.Empty;
+        /// <summary>The licence serial of the install, as the host read it: a host without a licence holds the demo serial.</summary>
+        public static string LicenseSerial { get; set; } = "DEMO-0000-0000-0000";
     }
 }
