@@ -3,8 +3,6 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlPlatform
     {
-        xlMacintosh = 1,
         xlWindows = 2,
-        xlMSDOS = 3
     }
 }

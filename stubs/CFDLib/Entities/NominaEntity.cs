@@ -51,12 +51,6 @@ namespace CFDLib.Entities
             return CLS_XmlSat.FromNode<NominaEntity>(node);
         }
 
-        /// <summary>Reads a nomina:Nomina 1.1 element from its XML text.</summary>
-        public static NominaEntity Deserialize(string xml)
-        {
-            return CLS_XmlSat.FromString<NominaEntity>(xml);
-        }
-
         /// <summary>The first nomina:Nomina 1.1 element among the complements (Comprobante.Complemento.Any), or null.</summary>
         public static NominaEntity FromComplemento(IEnumerable<XmlElement> complementos)
         {

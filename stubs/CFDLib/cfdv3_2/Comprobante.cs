@@ -46,7 +46,6 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.EntityObjects.cfdv3_2
         [XmlAttribute("tipoDeComprobante")] public ComprobanteTipoDeComprobante tipoDeComprobante { get; set; }
         [XmlAttribute("metodoDePago")] public string metodoDePago { get; set; }
         [XmlAttribute("LugarExpedicion")] public string LugarExpedicion { get; set; }
-        [XmlAttribute("NumCtaPago")] public string NumCtaPago { get; set; }
 
         /// <summary>Reads a CFDI 3.2 file (XmlSerializer; throws when the file is not well-formed XML).</summary>
         public static Comprobante LoadFromFile(string fileName)

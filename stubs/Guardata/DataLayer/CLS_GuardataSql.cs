@@ -3,7 +3,6 @@
 // naming rule), literals (text quoted with quotes doubled, numbers invariant, dates ISO, out-of-range dates NULL), guarded
 // DDL (add a column / create an index only when missing) and reading a DataRow by column name.
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
@@ -74,21 +73,9 @@ namespace LORVAVEX.MINETRA.Satelites.Guardata.Core.DataLayer
             return new CLS_FieldValues(Name, FieldText(Value), type);
         }
 
-        internal static string InList(IEnumerable<string> Values)
-        {
-            return string.Join(", ", (Values ?? Enumerable.Empty<string>()).Select(Text));
-        }
-
         #endregion
 
         #region Statements
-
-        internal static string Insert(string Table, IEnumerable<KeyValuePair<string, object>> Values)
-        {
-            List<KeyValuePair<string, object>> list = Values.Where(v => !string.IsNullOrEmpty(v.Key)).ToList();
-            return string.Format("INSERT INTO {0} ({1}) VALUES ({2});", Table,
-                string.Join(", ", list.Select(v => "[" + v.Key + "]")), string.Join(", ", list.Select(v => Value(v.Value))));
-        }
 
         internal static string AddColumns(string Table, params string[] ColumnDefinitions)
         {

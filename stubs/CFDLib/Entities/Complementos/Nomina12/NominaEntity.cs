@@ -48,12 +48,6 @@ namespace CFDLib.Entities.Complementos.Nomina12
             return CLS_XmlSat.FromNode<NominaEntity>(node);
         }
 
-        /// <summary>Reads a nomina12:Nomina element from its XML text.</summary>
-        public static NominaEntity Deserialize(string xml)
-        {
-            return CLS_XmlSat.FromString<NominaEntity>(xml);
-        }
-
         /// <summary>Every nomina12:Nomina element among the complements (Comprobante.Complemento.Any), in file order;
         /// an empty list when there is none.</summary>
         public static List<NominaEntity> FromComplemento(IEnumerable<XmlElement> complementos)

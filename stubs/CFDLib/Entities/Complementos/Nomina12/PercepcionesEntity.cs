@@ -18,8 +18,6 @@ namespace CFDLib.Entities.Complementos.Nomina12
 
         [XmlElement("Percepcion")] public List<PercepcionEntity> Percepcion { get; set; }
         [XmlAttribute("TotalSueldos")] public decimal TotalSueldos { get; set; }
-        [XmlAttribute("TotalSeparacionIndemnizacion")] public decimal TotalSeparacionIndemnizacion { get; set; }
-        [XmlAttribute("TotalJubilacionPensionRetiro")] public decimal TotalJubilacionPensionRetiro { get; set; }
         [XmlAttribute("TotalGravado")] public decimal TotalGravado { get; set; }
         [XmlAttribute("TotalExento")] public decimal TotalExento { get; set; }
 
