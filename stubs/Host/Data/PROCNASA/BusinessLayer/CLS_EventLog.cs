@@ -1,5 +1,4 @@
-// Stand-in for the MINETRA host platform's LORVAVEX.PROCNASA.BusinessLayer.CLS_EventLog: keeps each line in memory
-// (Entries, for tests and the host example) and writes it to Trace.
+// Stand-in for the MINETRA host platform's LORVAVEX.PROCNASA.BusinessLayer.CLS_EventLog: writes each line to Trace.
 using System;
 using System.Diagnostics;
 
