@@ -1,5 +1,3 @@
-using System;
-
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
     /// <summary>
@@ -47,43 +45,5 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             public const string TotalImporteExento = "TotalImporteExento";
             public const string Prenomina = "Prenomina";
         }
-
-        public int IdCFDI { get; set; }
-        public bool Satcancelado { get; set; }
-        public string TipoNomina { get; set; }
-        public string UUID { get; set; }
-        public DateTime FechaTimbrado { get; set; }
-        public DateTime FechaPago { get; set; }
-        public DateTime FechaInicioPago { get; set; }
-        public DateTime FechaFinalPago { get; set; }
-        public string Antiguedad { get; set; }
-        public DateTime Fecha { get; set; }
-        public int NumeroPago { get; set; }
-        public string Cuenta { get; set; }
-        public string UnidadPago { get; set; }
-        public decimal DiasPagados { get; set; }
-        public decimal HorasPagadas { get; set; }
-        public string TipoPago { get; set; }
-        public string NombreBanco { get; set; }
-        public string RFCBanco { get; set; }
-        public string ClabeBanco { get; set; }
-        public string Departamento { get; set; }
-        public decimal TotalDeduccionesGravado { get; set; }
-        public decimal TotalDeduccionesExento { get; set; }
-        public decimal TotalPercepcionesGravado { get; set; }
-        public decimal TotalPercepcionesExento { get; set; }
-        public decimal OtrosPagosTimbradoNomina { get; set; }
-        public decimal TotalSueldos { get; set; }
-        public decimal SubsidioCausado { get; set; }
-        public decimal TotalSeparacionIndemnizacion { get; set; }
-        public decimal MontoPagarIndeminazacion { get; set; }
-        public decimal ServicioPensionAlim { get; set; }
-        public decimal Retenciones { get; set; }
-        public decimal HorasExtras { get; set; }
-        public decimal CargasSociales { get; set; }
-        public decimal OtrosPagos { get; set; }
-        public decimal TotalImporteGravado { get; set; }
-        public decimal TotalImporteExento { get; set; }
-        public bool Prenomina { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 {
     /// <summary>
@@ -40,34 +38,5 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             public const string NombreTercero = "NombreTercero";
             public const string RegimenContratacionId = "RegimenContratacionId";
         }
-
-        public int IdConfiguracion { get; set; }
-        public int TrabajadorId { get; set; }
-        public string Usuario { get; set; }
-        public string NumeroEmpleado { get; set; }
-        public string RFC { get; set; }
-        public string CURP { get; set; }
-        public string Nombre { get; set; }
-        public int IdTipoContratoSATCXC { get; set; }
-        public int IdTipoJornadaSATCXC { get; set; }
-        public int IdTipoRegimenSATCXC { get; set; }
-        public int IdPuestoSATCXC { get; set; }
-        public string Cuentabancaria { get; set; }
-        public string Departamento { get; set; }
-        public string Domicilio { get; set; }
-        public string EntidadFederativa { get; set; }
-        public string Pais { get; set; }
-        public string Banco { get; set; }
-        public DateTime FechaNacimiento { get; set; }
-        public DateTime FechaAltaLaboral { get; set; }
-        public string Email { get; set; }
-        public string Telefono { get; set; }
-        public int EstadoId { get; set; }
-        public bool EsSindicalizado { get; set; }
-        public int RiesgoPuestoId { get; set; }
-        public bool PorTercero { get; set; }
-        public string RfcTercero { get; set; }
-        public string NombreTercero { get; set; }
-        public int RegimenContratacionId { get; set; }
     }
 }

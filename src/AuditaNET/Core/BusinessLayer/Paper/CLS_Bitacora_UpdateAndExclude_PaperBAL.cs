@@ -36,14 +36,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper
         private CLS_Bitacora_UpdateAndExclude_PaperDAL m_BitacoraDAL = new CLS_Bitacora_UpdateAndExclude_PaperDAL();
         #endregion
 
-        #region Propiedades
-        public string ConnectionString
-        {
-            set { m_BitacoraDAL.ConnectionString = value; }
-            get { return m_BitacoraDAL.ConnectionString; }
-        }
-        #endregion
-
         #region Scripts de Reportes
 
         /// <summary>

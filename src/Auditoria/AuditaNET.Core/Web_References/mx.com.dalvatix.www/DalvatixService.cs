@@ -106,8 +106,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69ExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public Articulo69response Result { get { this.RaiseExceptionIfNecessary(); return ((Articulo69response)(this.results[0])); } }
     }
 
     /// <remarks/>
@@ -118,8 +116,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69BExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public Articulo69Bresponse Result { get { this.RaiseExceptionIfNecessary(); return ((Articulo69Bresponse)(this.results[0])); } }
     }
 
     /// <remarks/>
@@ -130,8 +126,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal HelloWorldCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public string Result { get { this.RaiseExceptionIfNecessary(); return ((string)(this.results[0])); } }
     }
 
     /// <remarks/>
@@ -142,8 +136,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal CertificateIsValidCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -154,8 +146,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ExistRequestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -166,8 +156,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal FoliosIsValidCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -178,8 +166,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetCFDIsXFechasCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -190,8 +176,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetComprobantePDFCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -202,8 +186,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetFull69BCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -214,8 +196,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetFull69CompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -226,8 +206,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetHistorialArticulo69BExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -238,8 +216,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetHistorialArticulo69ExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -250,8 +226,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetReportInfoCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -262,8 +236,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal GetStatusForRequestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -274,8 +246,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ImportXMLCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -286,8 +256,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal UploadRPTFileCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -298,8 +266,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69BByListExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -310,8 +276,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69BCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -322,8 +286,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69ByDTCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -334,8 +296,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69ByListExCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -346,8 +306,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateArticulo69CompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -358,8 +316,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateSATRequirementsDetalladoCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -370,8 +326,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateSATRequirementsWebServiceCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -382,8 +336,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateStringXMLSATRequirementsWebServiceB64CompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     /// <remarks/>
@@ -394,8 +346,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.mx.com.dalvatix.www
     {
         private object[] results;
         internal ValidateStringXMLSATRequirementsWebServiceCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
-        /// <remarks/>
-        public object Result { get { this.RaiseExceptionIfNecessary(); return this.results[0]; } }
     }
 
     #endregion
