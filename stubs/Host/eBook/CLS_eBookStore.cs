@@ -22,6 +22,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook
         /// <summary>Copies every public read/write property of T from one entity to another.</summary>
         internal static void CopyInto<T>(T from, T to) where T : class
         {
+            if (from == null || to == null || ReferenceEquals(from, to)) return;
             foreach (PropertyInfo p in typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public))
                 if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)
                     p.SetValue(to, p.GetValue(from));

@@ -3,6 +3,7 @@
 // image). The one configuration is kept in CLS_HostRegistry under "ClientConfiguration"; GetConfig answers a copy and
 // Save writes it back, as reading and writing the host's configuration record would.
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
+using LORVAVEX.MINETRA.CoreFoundation.eBook;
 
 namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
 {
@@ -19,14 +20,14 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer
         public CLS_EstuderConfigurationInfo GetConfig()
         {
             CLS_EstuderConfigurationInfo copy = new CLS_EstuderConfigurationInfo();
-            CLS_EstuderStore.CopyInto(Stored(), copy);
+            CLS_eBookStore.CopyInto(Stored(), copy);
             return copy;
         }
 
         /// <summary>Keeps the given values as the client configuration.</summary>
         public void Save(CLS_EstuderConfigurationInfo config)
         {
-            CLS_EstuderStore.CopyInto(config, Stored());
+            CLS_eBookStore.CopyInto(config, Stored());
         }
 
         /// <summary>The menu option the client runs at start (0: none).</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the MINETRA host platform's LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects.CLS_SubSet: the host's
 // subsets (grids over a report or a book). A subset is kept in CLS_HostRegistry as a CLS_SubsetInfo under its Code.
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBook;
 
 namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects
 {
@@ -26,7 +27,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects
             }
 
             int id = stored.Id;
-            CLS_EstuderStore.CopyInto(Subset, stored);
+            CLS_eBookStore.CopyInto(Subset, stored);
             stored.Id = id;
             return id;
         }
