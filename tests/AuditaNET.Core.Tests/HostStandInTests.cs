@@ -13,7 +13,7 @@ namespace AuditaNET.Core.Tests
     public class HostStandInTests : TestBase
     {
         [Fact]
-        public void FielTemporal_Save_InsertsNewAndUpdatesExisting()
+        public void FielTemporal_SaveInsertsNewAndUpdatesExisting_GetFIELInfoReadsTheLastRowOrNothing()
         {
             var bal = new CLS_FielTemporal_BAL();
             var fiel = new CLS_FielTemporalInfo { RutaCertificado = "c:\\fiel\\a.cer", RutaKey = "c:\\fiel\\a.key", RFC = "", ClavePrivada = "se'creta" };
@@ -33,19 +33,13 @@ namespace AuditaNET.Core.Tests
             var update = Assert.Single(Sent("UPDATE"));
             Assert.Contains("AAA010101AAA", update.CommandText);
             Assert.Contains("NUM_DOC = " + id, update.CommandText);
-        }
 
-        [Fact]
-        public void FielTemporal_GetFIELInfo_ReadsTheLastRowOrNothing()
-        {
-            var bal = new CLS_FielTemporal_BAL();
             Assert.Null(bal.GetFIELInfo());
-
             LORVAVEX.PROCNASA.DataAccess.SqlHelper.QueueResult("Aud_FielTemporal",
                 Table(new[] { "Num_Doc", "RutaCertificado", "RutaKey", "ClavePrivada", "RFC" }, new object[] { 7, "a.cer", "a.key", "x", "AAA010101AAA" }));
-            var fiel = bal.GetFIELInfo();
-            Assert.Equal(7, fiel.Id);
-            Assert.Equal("AAA010101AAA", fiel.RFC);
+            var read = bal.GetFIELInfo();
+            Assert.Equal(7, read.Id);
+            Assert.Equal("AAA010101AAA", read.RFC);
         }
 
         [Fact]

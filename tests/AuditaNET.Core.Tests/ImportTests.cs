@@ -108,8 +108,19 @@ namespace AuditaNET.Core.Tests
         #region 2.2 Import one CFDI file
 
         [Fact]
-        public void ImportComprobante_SendsOneBatchWithWhatTheFileHolds()
+        public void ImportComprobante_SendsOneBatchWithWhatTheFileHolds_SkipsANonCfdi_ReportsOneItCannotRead()
         {
+            var skipped = Table(new[] { "Resultado" }, new object[] { "" }).Rows[0];
+            Import(Data("import/noescfdi.xml"), skipped);
+            Assert.Empty(SqlHelper.Log);
+            Assert.Equal("", skipped["Resultado"]);
+
+            string fake = Path.Combine(TempDir, "fake.xml");
+            File.WriteAllText(fake, "<Comprobante version=\"3.2\"><Complemento><TimbreFiscalDigital UUID=\"" + Uuid + "\"/></Complemento></Comprobante>");
+            Import(fake, skipped);
+            Assert.Empty(SqlHelper.Log);
+            Assert.Contains("XML", (string)skipped["Resultado"]);
+
             QueueConfig("Fecha de Facturación");
             var result = Table(new[] { "Resultado" }, new object[] { "" }).Rows[0];
             Import(Data("import/factura33.xml"), result);
@@ -128,25 +139,9 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
-        public void ImportComprobante_SkipsAFileThatIsNotACfdiAndReportsOneItCannotRead()
-        {
-            var result = Table(new[] { "Resultado" }, new object[] { "" }).Rows[0];
-            Import(Data("import/noescfdi.xml"), result);
-            Assert.Empty(SqlHelper.Log);
-            Assert.Equal("", result["Resultado"]);
-
-            string fake = Path.Combine(TempDir, "fake.xml");
-            File.WriteAllText(fake, "<Comprobante version=\"3.2\"><Complemento><TimbreFiscalDigital UUID=\"" + Uuid + "\"/></Complemento></Comprobante>");
-            Import(fake, result);
-            Assert.Empty(SqlHelper.Log);
-            Assert.Contains("XML", (string)result["Resultado"]);
-        }
-
-        [Fact]
         public void ImportComprobante_SavesThePayrollReceiptAndLinksIt()
         {
             QueueConfig("Fecha de Facturación");
-            CLS_HostRegistry.Add("gComprobanteSATENC", new CLS_BookInfo { Id = 31, Name = "gComprobanteSATENC" });
             Import(Data("import/nomina33.xml"));
             const string uuid = "2A3B4C5D-6E7F-4809-9A1B-2C3D4E5F6A7B", clave = "PEPJ800101AB11202019030120190315" + "2A3B4C5D6E7F48099A1B2C3D4E5F6A7BPagodenómina";
 
@@ -155,11 +150,9 @@ namespace AuditaNET.Core.Tests
             Assert.Contains("'" + clave + "', 'N15'", recibo);
             Assert.Contains("5000.00, 4400.00", recibo);
             Assert.Equal(2, Sent("INSERT INTO gRecibosSATDET").Length);
-            string link = Assert.Single(Sent("UPDATE gRecibosSAT SET")).CommandText;
-            Assert.Contains("COMPROBANTEBOOKIDSAT=31", link);
+            string link = Assert.Single(Sent("UPDATE gRecibosSAT SET")).CommandText; // the link itself: PayrollTests
             Assert.Contains("UUIDSAT='" + uuid + "'", link);
             Assert.Contains("CLAVENOMINASAT='" + clave + "'", link);
-            Assert.Contains("UPDATE gMaestraSAT SET ClaveNominaSAT='" + clave + "' WHERE UUIDSAT='" + uuid + "'", link);
         }
 
         #endregion

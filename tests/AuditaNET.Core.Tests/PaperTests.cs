@@ -164,7 +164,7 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
-        public void ConvertToDataTable_ReadsTheHeaderAndTheRowsUpToTheFirstBlankOne()
+        public void ConvertToDataTable_ReadsUpToTheFirstBlankRow_CargarExcelAnswersNothingUnderMono()
         {
             string path = Path.Combine(TempDir, "pagos.xlsx");
             using (var book = new XLWorkbook())
@@ -185,17 +185,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("1160.5", table.Rows[0]["CfdiMontoTotal"]);
             Assert.Equal("AR", table.Rows[1]["DocumentCode"]);
             Assert.Equal(0, new CLS_Paper_BAL().ConvertToDataTable(Path.Combine(TempDir, "no.xlsx")).Columns.Count);
-        }
 
-        [Fact]
-        public void CargarExcel_UnderMono_OleDbIsNotImplemented_TheJobShowsItsMessageAndAnswersNothing()
-        {
-            string path = Path.Combine(TempDir, "pagos.xlsx");
-            using (var book = new XLWorkbook())
-            {
-                book.AddWorksheet("Pagos").Cell("A1").Value = "DocumentCode";
-                book.SaveAs(path);
-            }
             string shown = null;
             var closer = new Timer { Interval = 100 };
             closer.Tick += (s, e) =>
@@ -211,7 +201,7 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
-        public void MoverArchivos_MovesIntoTheDayFolderOfItsType_ReplacingAnEarlierCopy()
+        public void MoverArchivos_MovesIntoTheDayFolderOfItsType_GuardarBitacoraLogsIt()
         {
             string input = Directory.CreateDirectory(Path.Combine(TempDir, "in")).FullName;
             string output = Path.Combine(TempDir, "out");
@@ -231,11 +221,7 @@ namespace AuditaNET.Core.Tests
             Assert.Empty(Directory.GetFiles(input));
             Assert.Empty(Directory.GetFiles(Path.Combine(output, "Errores_" + day)));
             Assert.Equal(3, Directory.GetDirectories(output).Length);
-        }
 
-        [Fact]
-        public void GuardarBitacora_WritesTheSatBitacoraRecordWithTheValuesGiven()
-        {
             new CLS_Paper_BAL().GuardarBitacora("pagos", "/srv/paper/pagos.txt", "SAP", "Importación", "3 registros importados");
 
             var log = Fields(Single("INSERT INTO gBitacoraSAT"));
