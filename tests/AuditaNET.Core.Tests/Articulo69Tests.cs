@@ -22,7 +22,6 @@ namespace AuditaNET.Core.Tests
     public class Articulo69Tests : TestBase, IDisposable
     {
         private readonly Dictionary<string, object> changedSettings = new Dictionary<string, object>();
-        private readonly string oldDirectory = Environment.CurrentDirectory;
 
         public Articulo69Tests()
         {
@@ -31,7 +30,6 @@ namespace AuditaNET.Core.Tests
 
         void IDisposable.Dispose()
         {
-            Environment.CurrentDirectory = oldDirectory;
             foreach (var setting in changedSettings) SetSetting(setting.Key, setting.Value);
             Dispose();
         }

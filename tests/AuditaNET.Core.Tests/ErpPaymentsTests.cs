@@ -11,6 +11,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.ERP;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.PROCNASA.GLOBAL;
 using Xunit;
+using static AuditaNET.Core.Tests.PaperHost;
 
 namespace AuditaNET.Core.Tests
 {
@@ -32,14 +33,6 @@ namespace AuditaNET.Core.Tests
             }
         }
 
-        private static void InDir(string dir, Action action)
-        {
-            string current = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = dir;
-            try { action(); }
-            finally { Environment.CurrentDirectory = current; }
-        }
-
         [Fact]
         public void ConfigERP_FillDefaultDatabase_SavesDefaults_MakesFolders_AndLinksSixTemplates()
         {
@@ -48,7 +41,7 @@ namespace AuditaNET.Core.Tests
             SqlHelper.QueueResult("eCompany", Table(new[] { "RFC", "RazonSocial" }, new object[] { "EMP010101AAA", "Empresa Demo" }));
             SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(new[] { "NUM_DOC" }, new object[] { "7" }));
             CLS_ConfigERPInfo config = null;
-            InDir(TempDir, () => config = bal.FillDefaultDatabase());
+            InFolder(TempDir, () => config = bal.FillDefaultDatabase());
 
             foreach (string folder in new[] { "Archivos TXT", "Importados Exitosamente", "Importados con Errores" })
                 Assert.True(Directory.Exists(Path.Combine(TempDir, "Pagos ERP", folder)), folder);
@@ -123,7 +116,7 @@ namespace AuditaNET.Core.Tests
             rows.Rows[2]["FechaPago"] = "no es fecha"; rows.Rows[2]["TipoCambio"] = "uno";
 
             Exception error = null;
-            InDir(TempDir, () => error = Record.Exception(() => bal.ImportBulkERP(rows)));
+            InFolder(TempDir, () => error = Record.Exception(() => bal.ImportBulkERP(rows)));
 
             string[] deletes = Sent("DELETE FROM PagosERP").Select(e => e.CommandText).ToArray();
             Assert.Equal(2, deletes.Length);
@@ -392,7 +385,7 @@ namespace AuditaNET.Core.Tests
             Assert.Contains("FROM PagosERP ERP" + Environment.NewLine + "LEFT OUTER JOIN PagosConciliadosDET FACTURA ON FACTURA.IdPagoERP = ERP.NUM_DOC", verificar);
 
             SqlHelper.ClearLog();
-            InDir(TempDir, () => bal.DeleteByNoDocumentoPago("'D1','D2'"));
+            InFolder(TempDir, () => bal.DeleteByNoDocumentoPago("'D1','D2'"));
             bal.DeleteNoDocumentoPago("2024-01-01", "2024-01-31", "P'");
             Assert.Equal("'D1','D2'", File.ReadAllText(Path.Combine(TempDir, "DeletePagos.txt")));
             Assert.Equal("DELETE DET FROM PagosConciliadosDET DET INNER JOIN PagosConciliados ENC ON ENC.NUM_DOC = DET.NUM_DOC WHERE ENC.NoDocumentoPago IN('D1','D2');", SqlHelper.Log[0].CommandText);

@@ -342,13 +342,8 @@ namespace AuditaNET.Core.Tests
             SqlHelper.QueueScalar("select XmlSAT from gMaestraSAT where UUIDSAT = '7E8F9A0B", File.ReadAllText(Data("import/servicio33.xml")));
             SqlHelper.QueueScalar("Enc.IdgMaestraSAT = 41 and Det.noIdentificacion = '' and Det.Descripcion = 'Personal de limpieza'", 801);
             var dal = new CLS_ImpuestoProductoDAL { CallBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack() };
-            string cwd = Environment.CurrentDirectory;
-            try
-            {
-                Environment.CurrentDirectory = TempDir;
-                dal.GuardaImpuestosDeLosProductos(Table(new[] { "uuidsat", "NUM_DOC" }, new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }), 100);
-            }
-            finally { Environment.CurrentDirectory = cwd; }
+            PaperHost.InFolder(TempDir, () =>
+                dal.GuardaImpuestosDeLosProductos(Table(new[] { "uuidsat", "NUM_DOC" }, new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }), 100));
 
             Assert.Equal(new[] { "300 801 Traslado 002 Tasa 0.160000 1000.00 160.00 57", "301 801 Retencion 002 Tasa 0.060000 1000.00 60.00 57" },
                 staged.Rows.Cast<DataRow>().Select(r => string.Join(" ", new[] { "Num_Doc", "IdDetalle", "Tipo", "Impuesto", "TipoFactor", "TasaOCuota", "Base", "Importe", "CVE_BLOQ" }.Select(c => r[c]))));

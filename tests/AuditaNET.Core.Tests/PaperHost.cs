@@ -8,8 +8,8 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 
 namespace AuditaNET.Core.Tests
 {
-    /// <summary>Small fixtures of the Paper, configuration and catalogue tests: the host's book install, a working
-    /// folder, and the column values of a statement built by the book functions.</summary>
+    /// <summary>Small shared fixtures: the host's book install, a working folder, and the column values of a statement
+    /// built by the book functions.</summary>
     internal class PaperHost : CLS_AssemblyStructure
     {
         private readonly List<CLS_BookStructure> books;
