@@ -354,6 +354,25 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
+        public void GuardaImpuestosDeLosProductosMismoDetalle_PassesAConceptOffItsDetailRowAndSendsTheInserts()
+        {
+            string concepto = "<cfdi:Concepto ClaveProdServ=\"80111604\"";
+            string xml = File.ReadAllText(Data("import/servicio33.xml"));
+            int start = xml.IndexOf(concepto), end = xml.IndexOf("</cfdi:Conceptos>");
+            xml = xml.Insert(end, xml.Substring(start, end - start).Replace(concepto, concepto + " NoIdentificacion=\"LIM-2\""));
+            SqlHelper.QueueScalar("select XmlSAT from gMaestraSAT where UUIDSAT = '7E8F9A0B", xml);
+            SqlHelper.QueueScalar("where idgMaestraSAT = 41", 801);
+            SqlHelper.QueueResult("WHERE NUM_DOC = 801", Table(new[] { "Iddet", "noIdentificacion" }, new object[] { "901", "Sin clasificar" }, new object[] { "902", "LIM-2" }));
+            var dal = new CLS_ImpuestoProductoDAL { CallBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack() };
+            dal.GuardaImpuestosDeLosProductosMismoDetalle(Table(new[] { "uuid", "NUM_DOC" }, new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }), 100);
+
+            Assert.Single(Sent("delete Aud_ImpuestoProducto where idDetalle = 902"));
+            string script = Assert.Single(Sent("insert into Aud_ImpuestoProducto")).CommandText;
+            Assert.Contains("values(@NextFolio, 902, 'Traslado', '002', 'Tasa', 0.160000, 1000.00, 160.00);", script);
+            Assert.Contains("values(@NextFolio, 902, 'Retencion', '002', 'Tasa', 0.060000, 1000.00, 60.00);", script);
+        }
+
+        [Fact]
         public void LookUps_AnswerFromTheRowsTheDatabaseHolds()
         {
             var bal = new CLS_gMaestraSAT_BAL();
@@ -502,6 +521,7 @@ namespace AuditaNET.Core.Tests
             Assert.Contains("'LAP-01','84713001','06',1,1500.00,1500.00,@IdComercioExt)", batch);
             Assert.Contains("'MOU-02','84716001','06',2,250.00,500.00,@IdComercioExt)", batch);
             Assert.Contains("'Lumen','LX-14','','SN0001',@IdComercioExtMercancia)", batch);
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(batch, "@IdMercanciaDescEspecifica = FOL_ACT[^\\n]*\\n *Insert into MercanciaDescripcionEspecificaSAT").Count);
 
             var sinMercancias = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.ComercioExterior.CLS_ComercioExteriorSATInfo { Version = "1.1", Incoterm = "CIF" };
             string sql = dal.BuildComplementoComercioExterior(new[] { sinMercancias }.ToList(), "ComercioExteriorSAT", "ComercioExteriorMercanciaSAT", "MercanciaDescripcionEspecificaSAT");

@@ -104,10 +104,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 
                                 if (Mercancia.DescripcionesEspecificas.Count > 0)
                                 {
-                                    queryStrMercancia.AppendLine("select @BookId_MercanciaDescEspecifica = cve_bloq, @IdMercanciaDescEspecifica = FOL_ACT from dbconf_bloq where des_bloq = 'MercanciaDescripcionEspecificaSAT' and estatus = 'A';");
 
                                     foreach (CLS_DescipcionEspecificaSATInfo DescripcionEspecifica in Mercancia.DescripcionesEspecificas)
                                     {
+                                        queryStrMercancia.AppendLine("select @BookId_MercanciaDescEspecifica = cve_bloq, @IdMercanciaDescEspecifica = FOL_ACT from dbconf_bloq where des_bloq = 'MercanciaDescripcionEspecificaSAT' and estatus = 'A';");
                                         queryStrMercancia.Append("Insert into " + MercanciaDescEspecificaTableName + "(CVE_BLOQ,  NUM_DOC, FHA_ALTA, USUARIO, CONT_ENC,");
                                         queryStrMercancia.AppendLine("" + Des.Marca + "," + Des.Modelo + "," + Des.SubModelo + "," + Des.NumeroSerie + "," + Des.OperacionId + ") ");
                                         queryStrMercancia.Append(" values(@BookId_MercanciaDescEspecifica, @IdMercanciaDescEspecifica,getdate(),'" + EscapeSql(gUsuario.Iniciales) + "',1,");

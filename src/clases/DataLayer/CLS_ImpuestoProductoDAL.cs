@@ -259,7 +259,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                                 if (Concepto.Impuestos.Traslados.Count <= 0 && Concepto.Impuestos.Retenciones.Count <= 0) continue;
                                 if (string.Compare(Concepto.NoIdentificacion, MasterCBL.dtDet.Rows[j]["noIdentificacion"].ToString().Trim(), true) != 0)
                                 {
-                                    i++;
+                                    j++;
                                     continue;
                                 }
                                 int IdDet = 0;
