@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using ClosedXML.Excel;
 using Dalvatix.Services;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
@@ -419,6 +420,29 @@ namespace AuditaNET.Core.Tests
             Assert.Empty(CLS_Email.SentMessages);
             Assert.Empty(Sent("#Articulo69"));
             Assert.False(Directory.Exists(Path.Combine(TempDir, "Temp")));
+        }
+
+        [Fact]
+        public void Articulo69B_ExportarExcel_WritesOneSheetPerTable()
+        {
+            var data = new DataSet();
+            DataTable definitivos = data.Tables.Add("Definitivos");
+            definitivos.Columns.Add("RFC");
+            definitivos.Columns.Add("RazonSocial");
+            definitivos.Rows.Add("AAA010101AAA", "Proveedor Uno");
+            data.Tables.Add("Vacia").Columns.Add("RFC");
+
+            MethodInfo export = typeof(CLS_Articulo69B_BAL).GetMethod("ExportarExcel", BindingFlags.NonPublic | BindingFlags.Instance);
+            bool written = (bool)export.Invoke(new CLS_Articulo69B_BAL(), new object[] { data, TempDir, "Resultado" });
+
+            Assert.True(written);
+            using (var book = new XLWorkbook(new FileStream(Path.Combine(TempDir, "Resultado.xls"), FileMode.Open, FileAccess.Read)))
+            {
+                Assert.Equal("Definitivos", book.Worksheet(1).Name);
+                Assert.Equal("Vacia", book.Worksheet(2).Name);
+                Assert.Equal(new[] { "RFC", "AAA010101AAA" }, new[] { book.Worksheet(1).Cell("A1").GetString(), book.Worksheet(1).Cell("A2").GetString() });
+                Assert.Equal("Proveedor Uno", book.Worksheet(1).Cell("B2").GetString());
+            }
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using static AuditaNET.Core.Tests.PaperHost;
 
 namespace AuditaNET.Core.Tests
 {
-    /// <summary>Section 14: the general configuration (SATBrowserConfig), branches and series.</summary>
+    /// <summary>Section 14: the general configuration (SATBrowserConfig), branches and series, the temporary FIEL.</summary>
     public class ConfiguracionTests : TestBase
     {
         private static readonly string[] ConfigColumns =
@@ -130,6 +130,36 @@ namespace AuditaNET.Core.Tests
             Assert.True(serie.Active);
             Assert.False(serie.OmitirFactura);
             Assert.Equal(4, serie.BookId);
+        }
+
+        [Fact]
+        public void FielTemporal_SaveInsertsNewAndUpdatesExisting_GetFIELInfoReadsTheLastRowOrNothing()
+        {
+            var bal = new CLS_FielTemporal_BAL();
+            var fiel = new CLS_FielTemporalInfo { RutaCertificado = "c:\\fiel\\a.cer", RutaKey = "c:\\fiel\\a.key", RFC = "", ClavePrivada = "se'creta" };
+
+            int id = bal.Save(fiel);
+
+            Assert.True(id > 0);
+            var insert = Assert.Single(Sent("INSERT INTO"));
+            Assert.Contains("Aud_FielTemporal", insert.CommandText);
+            Assert.Contains("c:\\fiel\\a.cer", insert.CommandText);
+            Assert.Contains("se''creta", insert.CommandText);
+            Assert.Equal(Conn, insert.ConnectionString);
+
+            fiel.Id = id;
+            fiel.RFC = "AAA010101AAA";
+            bal.Save(fiel);
+            var update = Assert.Single(Sent("UPDATE"));
+            Assert.Contains("AAA010101AAA", update.CommandText);
+            Assert.Contains("NUM_DOC = " + id, update.CommandText);
+
+            Assert.Null(bal.GetFIELInfo());
+            SqlHelper.QueueResult("Aud_FielTemporal",
+                Table(new[] { "Num_Doc", "RutaCertificado", "RutaKey", "ClavePrivada", "RFC" }, new object[] { 7, "a.cer", "a.key", "x", "AAA010101AAA" }));
+            var read = bal.GetFIELInfo();
+            Assert.Equal(7, read.Id);
+            Assert.Equal("AAA010101AAA", read.RFC);
         }
     }
 }

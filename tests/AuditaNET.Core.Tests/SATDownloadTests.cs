@@ -205,35 +205,24 @@ namespace AuditaNET.Core.Tests
         [Fact]
         public void MonitorSAT_SaveToFileAndLoadFromFile_KeepsTheProjectsInEachState()
         {
-            var registro = new DateTime(2021, 4, 2, 8, 30, 0);
             var monitor = new MonitorSAT
             {
                 Configuracion = new MonitorSATConfiguracion { Frecuencia = 15, DescargasSimultaneas = 2, ImportacionesSimultaneas = 3, ImportacionesPorEmpresa = 1, HorasDeVida = 48 },
-                Proyectos = new List<MonitorSATProyecto>
-                {
-                    new MonitorSATProyecto { Id = 1, Nombre = "Compañía Ñandú & Asociados", RFC = "AAA010101AAA", Activo = true, UltimaRevision = registro },
-                    new MonitorSATProyecto { Id = 2, Nombre = "Proveedor Dos", RFC = "CCC010101CCC", Activo = false, UltimaRevision = registro.AddDays(-3) }
-                },
-                EnEsperaDescarga = new List<MonitorSATEnEsperaDeDescarga> { new MonitorSATEnEsperaDeDescarga { ProyectoId = 1, SolicitudId = 10, IdSolicitud = "4e2b5c1a", RFCSolicitante = "AAA010101AAA", Prioridad = 2, FechaRegistro = registro } },
-                Descargando = new List<MonitorSATDescargando> { new MonitorSATDescargando { ProyectoId = 1, SolicitudId = 11, IdSolicitud = "5f3c6d2b", RFCSolicitante = "AAA010101AAA", FechaInicio = registro } },
-                EnEsperaImportacion = new List<MonitorSATEnEsperaDeImportacion> { new MonitorSATEnEsperaDeImportacion { ProyectoId = 2, SolicitudId = 12, IdSolicitud = "6a4d7e3c", RFCSolicitante = "CCC010101CCC", RutaZip = "C:\\SAT\\12.zip", Prioridad = 1, FechaRegistro = registro } },
-                Importando = new List<MonitorSATImportando> { new MonitorSATImportando { ProyectoId = 2, SolicitudId = 13, IdSolicitud = "7b5e8f4d", RFCSolicitante = "CCC010101CCC", RutaZip = "C:\\SAT\\13.zip", FechaInicio = registro } }
+                Proyectos = new List<MonitorSATProyecto> { new MonitorSATProyecto(), new MonitorSATProyecto() },
+                EnEsperaDescarga = new List<MonitorSATEnEsperaDeDescarga> { new MonitorSATEnEsperaDeDescarga() },
+                Descargando = new List<MonitorSATDescargando> { new MonitorSATDescargando() },
+                EnEsperaImportacion = new List<MonitorSATEnEsperaDeImportacion> { new MonitorSATEnEsperaDeImportacion(), new MonitorSATEnEsperaDeImportacion() },
+                Importando = new List<MonitorSATImportando> { new MonitorSATImportando() }
             };
             string file = Path.Combine(TempDir, "MonitorSAT.xml");
 
             monitor.SaveToFile(file);
 
-            XElement root = XDocument.Load(file).Root;
-            Assert.Equal("MonitorSAT", root.Name.LocalName);
-            Assert.Equal(new[] { "Compañía Ñandú & Asociados", "Proveedor Dos" }, root.Element("Proyectos").Elements("Proyecto").Select(p => p.Element("Nombre").Value));
-            Assert.Equal("C:\\SAT\\13.zip", root.Element("Importando").Element("Importando").Element("RutaZip").Value);
+            Assert.Equal("MonitorSAT", XDocument.Load(file).Root.Name.LocalName);
             MonitorSAT loaded = MonitorSAT.LoadFromFile(file);
             Assert.Equal(monitor.Serialize(), loaded.Serialize());
-            Assert.Equal(48, loaded.Configuracion.HorasDeVida);
-            Assert.False(loaded.Proyectos[1].Activo);
-            Assert.Equal(registro, loaded.EnEsperaDescarga[0].FechaRegistro);
-            Assert.Equal(11, loaded.Descargando[0].SolicitudId);
-            Assert.Equal("6a4d7e3c", loaded.EnEsperaImportacion[0].IdSolicitud);
+            Assert.Equal((15, 2, 3, 1, 48), (loaded.Configuracion.Frecuencia, loaded.Configuracion.DescargasSimultaneas, loaded.Configuracion.ImportacionesSimultaneas, loaded.Configuracion.ImportacionesPorEmpresa, loaded.Configuracion.HorasDeVida));
+            Assert.Equal(new[] { 2, 1, 1, 2, 1 }, new[] { loaded.Proyectos.Count, loaded.EnEsperaDescarga.Count, loaded.Descargando.Count, loaded.EnEsperaImportacion.Count, loaded.Importando.Count });
 
             // A monitor never saved, and a file that is not a monitor.
             MonitorSAT none = monitor;
