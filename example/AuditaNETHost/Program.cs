@@ -44,8 +44,10 @@ namespace AuditaNETHost
             // A fresh ERP configuration book: empty when the install looks, then the row the install saved.
             SqlHelper.QueueResult("FROM ConfigERP WHERE", new DataTable());
             DataTable configErp = new DataTable();
-            configErp.Columns.Add("NUM_DOC", typeof(int));
-            configErp.Rows.Add(1);
+            foreach (string column in "NUM_DOC TxtPath ErroresPath ExitososPath DiferenciaCantidades FechaEntradaVigor ToleranciaEntregaPendiente FechaInicioValidacion".Split(' '))
+                configErp.Columns.Add(column);
+            configErp.Rows.Add(1, Path.Combine("Pagos ERP", "Archivos TXT"), Path.Combine("Pagos ERP", "Importados con Errores"),
+                Path.Combine("Pagos ERP", "Importados Exitosamente"), 0, new DateTime(2018, 9, 1), 0, new DateTime(2000, 1, 1));
             SqlHelper.QueueResult("FROM ConfigERP WHERE", configErp);
 
             Assembly assembly = Assembly.LoadFrom(plugin);

@@ -67,28 +67,21 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
         {
             CLS_SucursalInfo SucursalInfo = new CLS_SucursalInfo();
             SucursalInfo.Id = Row[CLS_SucursalInfo.DataBaseFieldName.Id] != DBNull.Value ? Convert.ToInt32(Row[CLS_SucursalInfo.DataBaseFieldName.Id]) : 0;
-            SucursalInfo.Nombre = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Nombre);
-            SucursalInfo.RFC = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_RFC);
-            SucursalInfo.Calle = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Calle);
-            SucursalInfo.NoExterior = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_NoExterior);
-            SucursalInfo.NoInterior = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_NoInterior);
-            SucursalInfo.Referencia = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Referencia);
-            SucursalInfo.Colonia = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Colonia);
-            SucursalInfo.Localidad = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Localidad);
-            SucursalInfo.Municipio = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Municipio);
-            SucursalInfo.Estado = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Estado);
-            SucursalInfo.Pais = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Pais);
-            SucursalInfo.CodigoPostal = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_CodigoPostal);
-            SucursalInfo.Telefono = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_Telefono);
-            SucursalInfo.LugarExpedicion = GetTexto(Row, CLS_SucursalInfo.DataBaseFieldName.m_LugarExpedicion);
+            SucursalInfo.Nombre = Row[CLS_SucursalInfo.DataBaseFieldName.m_Nombre] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Nombre].ToString().Trim() : string.Empty;
+            SucursalInfo.RFC = Row[CLS_SucursalInfo.DataBaseFieldName.m_RFC] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_RFC].ToString().Trim() : string.Empty;
+            SucursalInfo.Calle = Row[CLS_SucursalInfo.DataBaseFieldName.m_Calle] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Calle].ToString().Trim() : string.Empty;
+            SucursalInfo.NoExterior = Row[CLS_SucursalInfo.DataBaseFieldName.m_NoExterior] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_NoExterior].ToString().Trim() : string.Empty;
+            SucursalInfo.NoInterior = Row[CLS_SucursalInfo.DataBaseFieldName.m_NoInterior] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_NoInterior].ToString().Trim() : string.Empty;
+            SucursalInfo.Referencia = Row[CLS_SucursalInfo.DataBaseFieldName.m_Referencia] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Referencia].ToString().Trim() : string.Empty;
+            SucursalInfo.Colonia = Row[CLS_SucursalInfo.DataBaseFieldName.m_Colonia] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Colonia].ToString().Trim() : string.Empty;
+            SucursalInfo.Localidad = Row[CLS_SucursalInfo.DataBaseFieldName.m_Localidad] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Localidad].ToString().Trim() : string.Empty;
+            SucursalInfo.Municipio = Row[CLS_SucursalInfo.DataBaseFieldName.m_Municipio] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Municipio].ToString().Trim() : string.Empty;
+            SucursalInfo.Estado = Row[CLS_SucursalInfo.DataBaseFieldName.m_Estado] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Estado].ToString().Trim() : string.Empty;
+            SucursalInfo.Pais = Row[CLS_SucursalInfo.DataBaseFieldName.m_Pais] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Pais].ToString().Trim() : string.Empty;
+            SucursalInfo.CodigoPostal = Row[CLS_SucursalInfo.DataBaseFieldName.m_CodigoPostal] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_CodigoPostal].ToString().Trim() : string.Empty;
+            SucursalInfo.Telefono = Row[CLS_SucursalInfo.DataBaseFieldName.m_Telefono] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_Telefono].ToString().Trim() : string.Empty;
+            SucursalInfo.LugarExpedicion = Row[CLS_SucursalInfo.DataBaseFieldName.m_LugarExpedicion] != DBNull.Value ? Row[CLS_SucursalInfo.DataBaseFieldName.m_LugarExpedicion].ToString().Trim() : string.Empty;
             return SucursalInfo;
-        }
-
-        private static string GetTexto(DataRow Row, string Campo)
-        {
-            if (!Row.Table.Columns.Contains(Campo) || Row[Campo] == DBNull.Value)
-                return string.Empty;
-            return Row[Campo].ToString().Trim();
         }
     }
 }

@@ -111,7 +111,7 @@ namespace AuditaNET.Core.Tests
         [Fact]
         public void GetSucursales_AndGetSeries_ReadTheLiveRows()
         {
-            SqlHelper.QueueResult("from Aud_Sucursales", Table(new[] { "NUM_DOC", "Nombre", "RFC", "CodigoPostal", "LugarExpedicion", "Telefono" },
+            SqlHelper.QueueResult("from Aud_Sucursales", Table("NUM_DOC Nombre RFC CodigoPostal LugarExpedicion Telefono Calle NoExterior NoInterior Referencia Colonia Localidad Municipio Estado Pais".Split(' '),
                 new object[] { 2, "Matriz ", "AAA010101AAA", "64000", "64000", System.DBNull.Value }, new object[] { 5, "Norte", "AAA010101AAA", "66000", "66000", "8181818181" }));
             var sucursales = new CLS_SucursalBAL().GetSucursales();
             Assert.Equal("select * from Aud_Sucursales where (NUM_DOC > 0) order by Nombre", Assert.Single(Sent("Aud_Sucursales")).CommandText);

@@ -20,12 +20,14 @@ namespace AuditaNET.Core.Tests
     {
         private static readonly DateTime Old = new DateTime(2024, 1, 10);
 
+        private static readonly string[] ConfigColumns = "NUM_DOC TxtPath DiferenciaCantidades FechaEntradaVigor ErroresPath ExitososPath ToleranciaEntregaPendiente FechaInicioValidacion".Split(' ');
+
         /// <summary>The ERP configuration as read back: tolerance 1.00, in force from 2018-09-01, templates 4-6 from 4 days on.</summary>
         private static void QueueConfig(int times = 1)
         {
             for (int i = 0; i < times; i++)
             {
-                SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(new[] { "NUM_DOC", "TxtPath", "DiferenciaCantidades", "FechaEntradaVigor" },
+                SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(ConfigColumns,
                     new object[] { "7", "Pagos ERP", "1.00", "2018-09-01" }));
                 SqlHelper.QueueResult("FROM ConfigERPDET", Table(new[] { "IdPlantilla", "DMinimo", "DMaximo" },
                     new object[] { "1", "0", "0" }, new object[] { "2", "0", "0" }, new object[] { "3", "0", "0" },
@@ -39,7 +41,7 @@ namespace AuditaNET.Core.Tests
             var bal = new CLS_ConfigERP_BAL();
             SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", new DataTable());
             SqlHelper.QueueResult("eCompany", Table(new[] { "RFC", "RazonSocial" }, new object[] { "EMP010101AAA", "Empresa Demo" }));
-            SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(new[] { "NUM_DOC" }, new object[] { "7" }));
+            SqlHelper.QueueResult("SELECT TOP 1 * FROM ConfigERP", Table(ConfigColumns, new object[] { "7" }));
             CLS_ConfigERPInfo config = null;
             InFolder(TempDir, () => config = bal.FillDefaultDatabase());
 

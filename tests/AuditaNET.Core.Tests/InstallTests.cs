@@ -24,7 +24,7 @@ namespace AuditaNET.Core.Tests
             for (int read = 0; read < 20; read++)
                 SqlHelper.QueueResult("[eCompany]", Table(new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 1, "AAA010101AAA", "Empresa SA" }));
             SqlHelper.QueueResult("FROM ConfigERP WHERE", new DataTable());
-            SqlHelper.QueueResult("FROM ConfigERP WHERE", Table(new[] { "NUM_DOC" }, new object[] { 1 }));
+            SqlHelper.QueueResult("FROM ConfigERP WHERE", Table("NUM_DOC TxtPath ErroresPath ExitososPath DiferenciaCantidades FechaEntradaVigor ToleranciaEntregaPendiente FechaInicioValidacion".Split(' '), new object[] { 1 }));
         }
 
         private static CLS_AssemblyStructure Run(CLS_AssemblyStructure plugin, out int result)

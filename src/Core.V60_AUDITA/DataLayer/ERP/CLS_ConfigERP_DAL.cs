@@ -89,14 +89,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
             try
             {
                 CLS_ConfigERPInfo ConfigERPInfo = new CLS_ConfigERPInfo();
-                ConfigERPInfo.Id = (int)GetNumero(Row, CLS_ConfigERPInfo.FieldNames.Id);
-                ConfigERPInfo.TxtPath = GetTexto(Row, CLS_ConfigERPInfo.FieldNames.TxtPath);
-                ConfigERPInfo.ErroresPath = GetTexto(Row, CLS_ConfigERPInfo.FieldNames.ErroresPath);
-                ConfigERPInfo.ExitososPath = GetTexto(Row, CLS_ConfigERPInfo.FieldNames.ExitososPath);
-                ConfigERPInfo.DiferenciaCantidades = GetNumero(Row, CLS_ConfigERPInfo.FieldNames.DiferenciaCantidades);
-                ConfigERPInfo.FechaEntradaVigor = GetFecha(Row, CLS_ConfigERPInfo.FieldNames.FechaEntradaVigor);
-                ConfigERPInfo.ToleranciaEntregaPendiente = GetNumero(Row, CLS_ConfigERPInfo.FieldNames.ToleranciaEntregaPendiente);
-                ConfigERPInfo.FechaInicioValidacion = GetFecha(Row, CLS_ConfigERPInfo.FieldNames.FechaInicioValidacion);
+                if (Row[CLS_ConfigERPInfo.FieldNames.Id] != DBNull.Value) ConfigERPInfo.Id = Convert.ToInt32(Row[CLS_ConfigERPInfo.FieldNames.Id]);
+                ConfigERPInfo.TxtPath = Row[CLS_ConfigERPInfo.FieldNames.TxtPath] != DBNull.Value ? Row[CLS_ConfigERPInfo.FieldNames.TxtPath].ToString() : string.Empty;
+                ConfigERPInfo.ErroresPath = Row[CLS_ConfigERPInfo.FieldNames.ErroresPath] != DBNull.Value ? Row[CLS_ConfigERPInfo.FieldNames.ErroresPath].ToString() : string.Empty;
+                ConfigERPInfo.ExitososPath = Row[CLS_ConfigERPInfo.FieldNames.ExitososPath] != DBNull.Value ? Row[CLS_ConfigERPInfo.FieldNames.ExitososPath].ToString() : string.Empty;
+                if (Row[CLS_ConfigERPInfo.FieldNames.DiferenciaCantidades] != DBNull.Value) ConfigERPInfo.DiferenciaCantidades = Convert.ToDecimal(Row[CLS_ConfigERPInfo.FieldNames.DiferenciaCantidades]);
+                if (Row[CLS_ConfigERPInfo.FieldNames.FechaEntradaVigor] != DBNull.Value) ConfigERPInfo.FechaEntradaVigor = Convert.ToDateTime(Row[CLS_ConfigERPInfo.FieldNames.FechaEntradaVigor]);
+                if (Row[CLS_ConfigERPInfo.FieldNames.ToleranciaEntregaPendiente] != DBNull.Value) ConfigERPInfo.ToleranciaEntregaPendiente = Convert.ToDecimal(Row[CLS_ConfigERPInfo.FieldNames.ToleranciaEntregaPendiente]);
+                if (Row[CLS_ConfigERPInfo.FieldNames.FechaInicioValidacion] != DBNull.Value) ConfigERPInfo.FechaInicioValidacion = Convert.ToDateTime(Row[CLS_ConfigERPInfo.FieldNames.FechaInicioValidacion]);
                 ConfigERPInfo.Plantillas = GetPlantillas(ConfigERPInfo.Id);
                 return ConfigERPInfo;
             }
@@ -124,9 +124,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                 foreach (DataRow Row in Table.Rows)
                 {
                     CLS_ConfigPlantillaInfo Plantilla = new CLS_ConfigPlantillaInfo();
-                    Plantilla.IdPlantilla = (int)GetNumero(Row, CLS_ConfigPlantillaInfo.FieldNames.IdPlantilla);
-                    Plantilla.DiasMinimo = (int)GetNumero(Row, CLS_ConfigPlantillaInfo.FieldNames.DiasMinimo);
-                    Plantilla.DiasMaximo = (int)GetNumero(Row, CLS_ConfigPlantillaInfo.FieldNames.DiasMaximo);
+                    if (Row[CLS_ConfigPlantillaInfo.FieldNames.IdPlantilla] != DBNull.Value) Plantilla.IdPlantilla = Convert.ToInt32(Row[CLS_ConfigPlantillaInfo.FieldNames.IdPlantilla]);
+                    if (Row[CLS_ConfigPlantillaInfo.FieldNames.DiasMinimo] != DBNull.Value) Plantilla.DiasMinimo = Convert.ToInt32(Row[CLS_ConfigPlantillaInfo.FieldNames.DiasMinimo]);
+                    if (Row[CLS_ConfigPlantillaInfo.FieldNames.DiasMaximo] != DBNull.Value) Plantilla.DiasMaximo = Convert.ToInt32(Row[CLS_ConfigPlantillaInfo.FieldNames.DiasMaximo]);
                     Plantillas.Add(Plantilla);
                 }
             }
@@ -214,35 +214,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
         private static string GetFechaSQL(DateTime Fecha)
         {
             return Fecha == DateTime.MinValue ? string.Empty : Fecha.ToString("yyyy-MM-ddTHH:mm:ss");
-        }
-
-        private static object GetValor(DataRow Row, string Campo)
-        {
-            if (!Row.Table.Columns.Contains(Campo) || Row[Campo] == DBNull.Value)
-                return null;
-            return Row[Campo];
-        }
-
-        private static string GetTexto(DataRow Row, string Campo)
-        {
-            object Valor = GetValor(Row, Campo);
-            return Valor == null ? string.Empty : Valor.ToString();
-        }
-
-        private static decimal GetNumero(DataRow Row, string Campo)
-        {
-            object Valor = GetValor(Row, Campo);
-            decimal Numero;
-            if (Valor == null) return 0;
-            return decimal.TryParse(Convert.ToString(Valor, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out Numero) ? Numero : 0;
-        }
-
-        private static DateTime GetFecha(DataRow Row, string Campo)
-        {
-            object Valor = GetValor(Row, Campo);
-            DateTime Fecha;
-            if (Valor is DateTime) return (DateTime)Valor;
-            return Valor != null && DateTime.TryParse(Valor.ToString(), out Fecha) ? Fecha : DateTime.MinValue;
         }
 
         #endregion
