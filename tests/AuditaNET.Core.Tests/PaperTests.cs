@@ -36,6 +36,15 @@ namespace AuditaNET.Core.Tests
             return row;
         }
 
+        /// <summary>A table of one row with every column of a book (the constants of its FielNames class): the given columns set, the rest NULL.</summary>
+        private static DataTable BookRow(Type fielNames, params object[] columnValue)
+        {
+            DataTable table = Table(fielNames.GetFields().Select(f => (string)f.GetValue(null)).ToArray());
+            DataRow row = table.Rows.Add();
+            for (int i = 0; i < columnValue.Length; i += 2) row[(string)columnValue[i]] = columnValue[i + 1];
+            return table;
+        }
+
         private static string Single(string text) { return Assert.Single(Sent(text)).CommandText; }
 
         [Fact]
@@ -52,8 +61,8 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(0m, conf.MargenError);
             Assert.Empty(Sent("INSERT")); // the defaults are handed back, not saved
 
-            SqlHelper.QueueResult("from Config_Paper", Table(new[] { "NUM_DOC", "DirectorioSAP", "Lunes", "Martes", "HoraProgramada", "IntervalTask", "MargenError" },
-                new object[] { 4, "D:\\SAP", "1", "0", "2024-03-01 06:30:00", "15", "0.25" }));
+            SqlHelper.QueueResult("from Config_Paper", BookRow(typeof(CLS_ConfPaper_Info.FielNames), "NUM_DOC", 4, "DirectorioSAP", "D:\\SAP", "Lunes", "True", "Martes", "False",
+                "HoraProgramada", "2024-03-01 06:30:00", "IntervalTask", "15", "MargenError", "0.25"));
             conf = new CLS_ConfPaper_BAL().GetGeneralConfigInfo();
             Assert.Equal(4, conf.Id);
             Assert.Equal("D:\\SAP", conf.DirectorioSAP);
@@ -81,7 +90,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal("0.5", insert["MargenError"]);
 
             SqlHelper.QueueResult("SELECT * FROM Config_Paper WHERE NUM_DOC > 0", Table(new[] { "NUM_DOC" }, new object[] { id }));
-            SqlHelper.QueueResult("select top 1 * from Config_Paper", Table(new[] { "NUM_DOC" }, new object[] { id }));
+            SqlHelper.QueueResult("select top 1 * from Config_Paper", BookRow(typeof(CLS_ConfPaper_Info.FielNames), "NUM_DOC", id));
             conf.Lunes = false;
             Assert.Equal(id, bal.Save(conf));
             var update = Single("UPDATE Config_Paper SET");
@@ -240,8 +249,8 @@ namespace AuditaNET.Core.Tests
         public void MaestraB2B_Staging_InsertSaveVerifyEmptyAndIndexes()
         {
             var bal = new CLS_PaperB2B_BAL();
-            DataRow row = Table(new[] { "DocumentCode", "CfdiUUID", "PaymentUUID", "CfdiMontoTotal", "ReceptionDate", "Factura" },
-                new object[] { "AP", Uuid1, Uuid2, "1160.5", "2024-03-05 10:00:00", "A-15" }).Rows[0];
+            DataRow row = BookRow(typeof(CLS_PaperB2B_Info.FielNames), "DocumentCode", "AP", "CfdiUUID", Uuid1, "PaymentUUID", Uuid2, "CfdiMontoTotal", "1160.5",
+                "ReceptionDate", "2024-03-05 10:00:00", "Factura", "A-15").Rows[0];
 
             int id = bal.Insertar(row);
             var insert = Fields(Single("INSERT INTO MaestraB2B"));

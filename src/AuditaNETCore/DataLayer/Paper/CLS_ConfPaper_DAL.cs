@@ -67,27 +67,24 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                 CLS_ConfPaper_Info info = new CLS_ConfPaper_Info();
 
                 info.Id = Convert.ToInt32(row[CLS_ConfPaper_Info.FielNames.Id]);
-                info.DirectorioSAP = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectorioSAP);
-                info.DirectorioB2B = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectorioB2B);
-                info.DirectorioProcesados = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectorioProcesados);
-                info.DirectorioErrores = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectoarioErrores);
-                info.TodoslosDias = GetSiNo(row, CLS_ConfPaper_Info.FielNames.TodoslosDias);
-                info.Lunes = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Lunes);
-                info.Martes = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Martes);
-                info.Miercoles = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Miercoles);
-                info.Jueves = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Jueves);
-                info.Viernes = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Viernes);
-                info.Sabado = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Sabado);
-                info.Domingo = GetSiNo(row, CLS_ConfPaper_Info.FielNames.Domingo);
-                DateTime hora;
-                object valorHora = GetValor(row, CLS_ConfPaper_Info.FielNames.HoraProgramada);
-                info.HoraProgramada = valorHora is DateTime ? (DateTime)valorHora
-                    : (valorHora != null && DateTime.TryParse(valorHora.ToString(), out hora) ? hora : DateTime.MinValue);
-                info.IntervalTask = (int)GetNumero(row, CLS_ConfPaper_Info.FielNames.IntervalTask);
-                info.DirectorioProcesadosB2B = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B);
-                info.DirectorioErroresB2B = GetTexto(row, CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B);
-                info.MargenError = GetNumero(row, CLS_ConfPaper_Info.FielNames.MargenError);
-                info.MargenErrorDocto = GetNumero(row, CLS_ConfPaper_Info.FielNames.MargenErrorDocto);
+                if (row[CLS_ConfPaper_Info.FielNames.DirectorioSAP] != DBNull.Value) info.DirectorioSAP = row[CLS_ConfPaper_Info.FielNames.DirectorioSAP].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.DirectorioB2B] != DBNull.Value) info.DirectorioB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioB2B].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados] != DBNull.Value) info.DirectorioProcesados = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores] != DBNull.Value) info.DirectorioErrores = row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.TodoslosDias] != DBNull.Value) info.TodoslosDias = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.TodoslosDias]);
+                if (row[CLS_ConfPaper_Info.FielNames.Lunes] != DBNull.Value) info.Lunes = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Lunes]);
+                if (row[CLS_ConfPaper_Info.FielNames.Martes] != DBNull.Value) info.Martes = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Martes]);
+                if (row[CLS_ConfPaper_Info.FielNames.Miercoles] != DBNull.Value) info.Miercoles = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Miercoles]);
+                if (row[CLS_ConfPaper_Info.FielNames.Jueves] != DBNull.Value) info.Jueves = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Jueves]);
+                if (row[CLS_ConfPaper_Info.FielNames.Viernes] != DBNull.Value) info.Viernes = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Viernes]);
+                if (row[CLS_ConfPaper_Info.FielNames.Sabado] != DBNull.Value) info.Sabado = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Sabado]);
+                if (row[CLS_ConfPaper_Info.FielNames.Domingo] != DBNull.Value) info.Domingo = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Domingo]);
+                if (row[CLS_ConfPaper_Info.FielNames.HoraProgramada] != DBNull.Value) info.HoraProgramada = Convert.ToDateTime(row[CLS_ConfPaper_Info.FielNames.HoraProgramada]);
+                if (row[CLS_ConfPaper_Info.FielNames.IntervalTask] != DBNull.Value) info.IntervalTask = Convert.ToInt32(row[CLS_ConfPaper_Info.FielNames.IntervalTask]);
+                if (row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B] != DBNull.Value) info.DirectorioProcesadosB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B] != DBNull.Value) info.DirectorioErroresB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B].ToString();
+                if (row[CLS_ConfPaper_Info.FielNames.MargenError] != DBNull.Value) info.MargenError = Convert.ToDecimal(row[CLS_ConfPaper_Info.FielNames.MargenError]);
+                if (row[CLS_ConfPaper_Info.FielNames.MargenErrorDocto] != DBNull.Value) info.MargenErrorDocto = Convert.ToDecimal(row[CLS_ConfPaper_Info.FielNames.MargenErrorDocto]);
 
                 return info;
             }
@@ -227,33 +224,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             fldVal.Add(new CLS_FieldValues(CLS_ConfPaper_Info.FielNames.MargenError, Info.MargenError.ToString(CultureInfo.InvariantCulture), ModEnums.FieldType.Decimal));
             fldVal.Add(new CLS_FieldValues(CLS_ConfPaper_Info.FielNames.MargenErrorDocto, Info.MargenErrorDocto.ToString(CultureInfo.InvariantCulture), ModEnums.FieldType.Decimal));
             return fldVal;
-        }
-
-        private static object GetValor(DataRow row, string Campo)
-        {
-            if (!row.Table.Columns.Contains(Campo) || row[Campo] == DBNull.Value)
-                return null;
-            return row[Campo];
-        }
-
-        private static string GetTexto(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            return valor == null ? string.Empty : valor.ToString();
-        }
-
-        private static decimal GetNumero(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            decimal numero;
-            if (valor == null) return 0;
-            return decimal.TryParse(Convert.ToString(valor, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out numero) ? numero : 0;
-        }
-
-        private static bool GetSiNo(DataRow row, string Campo)
-        {
-            string valor = GetTexto(row, Campo).Trim();
-            return valor == "1" || valor.Equals("true", StringComparison.OrdinalIgnoreCase) || valor.Equals("S", StringComparison.OrdinalIgnoreCase);
         }
 
         #endregion

@@ -44,18 +44,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             try
             {
                 CLS_OutBoxPaper_Info objOutBox = new CLS_OutBoxPaper_Info();
-                objOutBox.Id = GetNumero(row, CLS_OutBoxPaper_Info.FielNames.Id);
-                objOutBox.RFCProveedorPaper = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper);
-                objOutBox.ProveedorPaper = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.ProveedorPaper);
-                objOutBox.Remitente = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.Remitente);
-                objOutBox.Destinatario = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.Destinatario);
-                objOutBox.DestinatarioCC = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.DestinatarioCC);
-                objOutBox.Asunto = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.Asunto);
-                objOutBox.ContenidoMensaje = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje);
-                objOutBox.FechaEnvio = GetFecha(row, CLS_OutBoxPaper_Info.FielNames.FechaEnvio);
-                objOutBox.EstatusEnvio = GetSiNo(row, CLS_OutBoxPaper_Info.FielNames.EstatusEnvio);
-                objOutBox.ErrorEnvio = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.ErrorEnvio);
-                objOutBox.DoctoPago39 = GetTexto(row, CLS_OutBoxPaper_Info.FielNames.DoctoPago39);
+                if (row[CLS_OutBoxPaper_Info.FielNames.Id] != DBNull.Value) objOutBox.Id = Convert.ToInt32(row[CLS_OutBoxPaper_Info.FielNames.Id]);
+                if (row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper] != DBNull.Value) objOutBox.RFCProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper] != DBNull.Value) objOutBox.ProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.Remitente] != DBNull.Value) objOutBox.Remitente = row[CLS_OutBoxPaper_Info.FielNames.Remitente].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.Destinatario] != DBNull.Value) objOutBox.Destinatario = row[CLS_OutBoxPaper_Info.FielNames.Destinatario].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC] != DBNull.Value) objOutBox.DestinatarioCC = row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.Asunto] != DBNull.Value) objOutBox.Asunto = row[CLS_OutBoxPaper_Info.FielNames.Asunto].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje] != DBNull.Value) objOutBox.ContenidoMensaje = row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.FechaEnvio] != DBNull.Value) objOutBox.FechaEnvio = Convert.ToDateTime(row[CLS_OutBoxPaper_Info.FielNames.FechaEnvio]);
+                if (row[CLS_OutBoxPaper_Info.FielNames.EstatusEnvio] != DBNull.Value) objOutBox.EstatusEnvio = Convert.ToBoolean(row[CLS_OutBoxPaper_Info.FielNames.EstatusEnvio]);
+                if (row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio] != DBNull.Value) objOutBox.ErrorEnvio = row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio].ToString();
+                if (row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39] != DBNull.Value) objOutBox.DoctoPago39 = row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39].ToString();
                 return objOutBox;
             }
             catch (Exception ex)
@@ -249,39 +249,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
         private static string GetFechaSQL(DateTime Fecha)
         {
             return Fecha == DateTime.MinValue ? string.Empty : Fecha.ToString("yyyy-MM-ddTHH:mm:ss");
-        }
-
-        private static object GetValor(DataRow row, string Campo)
-        {
-            if (row == null || !row.Table.Columns.Contains(Campo) || row[Campo] == DBNull.Value)
-                return null;
-            return row[Campo];
-        }
-
-        private static string GetTexto(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            return valor == null ? string.Empty : valor.ToString();
-        }
-
-        private static int GetNumero(DataRow row, string Campo)
-        {
-            int numero;
-            return int.TryParse(GetTexto(row, Campo), out numero) ? numero : 0;
-        }
-
-        private static DateTime GetFecha(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            DateTime fecha;
-            if (valor is DateTime) return (DateTime)valor;
-            return valor != null && DateTime.TryParse(valor.ToString(), out fecha) ? fecha : DateTime.MinValue;
-        }
-
-        private static bool GetSiNo(DataRow row, string Campo)
-        {
-            string valor = GetTexto(row, Campo).Trim();
-            return valor == "1" || valor.Equals("true", StringComparison.OrdinalIgnoreCase) || valor.Equals("S", StringComparison.OrdinalIgnoreCase);
         }
 
         #endregion

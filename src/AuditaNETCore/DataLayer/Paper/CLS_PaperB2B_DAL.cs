@@ -42,36 +42,36 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             try
             {
                 CLS_PaperB2B_Info objB2B = new CLS_PaperB2B_Info();
-                objB2B.Id = (int)GetNumero(row, CLS_PaperB2B_Info.FielNames.Id);
-                objB2B.DocumentCode = GetTexto(row, CLS_PaperB2B_Info.FielNames.DocumentCode);
-                objB2B.ReceptionDate = GetFecha(row, CLS_PaperB2B_Info.FielNames.ReceptionDate);
-                objB2B.BatchNumber = (int)GetNumero(row, CLS_PaperB2B_Info.FielNames.BatchNumber);
-                objB2B.CompanyCode = GetTexto(row, CLS_PaperB2B_Info.FielNames.CompanyCode);
-                objB2B.CompanyName = GetTexto(row, CLS_PaperB2B_Info.FielNames.CompanyName);
-                objB2B.CompanyRFC = GetTexto(row, CLS_PaperB2B_Info.FielNames.CompanyRFC);
-                objB2B.CustomerNumber = GetTexto(row, CLS_PaperB2B_Info.FielNames.CustomerNumber);
-                objB2B.CustomerName = GetTexto(row, CLS_PaperB2B_Info.FielNames.CustomerName);
-                objB2B.CustomerRFC = GetTexto(row, CLS_PaperB2B_Info.FielNames.CustomerRFC);
-                objB2B.VendorNumber = GetTexto(row, CLS_PaperB2B_Info.FielNames.VendorNumber);
-                objB2B.VendorName = GetTexto(row, CLS_PaperB2B_Info.FielNames.VendorName);
-                objB2B.VendorRFC = GetTexto(row, CLS_PaperB2B_Info.FielNames.VendorRFC);
-                objB2B.CfdiDocumentType = GetTexto(row, CLS_PaperB2B_Info.FielNames.CfdiDocumentType);
-                objB2B.CfdiUUID = GetTexto(row, CLS_PaperB2B_Info.FielNames.CfdiUUID);
-                objB2B.CfdiMontoTotal = GetNumero(row, CLS_PaperB2B_Info.FielNames.CfdiMontoTotal);
-                objB2B.CfdiMoneda = GetTexto(row, CLS_PaperB2B_Info.FielNames.CfdiMoneda);
-                objB2B.CfdiTipodeCambio = GetNumero(row, CLS_PaperB2B_Info.FielNames.CfdiTipodeCambio);
-                objB2B.CfdiTaxCode = (int)GetNumero(row, CLS_PaperB2B_Info.FielNames.CfdiTaxCode);
-                objB2B.CfdiPaymentTerms = GetTexto(row, CLS_PaperB2B_Info.FielNames.CfdiPaymentTerms);
-                objB2B.CfdiNumRegistroSAP = GetTexto(row, CLS_PaperB2B_Info.FielNames.CfdiNumRegistroSAP);
-                objB2B.CfdiFechaRegistroSAP = GetFecha(row, CLS_PaperB2B_Info.FielNames.CfdiFechaRegistroSAP);
-                objB2B.PaymentBanckName = GetTexto(row, CLS_PaperB2B_Info.FielNames.PaymentBanckName);
-                objB2B.PaymentUUID = GetTexto(row, CLS_PaperB2B_Info.FielNames.PaymentUUID);
-                objB2B.PaymentMontoTotal = GetNumero(row, CLS_PaperB2B_Info.FielNames.PaymentMontoTotal);
-                objB2B.PaymentMoneda = GetTexto(row, CLS_PaperB2B_Info.FielNames.PaymentMoneda);
-                objB2B.PaymentTipodeCambio = GetNumero(row, CLS_PaperB2B_Info.FielNames.PaymentTipodeCambio);
-                objB2B.PaymentNumRegistroSAP = GetTexto(row, CLS_PaperB2B_Info.FielNames.PaymentNumRegistroSAP);
-                objB2B.PaymentFechaRegistroSAP = GetFecha(row, CLS_PaperB2B_Info.FielNames.PaymentFechaRegistroSAP);
-                objB2B.Factura = GetTexto(row, CLS_PaperB2B_Info.FielNames.Factura);
+                if (row[CLS_PaperB2B_Info.FielNames.Id] != DBNull.Value) objB2B.Id = Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.Id]);
+                if (row[CLS_PaperB2B_Info.FielNames.DocumentCode] != DBNull.Value) objB2B.DocumentCode = row[CLS_PaperB2B_Info.FielNames.DocumentCode].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.ReceptionDate] != DBNull.Value) objB2B.ReceptionDate = Convert.ToDateTime(row[CLS_PaperB2B_Info.FielNames.ReceptionDate]);
+                if (row[CLS_PaperB2B_Info.FielNames.BatchNumber] != DBNull.Value) objB2B.BatchNumber = Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.BatchNumber]);
+                if (row[CLS_PaperB2B_Info.FielNames.CompanyCode] != DBNull.Value) objB2B.CompanyCode = row[CLS_PaperB2B_Info.FielNames.CompanyCode].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CompanyName] != DBNull.Value) objB2B.CompanyName = row[CLS_PaperB2B_Info.FielNames.CompanyName].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CompanyRFC] != DBNull.Value) objB2B.CompanyRFC = row[CLS_PaperB2B_Info.FielNames.CompanyRFC].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CustomerNumber] != DBNull.Value) objB2B.CustomerNumber = row[CLS_PaperB2B_Info.FielNames.CustomerNumber].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CustomerName] != DBNull.Value) objB2B.CustomerName = row[CLS_PaperB2B_Info.FielNames.CustomerName].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CustomerRFC] != DBNull.Value) objB2B.CustomerRFC = row[CLS_PaperB2B_Info.FielNames.CustomerRFC].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.VendorNumber] != DBNull.Value) objB2B.VendorNumber = row[CLS_PaperB2B_Info.FielNames.VendorNumber].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.VendorName] != DBNull.Value) objB2B.VendorName = row[CLS_PaperB2B_Info.FielNames.VendorName].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.VendorRFC] != DBNull.Value) objB2B.VendorRFC = row[CLS_PaperB2B_Info.FielNames.VendorRFC].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiDocumentType] != DBNull.Value) objB2B.CfdiDocumentType = row[CLS_PaperB2B_Info.FielNames.CfdiDocumentType].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiUUID] != DBNull.Value) objB2B.CfdiUUID = row[CLS_PaperB2B_Info.FielNames.CfdiUUID].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiMontoTotal] != DBNull.Value) objB2B.CfdiMontoTotal = Convert.ToDecimal(row[CLS_PaperB2B_Info.FielNames.CfdiMontoTotal]);
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiMoneda] != DBNull.Value) objB2B.CfdiMoneda = row[CLS_PaperB2B_Info.FielNames.CfdiMoneda].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiTipodeCambio] != DBNull.Value) objB2B.CfdiTipodeCambio = Convert.ToDecimal(row[CLS_PaperB2B_Info.FielNames.CfdiTipodeCambio]);
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiTaxCode] != DBNull.Value) objB2B.CfdiTaxCode = Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.CfdiTaxCode]);
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiPaymentTerms] != DBNull.Value) objB2B.CfdiPaymentTerms = row[CLS_PaperB2B_Info.FielNames.CfdiPaymentTerms].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiNumRegistroSAP] != DBNull.Value) objB2B.CfdiNumRegistroSAP = row[CLS_PaperB2B_Info.FielNames.CfdiNumRegistroSAP].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.CfdiFechaRegistroSAP] != DBNull.Value) objB2B.CfdiFechaRegistroSAP = Convert.ToDateTime(row[CLS_PaperB2B_Info.FielNames.CfdiFechaRegistroSAP]);
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentBanckName] != DBNull.Value) objB2B.PaymentBanckName = row[CLS_PaperB2B_Info.FielNames.PaymentBanckName].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentUUID] != DBNull.Value) objB2B.PaymentUUID = row[CLS_PaperB2B_Info.FielNames.PaymentUUID].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentMontoTotal] != DBNull.Value) objB2B.PaymentMontoTotal = Convert.ToDecimal(row[CLS_PaperB2B_Info.FielNames.PaymentMontoTotal]);
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentMoneda] != DBNull.Value) objB2B.PaymentMoneda = row[CLS_PaperB2B_Info.FielNames.PaymentMoneda].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentTipodeCambio] != DBNull.Value) objB2B.PaymentTipodeCambio = Convert.ToDecimal(row[CLS_PaperB2B_Info.FielNames.PaymentTipodeCambio]);
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentNumRegistroSAP] != DBNull.Value) objB2B.PaymentNumRegistroSAP = row[CLS_PaperB2B_Info.FielNames.PaymentNumRegistroSAP].ToString();
+                if (row[CLS_PaperB2B_Info.FielNames.PaymentFechaRegistroSAP] != DBNull.Value) objB2B.PaymentFechaRegistroSAP = Convert.ToDateTime(row[CLS_PaperB2B_Info.FielNames.PaymentFechaRegistroSAP]);
+                if (row[CLS_PaperB2B_Info.FielNames.Factura] != DBNull.Value) objB2B.Factura = row[CLS_PaperB2B_Info.FielNames.Factura].ToString();
                 return objB2B;
             }
             catch (Exception ex)
@@ -287,35 +287,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
         private static string GetFechaSQL(DateTime Fecha)
         {
             return Fecha == DateTime.MinValue ? string.Empty : Fecha.ToString("yyyy-MM-ddTHH:mm:ss");
-        }
-
-        private static object GetValor(DataRow row, string Campo)
-        {
-            if (!row.Table.Columns.Contains(Campo) || row[Campo] == DBNull.Value)
-                return null;
-            return row[Campo];
-        }
-
-        private static string GetTexto(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            return valor == null ? string.Empty : valor.ToString();
-        }
-
-        private static decimal GetNumero(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            decimal numero;
-            if (valor == null) return 0;
-            return decimal.TryParse(Convert.ToString(valor, CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out numero) ? numero : 0;
-        }
-
-        private static DateTime GetFecha(DataRow row, string Campo)
-        {
-            object valor = GetValor(row, Campo);
-            DateTime fecha;
-            if (valor is DateTime) return (DateTime)valor;
-            return valor != null && DateTime.TryParse(valor.ToString(), out fecha) ? fecha : DateTime.MinValue;
         }
 
         #endregion

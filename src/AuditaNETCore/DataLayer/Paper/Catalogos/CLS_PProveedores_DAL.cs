@@ -42,21 +42,20 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper.Catalogos
             try
             {
                 CLS_PProveedores_Info objProveedor = new CLS_PProveedores_Info();
-                int id;
-                objProveedor.Id = int.TryParse(GetTexto(row, CLS_PProveedores_Info.FielNames.Id), out id) ? id : 0;
-                objProveedor.Vendor = GetTexto(row, CLS_PProveedores_Info.FielNames.Vendor);
-                objProveedor.Country = GetTexto(row, CLS_PProveedores_Info.FielNames.Country);
-                objProveedor.Name = GetTexto(row, CLS_PProveedores_Info.FielNames.Name);
-                objProveedor.Name2 = GetTexto(row, CLS_PProveedores_Info.FielNames.Name2);
-                objProveedor.City = GetTexto(row, CLS_PProveedores_Info.FielNames.City);
-                objProveedor.PostalCode = GetTexto(row, CLS_PProveedores_Info.FielNames.PostalCode);
-                objProveedor.Street = GetTexto(row, CLS_PProveedores_Info.FielNames.Street);
-                objProveedor.TaxNumber1 = GetTexto(row, CLS_PProveedores_Info.FielNames.TaxNumber1);
-                objProveedor.TaxNumber2 = GetTexto(row, CLS_PProveedores_Info.FielNames.TaxNumber2);
-                objProveedor.Telephone1 = GetTexto(row, CLS_PProveedores_Info.FielNames.Telephone1);
-                objProveedor.VATRegNo = GetTexto(row, CLS_PProveedores_Info.FielNames.VATRegNo);
-                objProveedor.Email = GetTexto(row, CLS_PProveedores_Info.FielNames.Email);
-                objProveedor.TipoRFC = GetTexto(row, CLS_PProveedores_Info.FielNames.TipoRFC);
+                if (row[CLS_PProveedores_Info.FielNames.Id] != DBNull.Value) objProveedor.Id = Convert.ToInt32(row[CLS_PProveedores_Info.FielNames.Id]);
+                if (row[CLS_PProveedores_Info.FielNames.Vendor] != DBNull.Value) objProveedor.Vendor = row[CLS_PProveedores_Info.FielNames.Vendor].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Country] != DBNull.Value) objProveedor.Country = row[CLS_PProveedores_Info.FielNames.Country].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Name] != DBNull.Value) objProveedor.Name = row[CLS_PProveedores_Info.FielNames.Name].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Name2] != DBNull.Value) objProveedor.Name2 = row[CLS_PProveedores_Info.FielNames.Name2].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.City] != DBNull.Value) objProveedor.City = row[CLS_PProveedores_Info.FielNames.City].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.PostalCode] != DBNull.Value) objProveedor.PostalCode = row[CLS_PProveedores_Info.FielNames.PostalCode].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Street] != DBNull.Value) objProveedor.Street = row[CLS_PProveedores_Info.FielNames.Street].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.TaxNumber1] != DBNull.Value) objProveedor.TaxNumber1 = row[CLS_PProveedores_Info.FielNames.TaxNumber1].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.TaxNumber2] != DBNull.Value) objProveedor.TaxNumber2 = row[CLS_PProveedores_Info.FielNames.TaxNumber2].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Telephone1] != DBNull.Value) objProveedor.Telephone1 = row[CLS_PProveedores_Info.FielNames.Telephone1].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.VATRegNo] != DBNull.Value) objProveedor.VATRegNo = row[CLS_PProveedores_Info.FielNames.VATRegNo].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.Email] != DBNull.Value) objProveedor.Email = row[CLS_PProveedores_Info.FielNames.Email].ToString();
+                if (row[CLS_PProveedores_Info.FielNames.TipoRFC] != DBNull.Value) objProveedor.TipoRFC = row[CLS_PProveedores_Info.FielNames.TipoRFC].ToString();
                 return objProveedor;
             }
             catch (Exception ex)
@@ -266,13 +265,6 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper.Catalogos
         private static string EscapeSql(string value)
         {
             return value == null ? string.Empty : value.Replace("'", "''");
-        }
-
-        private static string GetTexto(DataRow row, string Campo)
-        {
-            if (!row.Table.Columns.Contains(Campo) || row[Campo] == DBNull.Value)
-                return string.Empty;
-            return row[Campo].ToString();
         }
 
         #endregion
