@@ -67,10 +67,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                 CLS_ConfPaper_Info info = new CLS_ConfPaper_Info();
 
                 info.Id = Convert.ToInt32(row[CLS_ConfPaper_Info.FielNames.Id]);
-                if (row[CLS_ConfPaper_Info.FielNames.DirectorioSAP] != DBNull.Value) info.DirectorioSAP = row[CLS_ConfPaper_Info.FielNames.DirectorioSAP].ToString();
-                if (row[CLS_ConfPaper_Info.FielNames.DirectorioB2B] != DBNull.Value) info.DirectorioB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioB2B].ToString();
-                if (row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados] != DBNull.Value) info.DirectorioProcesados = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados].ToString();
-                if (row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores] != DBNull.Value) info.DirectorioErrores = row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores].ToString();
+                info.DirectorioSAP = row[CLS_ConfPaper_Info.FielNames.DirectorioSAP] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectorioSAP].ToString() : string.Empty;
+                info.DirectorioB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioB2B] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectorioB2B].ToString() : string.Empty;
+                info.DirectorioProcesados = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectorioProcesados].ToString() : string.Empty;
+                info.DirectorioErrores = row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectoarioErrores].ToString() : string.Empty;
                 if (row[CLS_ConfPaper_Info.FielNames.TodoslosDias] != DBNull.Value) info.TodoslosDias = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.TodoslosDias]);
                 if (row[CLS_ConfPaper_Info.FielNames.Lunes] != DBNull.Value) info.Lunes = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Lunes]);
                 if (row[CLS_ConfPaper_Info.FielNames.Martes] != DBNull.Value) info.Martes = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Martes]);
@@ -81,8 +81,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                 if (row[CLS_ConfPaper_Info.FielNames.Domingo] != DBNull.Value) info.Domingo = Convert.ToBoolean(row[CLS_ConfPaper_Info.FielNames.Domingo]);
                 if (row[CLS_ConfPaper_Info.FielNames.HoraProgramada] != DBNull.Value) info.HoraProgramada = Convert.ToDateTime(row[CLS_ConfPaper_Info.FielNames.HoraProgramada]);
                 if (row[CLS_ConfPaper_Info.FielNames.IntervalTask] != DBNull.Value) info.IntervalTask = Convert.ToInt32(row[CLS_ConfPaper_Info.FielNames.IntervalTask]);
-                if (row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B] != DBNull.Value) info.DirectorioProcesadosB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B].ToString();
-                if (row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B] != DBNull.Value) info.DirectorioErroresB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B].ToString();
+                info.DirectorioProcesadosB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectorioProcesadosB2B].ToString() : string.Empty;
+                info.DirectorioErroresB2B = row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B] != DBNull.Value ? row[CLS_ConfPaper_Info.FielNames.DirectorioErroresB2B].ToString() : string.Empty;
                 if (row[CLS_ConfPaper_Info.FielNames.MargenError] != DBNull.Value) info.MargenError = Convert.ToDecimal(row[CLS_ConfPaper_Info.FielNames.MargenError]);
                 if (row[CLS_ConfPaper_Info.FielNames.MargenErrorDocto] != DBNull.Value) info.MargenErrorDocto = Convert.ToDecimal(row[CLS_ConfPaper_Info.FielNames.MargenErrorDocto]);
 

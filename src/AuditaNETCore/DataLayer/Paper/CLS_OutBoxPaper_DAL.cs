@@ -45,17 +45,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             {
                 CLS_OutBoxPaper_Info objOutBox = new CLS_OutBoxPaper_Info();
                 if (row[CLS_OutBoxPaper_Info.FielNames.Id] != DBNull.Value) objOutBox.Id = Convert.ToInt32(row[CLS_OutBoxPaper_Info.FielNames.Id]);
-                if (row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper] != DBNull.Value) objOutBox.RFCProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper] != DBNull.Value) objOutBox.ProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.Remitente] != DBNull.Value) objOutBox.Remitente = row[CLS_OutBoxPaper_Info.FielNames.Remitente].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.Destinatario] != DBNull.Value) objOutBox.Destinatario = row[CLS_OutBoxPaper_Info.FielNames.Destinatario].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC] != DBNull.Value) objOutBox.DestinatarioCC = row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.Asunto] != DBNull.Value) objOutBox.Asunto = row[CLS_OutBoxPaper_Info.FielNames.Asunto].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje] != DBNull.Value) objOutBox.ContenidoMensaje = row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje].ToString();
+                objOutBox.RFCProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.RFCProveedorPaper].ToString() : string.Empty;
+                objOutBox.ProveedorPaper = row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.ProveedorPaper].ToString() : string.Empty;
+                objOutBox.Remitente = row[CLS_OutBoxPaper_Info.FielNames.Remitente] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.Remitente].ToString() : string.Empty;
+                objOutBox.Destinatario = row[CLS_OutBoxPaper_Info.FielNames.Destinatario] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.Destinatario].ToString() : string.Empty;
+                objOutBox.DestinatarioCC = row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.DestinatarioCC].ToString() : string.Empty;
+                objOutBox.Asunto = row[CLS_OutBoxPaper_Info.FielNames.Asunto] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.Asunto].ToString() : string.Empty;
+                objOutBox.ContenidoMensaje = row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.ContenidoMensaje].ToString() : string.Empty;
                 if (row[CLS_OutBoxPaper_Info.FielNames.FechaEnvio] != DBNull.Value) objOutBox.FechaEnvio = Convert.ToDateTime(row[CLS_OutBoxPaper_Info.FielNames.FechaEnvio]);
                 if (row[CLS_OutBoxPaper_Info.FielNames.EstatusEnvio] != DBNull.Value) objOutBox.EstatusEnvio = Convert.ToBoolean(row[CLS_OutBoxPaper_Info.FielNames.EstatusEnvio]);
-                if (row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio] != DBNull.Value) objOutBox.ErrorEnvio = row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio].ToString();
-                if (row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39] != DBNull.Value) objOutBox.DoctoPago39 = row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39].ToString();
+                objOutBox.ErrorEnvio = row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.ErrorEnvio].ToString() : string.Empty;
+                objOutBox.DoctoPago39 = row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39] != DBNull.Value ? row[CLS_OutBoxPaper_Info.FielNames.DoctoPago39].ToString() : string.Empty;
                 return objOutBox;
             }
             catch (Exception ex)

@@ -43,19 +43,19 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper.Catalogos
             {
                 CLS_PProveedores_Info objProveedor = new CLS_PProveedores_Info();
                 if (row[CLS_PProveedores_Info.FielNames.Id] != DBNull.Value) objProveedor.Id = Convert.ToInt32(row[CLS_PProveedores_Info.FielNames.Id]);
-                if (row[CLS_PProveedores_Info.FielNames.Vendor] != DBNull.Value) objProveedor.Vendor = row[CLS_PProveedores_Info.FielNames.Vendor].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Country] != DBNull.Value) objProveedor.Country = row[CLS_PProveedores_Info.FielNames.Country].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Name] != DBNull.Value) objProveedor.Name = row[CLS_PProveedores_Info.FielNames.Name].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Name2] != DBNull.Value) objProveedor.Name2 = row[CLS_PProveedores_Info.FielNames.Name2].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.City] != DBNull.Value) objProveedor.City = row[CLS_PProveedores_Info.FielNames.City].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.PostalCode] != DBNull.Value) objProveedor.PostalCode = row[CLS_PProveedores_Info.FielNames.PostalCode].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Street] != DBNull.Value) objProveedor.Street = row[CLS_PProveedores_Info.FielNames.Street].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.TaxNumber1] != DBNull.Value) objProveedor.TaxNumber1 = row[CLS_PProveedores_Info.FielNames.TaxNumber1].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.TaxNumber2] != DBNull.Value) objProveedor.TaxNumber2 = row[CLS_PProveedores_Info.FielNames.TaxNumber2].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Telephone1] != DBNull.Value) objProveedor.Telephone1 = row[CLS_PProveedores_Info.FielNames.Telephone1].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.VATRegNo] != DBNull.Value) objProveedor.VATRegNo = row[CLS_PProveedores_Info.FielNames.VATRegNo].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.Email] != DBNull.Value) objProveedor.Email = row[CLS_PProveedores_Info.FielNames.Email].ToString();
-                if (row[CLS_PProveedores_Info.FielNames.TipoRFC] != DBNull.Value) objProveedor.TipoRFC = row[CLS_PProveedores_Info.FielNames.TipoRFC].ToString();
+                objProveedor.Vendor = row[CLS_PProveedores_Info.FielNames.Vendor] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Vendor].ToString() : string.Empty;
+                objProveedor.Country = row[CLS_PProveedores_Info.FielNames.Country] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Country].ToString() : string.Empty;
+                objProveedor.Name = row[CLS_PProveedores_Info.FielNames.Name] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Name].ToString() : string.Empty;
+                objProveedor.Name2 = row[CLS_PProveedores_Info.FielNames.Name2] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Name2].ToString() : string.Empty;
+                objProveedor.City = row[CLS_PProveedores_Info.FielNames.City] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.City].ToString() : string.Empty;
+                objProveedor.PostalCode = row[CLS_PProveedores_Info.FielNames.PostalCode] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.PostalCode].ToString() : string.Empty;
+                objProveedor.Street = row[CLS_PProveedores_Info.FielNames.Street] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Street].ToString() : string.Empty;
+                objProveedor.TaxNumber1 = row[CLS_PProveedores_Info.FielNames.TaxNumber1] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.TaxNumber1].ToString() : string.Empty;
+                objProveedor.TaxNumber2 = row[CLS_PProveedores_Info.FielNames.TaxNumber2] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.TaxNumber2].ToString() : string.Empty;
+                objProveedor.Telephone1 = row[CLS_PProveedores_Info.FielNames.Telephone1] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Telephone1].ToString() : string.Empty;
+                objProveedor.VATRegNo = row[CLS_PProveedores_Info.FielNames.VATRegNo] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.VATRegNo].ToString() : string.Empty;
+                objProveedor.Email = row[CLS_PProveedores_Info.FielNames.Email] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Email].ToString() : string.Empty;
+                objProveedor.TipoRFC = row[CLS_PProveedores_Info.FielNames.TipoRFC] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.TipoRFC].ToString() : string.Empty;
                 return objProveedor;
             }
             catch (Exception ex)
