@@ -11,6 +11,7 @@ using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Paper.Catalogos;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper;
 using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper;
+using LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Paper.Catalogos;
 using LORVAVEX.PROCNASA.DataAccess;
 using Xunit;
 using static AuditaNET.Core.Tests.PaperHost;
@@ -249,8 +250,10 @@ namespace AuditaNET.Core.Tests
         public void MaestraB2B_Staging_InsertSaveVerifyEmptyAndIndexes()
         {
             var bal = new CLS_PaperB2B_BAL();
-            DataRow row = BookRow(typeof(CLS_PaperB2B_Info.FielNames), "DocumentCode", "AP", "CfdiUUID", Uuid1, "PaymentUUID", Uuid2, "CfdiMontoTotal", "1160.5",
-                "ReceptionDate", "2024-03-05 10:00:00", "Factura", "A-15").Rows[0];
+            DataTable file = BookRow(typeof(CLS_PaperB2B_Info.FielNames), "DocumentCode", "AP", "CfdiUUID", Uuid1, "PaymentUUID", Uuid2, "CfdiMontoTotal", "1160.5",
+                "ReceptionDate", "2024-03-05 10:00:00", "Factura", "A-15");
+            file.Columns.Remove("NUM_DOC");
+            DataRow row = file.Rows[0];
 
             int id = bal.Insertar(row);
             var insert = Fields(Single("INSERT INTO MaestraB2B"));
@@ -353,9 +356,16 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
-        public void ValidarProveedor_KnownSupplierGivesItsId_UnknownRfcGivesZero()
+        public void Proveedores_WorkbookRowInserted_KnownSupplierGivesItsId_UnknownRfcGivesZero()
         {
             var bal = new CLS_PProveedores_BAL();
+            DataTable workbook = BookRow(typeof(CLS_PProveedores_Info.FielNames), "Vendor", "100234", "TaxNumber1", "AAA010101AAA", "Name", "Proveedor Uno");
+            workbook.Columns.Remove("NUM_DOC");
+            bal.Insertar(workbook.Rows[0]);
+            var insert = Fields(Single("INSERT INTO PProveedor"));
+            Assert.Equal("'100234'", insert["Vendor"]);
+            Assert.Equal("'AAA010101AAA'", insert["TaxNumber1"]);
+
             SqlHelper.QueueResult("ISNULL(TaxNumber1,'') = 'AAA010101AAA'", Table(new[] { "NUM_DOC" }, new object[] { 21 }));
 
             Assert.Equal(21, bal.ValidarProveedor("AAA010101AAA", "Proveedor Uno", "100234"));

@@ -42,7 +42,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             try
             {
                 CLS_PaperB2B_Info objB2B = new CLS_PaperB2B_Info();
-                if (row[CLS_PaperB2B_Info.FielNames.Id] != DBNull.Value) objB2B.Id = Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.Id]);
+                objB2B.Id = row.Table.Columns.Contains(CLS_PaperB2B_Info.FielNames.Id) && row[CLS_PaperB2B_Info.FielNames.Id] != DBNull.Value ? Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.Id]) : 0;
                 objB2B.DocumentCode = row[CLS_PaperB2B_Info.FielNames.DocumentCode] != DBNull.Value ? row[CLS_PaperB2B_Info.FielNames.DocumentCode].ToString() : string.Empty;
                 if (row[CLS_PaperB2B_Info.FielNames.ReceptionDate] != DBNull.Value) objB2B.ReceptionDate = Convert.ToDateTime(row[CLS_PaperB2B_Info.FielNames.ReceptionDate]);
                 if (row[CLS_PaperB2B_Info.FielNames.BatchNumber] != DBNull.Value) objB2B.BatchNumber = Convert.ToInt32(row[CLS_PaperB2B_Info.FielNames.BatchNumber]);

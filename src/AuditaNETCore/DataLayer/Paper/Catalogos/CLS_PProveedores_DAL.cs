@@ -42,7 +42,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper.Catalogos
             try
             {
                 CLS_PProveedores_Info objProveedor = new CLS_PProveedores_Info();
-                if (row[CLS_PProveedores_Info.FielNames.Id] != DBNull.Value) objProveedor.Id = Convert.ToInt32(row[CLS_PProveedores_Info.FielNames.Id]);
+                objProveedor.Id = row.Table.Columns.Contains(CLS_PProveedores_Info.FielNames.Id) && row[CLS_PProveedores_Info.FielNames.Id] != DBNull.Value ? Convert.ToInt32(row[CLS_PProveedores_Info.FielNames.Id]) : 0;
                 objProveedor.Vendor = row[CLS_PProveedores_Info.FielNames.Vendor] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Vendor].ToString() : string.Empty;
                 objProveedor.Country = row[CLS_PProveedores_Info.FielNames.Country] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Country].ToString() : string.Empty;
                 objProveedor.Name = row[CLS_PProveedores_Info.FielNames.Name] != DBNull.Value ? row[CLS_PProveedores_Info.FielNames.Name].ToString() : string.Empty;
