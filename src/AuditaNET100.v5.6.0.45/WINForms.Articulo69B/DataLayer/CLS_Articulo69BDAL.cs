@@ -1259,7 +1259,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     sb.AppendLine("BEGIN  ");
                     sb.AppendLine("insert into #Articulo69B ");
                     sb.AppendLine("select top 1 A69B.num_doc,A69B.rfc,A69B.RazonSocial, A69B.Tipo,A69B.InfoSATpresunto, A69B.InfoDOFpresunto, A69B.InfoDesvirtuaron, A69B.InfoDefinitivo, A69B.FechaSATpresunto, A69B.FechaDOFpresunto,");
-                    sb.AppendLine("A69B.FechaSATdesvirtuaron,A69B.FechaDOFdesvirtuaron,A69B.FechaSATdefinitivo,A69B.FechaDOFdefinitivo, A69B.FechaActualizacionLista,A69B.FechaListaSAT,A69B.IsArticulo69,A69B.EstatusInvestigacion,A69B.Origen,0,Dc.Adjunto ");
+                    sb.AppendLine("A69B.FechaSATdesvirtuaron,A69B.FechaDOFdesvirtuaron,A69B.FechaSATdefinitivo,A69B.FechaDOFdefinitivo, A69B.FechaListaSAT,A69B.FechaActualizacionLista,A69B.IsArticulo69,A69B.EstatusInvestigacion,A69B.Origen,0,Dc.Adjunto ");
                     sb.AppendLine(string.Format("from {0} A69B", HeaderTableName));
                     sb.AppendLine(string.Format("left outer join  #DocDi Dc on A69B.RFC collate SQL_Latin1_General_CP1_CI_AS =Dc.RFC "));
                     sb.AppendLine(string.Format("where A69B.num_doc>0 and A69B.RFC=@RFC order by A69B.FHA_ALTA desc", HeaderTableName));
@@ -1479,7 +1479,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
 
                 if (!string.IsNullOrEmpty(HeaderTableName))
                 {
-                    string sql = string.Format("select isnull({0}.NUM_DOC,0) as ID, ln.RFC,ln.Nombre as RazonSocial, ln.Tipo,ln.InfoSATpresunto,ln.InfoDOFpresunto, ln.InfoDesvirtuaron, ln.InfoDefinitivo, ln.FhaSATpresunto as FechaSATPresunto, ln.FhaDOFpresunto as FechaDOFPresunto,ln.FhaSATdesvirtuaron as FechaSATDesvirtuaron,ln.FhaDOFdesvirtuaron as FechaDOFDesvirtuaron, ln.FhaSATdefinitivos as FechaSATDefinitivo, ln.FhaDOFdefinitivos as FechaDOFDefinitivo, '' as EstatusInvestigacion, 'Clientes' as Origen, isnull(ln.Descargado, 0) as IsArticulo69 from ln69b as ln left join {0} on {0}.rfc = ln.rfc WHERE {0}.NUM_DOC > 0 AND ln.RFC in ({1});", HeaderTableName, ToSqlStringList(RFCs));
+                    string sql = string.Format("select isnull({0}.NUM_DOC,0) as ID, ln.RFC,ln.Nombre as RazonSocial, ln.Tipo,ln.InfoSATpresunto,ln.InfoDOFpresunto, ln.InfoDesvirtuaron, ln.InfoDefinitivo, ln.FhaSATpresunto as FechaSATPresunto, ln.FhaDOFpresunto as FechaDOFPresunto,ln.FhaSATdesvirtuaron as FechaSATDesvirtuaron,ln.FhaDOFdesvirtuaron as FechaDOFDesvirtuaron, ln.FhaSATdefinitivos as FechaSATDefinitivo, ln.FhaDOFdefinitivos as FechaDOFDefinitivo, '' as EstatusInvestigacion, 'Clientes' as Origen, isnull(ln.Descargado, 0) as IsArticulo69 from ln69b as ln left join {0} on {0}.rfc = ln.rfc AND {0}.NUM_DOC > 0 WHERE ln.RFC in ({1});", HeaderTableName, ToSqlStringList(RFCs));
                     DataTable dt = SqlHelper.ExecuteDatatable(sql, ConnectionString);
                     if (dt != null && dt.Rows.Count > 0)
                         return dt;
