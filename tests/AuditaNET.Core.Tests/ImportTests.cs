@@ -197,7 +197,7 @@ namespace AuditaNET.Core.Tests
                 "ComplementosPagosDoctoRelacionadoSAT", "ComplementosPagosImpuestosSAT", "ComplementosPagosRetencionSAT", "ComplementosPagosTrasladoSAT", "gBitacoraSAT", "gRecibosSAT" };
             LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString = Conn + ";Connect Timeout=1";
             for (int i = 0; i < books.Length; i++) SqlHelper.QueueScalar("des_bloq = '" + books[i] + "'", 100 * (i + 1));
-            bal.Processdts(t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[11], t[10], 1, 1, n[0], n[1], 0, 0, 0, 0, 0, 0, 0);
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => bal.Processdts(t[0], t[1], t[2], t[3], t[4], t[5], t[6], t[7], t[8], t[9], t[11], t[10], 1, 1, n[0], n[1], 0, 0, 0, 0, 0, 0, 0));
 
             Assert.Contains("fol_act = (fol_act + 1) where des_bloq = 'gmaestraSAT'", Sent("des_bloq = 'gmaestraSAT'")[0].CommandText);
             Assert.Equal(new object[] { "100", "200", "100" }, new[] { t[0].Rows[0]["NUM_DOC"], t[1].Rows[0]["NUM_DOC"], t[1].Rows[0]["IdgMaestraSAT"] });

@@ -149,7 +149,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                         {
                             gMaestraInfo.ID = id;
 
-                            if (System.IO.File.Exists(FullFileName.Replace("xml", "pdf")))
+                            if (System.IO.File.Exists(System.IO.Path.ChangeExtension(FullFileName, "pdf")))
                             {
                                 CLS_FileAttach BALobj = new CLS_FileAttach { ConnectionString = this.ConnectionString };
 
@@ -157,8 +157,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                 _objEntidad.AttachDate = DateTime.Now.Date;
                                 _objEntidad.IdSec = id;
                                 _objEntidad.ProgramSec = "AuditaNETPDF";
-                                _objEntidad.FileName = FullFileName.Split(System.IO.Path.DirectorySeparatorChar).Last().Replace("xml", "pdf");
-                                _objEntidad.FileData = System.IO.File.ReadAllBytes(FullFileName.Replace("xml", "pdf"));
+                                _objEntidad.FileName = System.IO.Path.GetFileName(System.IO.Path.ChangeExtension(FullFileName, "pdf"));
+                                _objEntidad.FileData = System.IO.File.ReadAllBytes(System.IO.Path.ChangeExtension(FullFileName, "pdf"));
                                 _objEntidad.ContentType = "PDF";
 
                                 int IdFileAttach = BALobj.Save(_objEntidad);
@@ -801,7 +801,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 if (ResultRow != null) ResultRow["Resultado"] = ex.Message;
             }
 
-            return true;
+            return false;
         }
 
         public string ImportComprobante2(ref CLS_gMaestraInfo gMaestraInfo, ref CLS_BitacoraInfo BitacoraInfo, CLS_CompaniaInfo CompanyInfo, System.IO.FileInfo file, DataRow ResultRow
@@ -1098,6 +1098,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                 idrecibo++;
                             }
                         dtGmaestrasat.Rows[dtGmaestrasat.Rows.Count - 1]["ClaveNominaSAT"] = ClaveEmpleado;
+                        ClaveNomina = ClaveEmpleado;
                         dtGmaestrasat.Rows[dtGmaestrasat.Rows.Count - 1]["TipoNominaSAT"] = mm.Conceptos[0].descripcion;
                         dtGmaestrasat.Rows[dtGmaestrasat.Rows.Count - 1]["FechaPagoSAT"] = FechaPago;
                         if (Clave == "1.2")
@@ -1278,6 +1279,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 BitacoraInfo.Usuario = LORVAVEX.PROCNASA.GLOBAL.gUsuario.Login;
                 BitacoraInfo.Evento = "Importación";
                 BALbitacora.Save(BitacoraInfo);
+                throw;
             }
         }
 
