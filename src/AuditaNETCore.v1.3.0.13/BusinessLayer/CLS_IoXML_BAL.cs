@@ -240,6 +240,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                                 break;
                                         }
                                      }
+                                    ComercioExterior.Emisor = Emisorinfo;
 
                                     foreach (XmlNode atributo in Emisor.ChildNodes)
                                     {
@@ -309,6 +310,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                 foreach (XmlNode Receptor in nodoHijo.GetElementsByTagName("cce11:Receptor"))
                                 {
                                     var Receptorinfo = new AuditaNET.Core.EntityObjects.Complementos.ComercioExterior.CLS_ReceptorSATInfo();
+                                    ComercioExterior.Receptor = Receptorinfo;
                                     foreach (XmlAttribute atributo in Receptor.Attributes)
                                     {
                                         switch (atributo.Name.ToLower())
@@ -717,6 +719,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                 }
 
                 Pagos = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_PagoSATInfo>();
+                DoctosRelacionados = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_DoctoRelacionadoSATInfo>();
+                ImpuestosPago = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_ImpuestosSATInfo>();
                
                 if (comprobante.Complemento.Any != null)
                 {
@@ -731,7 +735,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                             {
                                 if (prefix != "") prefix = prefix + ":"; else prefix = "";
 
-                                Pagos = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_PagoSATInfo>();
+                                if (Pagos == null) Pagos = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_PagoSATInfo>();
 
                                 var pagos = nodoHijo.GetElementsByTagName(prefix + "Pago");
                                 if (pagos.Count == 0)
@@ -794,7 +798,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                     }
 
                                     Pagoinfo.Documentos = new List<Guardata.Core.EntityObjects.CLS_DoctoRelacionado>();
-                                    DoctosRelacionados = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_DoctoRelacionadoSATInfo>();
+                                    if (DoctosRelacionados == null) DoctosRelacionados = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_DoctoRelacionadoSATInfo>();
                                     foreach (XmlNode nodoHijoPagosDOCRel in nodoHijoPago.ChildNodes)
                                     {
                                         if (nodoHijoPagosDOCRel.Name != prefix + "DoctoRelacionado") continue;
@@ -822,7 +826,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                     }
 
                                     Pagoinfo.Impuestos = new List<Guardata.Core.EntityObjects.CLS_Impuestos>();
-                                    ImpuestosPago = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_ImpuestosSATInfo>();
+                                    if (ImpuestosPago == null) ImpuestosPago = new List<AuditaNET.Core.EntityObjects.Complementos.Pagos.CLS_ImpuestosSATInfo>();
                                     foreach (XmlNode nodoHijoPagosImp in nodoHijoPago.ChildNodes)
                                     {
                                         if (nodoHijoPagosImp.Name != prefix + "Impuestos") continue;
@@ -979,6 +983,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                                 break;
                                         }
                                     }
+                                    ComercioExterior.Emisor = Emisorinfo;
 
                                     foreach (XmlNode atributo in Emisor.ChildNodes)
                                     {
@@ -1048,6 +1053,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                 foreach (XmlNode Receptor in nodoHijo.GetElementsByTagName("cce11:Receptor"))
                                 {
                                     var Receptorinfo = new AuditaNET.Core.EntityObjects.Complementos.ComercioExterior.CLS_ReceptorSATInfo();
+                                    ComercioExterior.Receptor = Receptorinfo;
                                     foreach (XmlAttribute atributo in Receptor.Attributes)
                                     {
                                         switch (atributo.Name.ToLower())
@@ -1276,7 +1282,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     {
                         if (nodoHijo.GetElementsByTagName("implocal:RetencionesLocales").Count > 0)
                         {
-                            XmlNode Retenciones = nodoHijo.GetElementsByTagName("implocal:RetencionesLocales").Item(0);
+                            for (int i = 0; i < nodoHijo.GetElementsByTagName("implocal:RetencionesLocales").Count; i++)
+                            {
+                            XmlNode Retenciones = nodoHijo.GetElementsByTagName("implocal:RetencionesLocales").Item(i);
                             XmlTextReader XsltReader = new XmlTextReader(Retenciones.OuterXml, XmlNodeType.Element, null);
                             System.Data.DataSet Impuestosloc = new System.Data.DataSet();
                             Impuestosloc.ReadXml(XsltReader);
@@ -1295,6 +1303,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                         ImpuestosRetenidos.Add(RetencionesLocales);
                                         break;
                                 }
+                            }
                             }
                         }
                             
@@ -1330,7 +1339,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                     BitacoraInfo.Message = rows["ImpLocTrasladado"].ToString().ToUpper();
                                     BitacoraInfo.FechaImportacion = DateTime.Now;
                                     BitacoraInfo.FechaDeEvento = DateTime.Now;
-                                    BitacoraInfo.Usuario = GLOBAL.gUsuario.Login;
+                                    BitacoraInfo.Usuario = IsWebImporting ? "Desconocido" : GLOBAL.gUsuario.Login;
                                     bitacoraBAL.Save(BitacoraInfo);
 
                                     switch (rows["ImpLocTrasladado"].ToString().ToUpper())
@@ -1377,7 +1386,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                     {
                         if (nodoHijo.GetElementsByTagName("implocal:TrasladosLocales").Count > 0)
                         {
-                            XmlNode Traslados = nodoHijo.GetElementsByTagName("implocal:TrasladosLocales").Item(0);
+                            for (int i = 0; i < nodoHijo.GetElementsByTagName("implocal:TrasladosLocales").Count; i++)
+                            {
+                            XmlNode Traslados = nodoHijo.GetElementsByTagName("implocal:TrasladosLocales").Item(i);
                             XmlTextReader XsltReader = new XmlTextReader(Traslados.OuterXml, XmlNodeType.Element, null);
                             System.Data.DataSet Impuestosloc = new System.Data.DataSet();
                             Impuestosloc.ReadXml(XsltReader);
@@ -1404,6 +1415,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer
                                         ImpuestosTrasladados.Add(TrasladoLocalesDsa);
                                         break;
                                 }
+                            }
                             }
                         }
 
