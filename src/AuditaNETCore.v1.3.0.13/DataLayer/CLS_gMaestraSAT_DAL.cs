@@ -78,19 +78,19 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     CLS_gMaestraSATFieldNames XMaestraSAT = new CLS_gMaestraSATFieldNames();
 
                     sb.AppendLine(string.Format("select @IdMaestra = isnull(num_doc, 0) from gmaestraSAT where OrigenSAT = '{0}' and TipoComprobanteSAT = '{1}' and uuidSAT = '{2}' and num_doc > 0"
-                        , MaestraInfo.Origen, MaestraInfo.TipoComprobante, MaestraInfo.uuid));
+                        , Funciones.sqlEscape(MaestraInfo.Origen), Funciones.sqlEscape(MaestraInfo.TipoComprobante), Funciones.sqlEscape(MaestraInfo.uuid)));
                     sb.AppendLine("if (@IdMaestra > 0)");
                     sb.AppendLine("begin");
                     sb.AppendLine(" UPDATE gMaestraSat SET ");
                     sb.Append(XMaestraSAT.FechaTimbrado + " = '" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "',");
-                    sb.Append(XMaestraSAT.Folio + " = '" + MaestraInfo.Folio + "',");
+                    sb.Append(XMaestraSAT.Folio + " = '" + Funciones.sqlEscape(MaestraInfo.Folio) + "',");
                     sb.Append(XMaestraSAT.Origen + " = '" + Funciones.sqlEscape(MaestraInfo.Origen) + "',");
                     sb.Append(XMaestraSAT.IdPDF + " = " + MaestraInfo.IdPDF + ",");
-                    sb.Append(XMaestraSAT.RazonSocialEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor.Replace("'", "''")) + "',");
-                    sb.Append(XMaestraSAT.RazonSocialReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor.Replace("'", "''")) + "',");
+                    sb.Append(XMaestraSAT.RazonSocialEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor) + "',");
+                    sb.Append(XMaestraSAT.RazonSocialReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor) + "',");
                     sb.Append(XMaestraSAT.RFCEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RFCEmisor) + "',");
                     sb.Append(XMaestraSAT.RFCReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RFCReceptor) + "',");
-                    sb.Append(XMaestraSAT.Serie + " = '" + MaestraInfo.Serie + "',");
+                    sb.Append(XMaestraSAT.Serie + " = '" + Funciones.sqlEscape(MaestraInfo.Serie) + "',");
                     sb.Append(XMaestraSAT.Subtotal + " = " + MaestraInfo.Subtotal + ",");
                     sb.Append(XMaestraSAT.Total + " = " + MaestraInfo.Total + ",");
                     sb.Append(XMaestraSAT.TipoComprobante + " = '" + Funciones.sqlEscape(MaestraInfo.TipoComprobante) + "',");
@@ -108,9 +108,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.Append(XMaestraSAT.FechaPago + " = " + sFechaPago + ",");
                     sb.Append(XMaestraSAT.FechaFacturacion + " = '" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "',");
                     sb.Append(XMaestraSAT.CanceladoContabilizado + " = " + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",");
-                    sb.Append(XMaestraSAT.AcuseCancelado + " = '" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado.Replace("'", "''")) + "',");
+                    sb.Append(XMaestraSAT.AcuseCancelado + " = '" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado) + "',");
                     sb.Append(XMaestraSAT.Iva + " = " + MaestraInfo.Iva + ",");
-                    sb.Append(XMaestraSAT.uuid + " = '" + MaestraInfo.uuid + "',");
+                    sb.Append(XMaestraSAT.uuid + " = '" + Funciones.sqlEscape(MaestraInfo.uuid) + "',");
                     sb.Append(XMaestraSAT.Descuento + " = " + MaestraInfo.Descuento + ",");
                     sb.Append(XMaestraSAT.ISHPorcentaje + " = " + MaestraInfo.ISHPorcentaje + ",");
                     sb.Append(XMaestraSAT.ISHImporte + " = " + MaestraInfo.ISHImporte + ",");
@@ -118,11 +118,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.Append(XMaestraSAT.FormaDePago + " = '" + MaestraInfo.FormaDePago + "',");
                     sb.Append(XMaestraSAT.MetodoDePago + " = '" + MaestraInfo.MetodoDePago + "',");
                     sb.Append(XMaestraSAT.LugarExpedicion + " = '" + MaestraInfo.LugarExpedicion + "',");
-                    sb.Append(XMaestraSAT.XML + " = '" + Funciones.sqlEscape(MaestraInfo.XML.Replace("'", "''")) + "',");
+                    sb.Append(XMaestraSAT.XML + " = '" + Funciones.sqlEscape(MaestraInfo.XML) + "',");
                     sb.Append("FHA_CAMBIO='" + DateTime.Now.ToString("yyyy-MM-dd H:mm:ss") + "', ULTIMOUSR='"
                         + GLOBAL.gUsuario.Iniciales + "'");
 
-                    sb.AppendLine("WHERE " + XMaestraSAT.uuid + "='" + MaestraInfo.uuid + "'");
+                    sb.AppendLine("WHERE " + XMaestraSAT.uuid + "='" + Funciones.sqlEscape(MaestraInfo.uuid) + "'");
                     sb.AppendLine("end");
                     sb.AppendLine("else");
                     sb.AppendLine("begin");
@@ -168,18 +168,18 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.Append("CVE_BLOQ,FHA_ALTA,USUARIO,NUMDOCPADRE,BLQPADRE,NUM_DOC");
                     sb.AppendLine(")VALUES(");
                     sb.Append("'" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "',");
-                    sb.Append("'" + MaestraInfo.Folio + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.Folio) + "',");
                     sb.Append("'" + Funciones.sqlEscape(MaestraInfo.Origen) + "',");
                     sb.Append(MaestraInfo.IdPDF + ",");
-                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor.Replace("'", "''")) + "',");
-                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor.Replace("'", "''")) + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor) + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor) + "',");
                     sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RFCEmisor) + "',");
                     sb.Append("'" + Funciones.sqlEscape(MaestraInfo.RFCReceptor) + "',");
-                    sb.Append("'" + MaestraInfo.Serie + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.Serie) + "',");
                     sb.Append(MaestraInfo.Subtotal + ",");
                     sb.Append(MaestraInfo.Total + ",");
-                    sb.Append("'" + MaestraInfo.uuid + "',");
-                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.XML.Replace("'", "''")) + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.uuid) + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.XML) + "',");
                     sb.Append("'" + Funciones.sqlEscape(MaestraInfo.TipoComprobante) + "',");
                     sb.Append(MaestraInfo.AgrupacionId + ",");
                     sb.Append(MaestraInfo.Año + ",");
@@ -194,7 +194,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.Append(sFechaPago + ",");
                     sb.Append("'" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "',");
                     sb.Append((MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",");
-                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado.Replace("'", "''")) + "',");
+                    sb.Append("'" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado) + "',");
                     sb.Append(MaestraInfo.Descuento + ",");
                     sb.Append(MaestraInfo.ISHPorcentaje + ",");
                     sb.Append(MaestraInfo.ISHImporte + ",");
@@ -242,15 +242,15 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     sb.Append(string.Format("{0} = '{1}', ", "ReceptorRFCSAT", Funciones.sqlEscape(ComprobanteInfo.ReceptorRFC)));
                     sb.Append(string.Format("{0} = '{1}', ", "SelloCFDSAT", Funciones.sqlEscape(ComprobanteInfo.SelloCFD)));
                     sb.Append(string.Format("{0} = '{1}', ", "SATSelloSAT", Funciones.sqlEscape(ComprobanteInfo.SelloSAT)));
-                    sb.Append(string.Format("{0} = '{1}', ", "SerieSAT", ComprobanteInfo.Serie));
+                    sb.Append(string.Format("{0} = '{1}', ", "SerieSAT", Funciones.sqlEscape(ComprobanteInfo.Serie)));
                     sb.Append(string.Format("{0} = {1}, ", "SubtotalSAT", ComprobanteInfo.Subtotal));
                     sb.Append(string.Format("{0} = {1}, ", "TotalSAT", ComprobanteInfo.Total));
-                    sb.Append(string.Format("{0} = '{1}', ", "ConfirmacionSAT", ComprobanteInfo.Confirmacion));
-                    sb.Append(string.Format("{0} = '{1}', ", "TipoRelacionSAT", ComprobanteInfo.CfdiRelacionadoTipoRelacion));
-                    sb.Append(string.Format("{0} = '{1}', ", "CfdiRelacionadoUUIDSAT", ComprobanteInfo.CfdiRelacionadoUUID));
-                    sb.Append(string.Format("{0} = '{1}', ", "ReceptorResidenciafiscalSAT", ComprobanteInfo.ReceptorResidenciafiscal));
-                    sb.Append(string.Format("{0} = '{1}', ", "ReceptorNumRegIdTribSAT", ComprobanteInfo.ReceptorNumregidtrib));
-                    sb.Append(string.Format("{0} = '{1}' ", "ReceptorUsoCFDISAT", ComprobanteInfo.ReceptorUsoCFDI));
+                    sb.Append(string.Format("{0} = '{1}', ", "ConfirmacionSAT", Funciones.sqlEscape(ComprobanteInfo.Confirmacion)));
+                    sb.Append(string.Format("{0} = '{1}', ", "TipoRelacionSAT", Funciones.sqlEscape(ComprobanteInfo.CfdiRelacionadoTipoRelacion)));
+                    sb.Append(string.Format("{0} = '{1}', ", "CfdiRelacionadoUUIDSAT", Funciones.sqlEscape(ComprobanteInfo.CfdiRelacionadoUUID)));
+                    sb.Append(string.Format("{0} = '{1}', ", "ReceptorResidenciafiscalSAT", Funciones.sqlEscape(ComprobanteInfo.ReceptorResidenciafiscal)));
+                    sb.Append(string.Format("{0} = '{1}', ", "ReceptorNumRegIdTribSAT", Funciones.sqlEscape(ComprobanteInfo.ReceptorNumregidtrib)));
+                    sb.Append(string.Format("{0} = '{1}' ", "ReceptorUsoCFDISAT", Funciones.sqlEscape(ComprobanteInfo.ReceptorUsoCFDI)));
                     sb.AppendLine(string.Format("where {0} = @IdComprobante; ", "Num_Doc"));
                     sb.AppendLine("end");
                     sb.AppendLine("else");
@@ -304,12 +304,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                             sb.Append(string.Format("{0},{1})", "RetencionTasaoCuota", "RetencionImporte"));
                             sb.AppendLine(string.Format("values(@BookId,@cve_enc,@IdComprobante,getdate(),'{0}',1,", GLOBAL.gUsuario.Iniciales));
                             sb.Append(string.Format("{0},'{1}',", detail.Cantidad, Funciones.sqlEscape(detail.Descripcion)));
-                            sb.Append(string.Format("{0},'{1}','{2}',", detail.Importe, string.IsNullOrEmpty(detail.NoIdentificacion) ? "Sin clasificar" : Funciones.sqlEscape(detail.NoIdentificacion), detail.Unidad));
+                            sb.Append(string.Format("{0},'{1}','{2}',", detail.Importe, string.IsNullOrEmpty(detail.NoIdentificacion) ? "Sin clasificar" : Funciones.sqlEscape(detail.NoIdentificacion), Funciones.sqlEscape(detail.Unidad)));
                             sb.Append(string.Format("{0},", detail.valorUnitario));
-                            sb.Append(string.Format("'{0}','{1}','{2}',", detail.Clave, detail.ClaveProdServ, detail.ClaveUnidad));
-                            sb.Append(string.Format("{0},{1},'{2}',", detail.DescuentoC, detail.Tras_Base, detail.Tras_Impuesto));
-                            sb.Append(string.Format("'{0}',{1},{2},", detail.Tras_TipoFactor, detail.Tras_TasaoCuota, detail.Tras_Importe));
-                            sb.Append(string.Format("{0},'{1}','{2}',", detail.Ret_Base, detail.Ret_Impuesto, detail.Ret_TipoFactor));
+                            sb.Append(string.Format("'{0}','{1}','{2}',", Funciones.sqlEscape(detail.Clave), Funciones.sqlEscape(detail.ClaveProdServ), Funciones.sqlEscape(detail.ClaveUnidad)));
+                            sb.Append(string.Format("{0},{1},'{2}',", detail.DescuentoC, detail.Tras_Base, Funciones.sqlEscape(detail.Tras_Impuesto)));
+                            sb.Append(string.Format("'{0}',{1},{2},", Funciones.sqlEscape(detail.Tras_TipoFactor), detail.Tras_TasaoCuota, detail.Tras_Importe));
+                            sb.Append(string.Format("{0},'{1}','{2}',", detail.Ret_Base, Funciones.sqlEscape(detail.Ret_Impuesto), Funciones.sqlEscape(detail.Ret_TipoFactor)));
                             sb.Append(string.Format("{0},{1});", detail.Ret_TasaoCuota, detail.Ret_Importe));
                         }
                     }
