@@ -51,7 +51,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             this.HeaderTableName, tablaComprobante, iCompBook, claveNominaSql, uuidSql);
             SQL += "\n" + String.Format("UPDATE {0} SET ClaveNominaSAT='{1}' WHERE UUIDSAT='{2}' ;", tablaMaestraSAT, claveNominaSql, uuidSql);
 
-            LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteNonQuery(SQL, LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString);
+            LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteNonQuery(SQL, this.ConnectionString);
         }
 
         public DataTable FillRecibo12SAT(CFDLib.Entities.Complementos.Nomina12.NominaEntity Nomina, Comprobante Comprobante, String UUID)
