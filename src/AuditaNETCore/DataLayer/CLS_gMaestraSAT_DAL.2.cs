@@ -101,6 +101,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     DataTable dtper1 = new DataTable();
                     dtper1 = SqlHelper.ExecuteDatatable(Querysap.ToString(), parms, ConnectionString, 0);
                     Querysap.Clear();
+                    if (dtper1 != null && dtper1.Rows.Count > 0 && dtper1.Rows[0]["ErrorMessage"].ToString() != string.Empty)
+                        throw new Exception(dtper1.Rows[0]["ErrorMessage"].ToString());
 
                     UpdateProcessCFDI(true, Funciones.StringLimit("OK", 100, ""), rx["UUID"].ToString());
                 }
@@ -153,7 +155,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
         public int GetFolio(string BookName, int numdoc)
         {
             string sqx = "";
-            sqx = "begin tran declare @fol as int SELECT TOP 1 @fol = fol_act FROM dbconf_bloq where des_bloq = '" + Funciones.sqlEscape(BookName ?? string.Empty) + "' and estatus = 'A' " + "\r\n" +
+            sqx = "begin tran declare @fol as int SELECT TOP 1 @fol = fol_act FROM dbconf_bloq WITH (UPDLOCK, HOLDLOCK) where des_bloq = '" + Funciones.sqlEscape(BookName ?? string.Empty) + "' and estatus = 'A' " + "\r\n" +
                    "                   update dbconf_bloq set fol_act = (fol_act + " + numdoc.ToString() + ") where des_bloq = '" + Funciones.sqlEscape(BookName ?? string.Empty) + "' and estatus = 'A' select @fol commit tran";
             return (int)SqlHelper.ExecuteScalar(sqx, ConnectionString, 999);
         }
@@ -252,7 +254,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public DataTable GetComprobanteCancelado(int SessionId)
