@@ -10,5 +10,11 @@ namespace Microsoft.Office.Interop.Excel
         {
             get { return workbooks; }
         }
+
+        /// <summary>Closes the workbooks still open: there is no Excel process to end.</summary>
+        public void Quit()
+        {
+            workbooks.Close();
+        }
     }
 }

@@ -29,5 +29,11 @@ namespace Microsoft.Office.Interop.Excel
                 return new Worksheet(active);
             }
         }
+
+        /// <summary>Releases the workbook; nothing is ever written back, whatever SaveChanges says.</summary>
+        public void Close(object SaveChanges = null)
+        {
+            workbook.Dispose();
+        }
     }
 }

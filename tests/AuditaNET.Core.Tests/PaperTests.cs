@@ -194,7 +194,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(Uuid1, table.Rows[0]["CfdiUUID"]);
             Assert.Equal("1160.5", table.Rows[0]["CfdiMontoTotal"]);
             Assert.Equal("AR", table.Rows[1]["DocumentCode"]);
-            Assert.Equal(0, new CLS_Paper_BAL().ConvertToDataTable(Path.Combine(TempDir, "no.xlsx")).Columns.Count);
+            Assert.Throws<Exception>(() => new CLS_Paper_BAL().ConvertToDataTable(Path.Combine(TempDir, "no.xlsx")));
 
             string shown = null;
             var closer = new Timer { Interval = 100 };

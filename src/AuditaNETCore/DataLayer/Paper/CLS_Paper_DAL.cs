@@ -505,6 +505,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                 excelSheet = "Select * from [" + Sheet.Name + "$]";
                 excelSheetName = Sheet.Name;
             }
+            wb.Close(false);
+            Excel.Quit();
             var connectionString = "provider=Microsoft.ACE.OLEDB.12.0;Data Source='" + FileName + "';" +
                       "Extended Properties=Excel 12.0;";
 
@@ -523,15 +525,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
             {
                 MessageBox.Show("Error, Verificar el archivo o el nombre de la hoja", exception.Message);
             }
+            finally
+            {
+                if (excelObj != null)
+                {
+                    excelObj.Close();
+                }
+            }
             return excelSetHijos;
         }
         public DataTable ConvertToDataTable(string path)
         {
             DataTable tbl = null;
+            Microsoft.Office.Interop.Excel.Application Excel = null;
             try
             {
                 tbl = new DataTable();
-                Microsoft.Office.Interop.Excel.Application Excel = new Microsoft.Office.Interop.Excel.Application();
+                Excel = new Microsoft.Office.Interop.Excel.Application();
                 var wb = Excel.Workbooks.Open(path, 0, true, 5, "", "", true, Microsoft.Office.Interop.Excel.XlPlatform.xlWindows, "\t", false, false, 0, true, 1, 0);
                 var ws = (Microsoft.Office.Interop.Excel.Worksheet)wb.ActiveSheet;
                 int index = 1;
@@ -556,8 +566,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                 }
                 Excel.Workbooks.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                if (Excel != null)
+                {
+                    Excel.Workbooks.Close();
+                    Excel.Quit();
+                }
             }
             return tbl;
         }
@@ -926,6 +945,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                                         {
                                             foreach (DataRow dr1 in ds.Tables["DoctoRelacionado"].Rows)
                                             {
+                                                if (ds.Tables["DoctoRelacionado"].Columns.Contains("Pago_id") && ds.Tables["Pago"].Columns.Contains("Pago_id") && dr["Pago_id"].ToString() != dr1["Pago_id"].ToString())
+                                                {
+                                                    continue;
+                                                }
                                                 var IdDocumento = string.Empty;//IdDocumento
                                                 var Serie = string.Empty;//Serie
                                                 var Folio = string.Empty;//Folio
