@@ -277,7 +277,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
                         return GetEntityObjectTopOne();
                 }
 
-                ConfigERPInfo = new CLS_ConfigERPInfo();
+                if (ConfigERPInfo == null) ConfigERPInfo = new CLS_ConfigERPInfo();
                 ConfigERPInfo.TxtPath = Path.Combine("", "Pagos ERP", "Archivos TXT");
                 ConfigERPInfo.ExitososPath = Path.Combine("", "Pagos ERP", "Importados Exitosamente");
                 ConfigERPInfo.ErroresPath = Path.Combine("", "Pagos ERP", "Importados con Errores");
@@ -290,7 +290,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.ERP
                 if (!Directory.Exists(ConfigERPInfo.ExitososPath)) Directory.CreateDirectory(ConfigERPInfo.ExitososPath);
                 if (!Directory.Exists(ConfigERPInfo.ErroresPath)) Directory.CreateDirectory(ConfigERPInfo.ErroresPath);
 
-                ConfigERPInfo.Id = Save(ConfigERPInfo);
+                if (ConfigERPInfo.Id == 0) ConfigERPInfo.Id = Save(ConfigERPInfo);
+                else Save(ConfigERPInfo);
 
                 CreateERPTemplates();
 
