@@ -855,7 +855,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
 
                                     decimal impERP = tc1 > 0 ? tc1 * pagoERP : pagoERP;
                                     decimal impSAT = tc2 > 0 ? tc2 * pagoSAT : pagoSAT;
-                                    row["Dif_Factura"] = Math.Abs(impERP - impSAT);
+                                    row["Dif_Pago"] = Math.Abs(impERP - impSAT);
 
                                     if (impERP != impSAT && diferencia < Math.Abs(impERP - impSAT))
                                     {
@@ -1407,6 +1407,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                         catch (Exception ex)
                         {
                             Console.WriteLine(ex.Message);
+                            throw;
                         }
                     }
                 }
@@ -1603,8 +1604,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                 dtPagos.Rows.Add(NewRow);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(string.Format("AddRow: {0}", ex.Message));
                 
             }
         }
