@@ -836,7 +836,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
                                 decimal t1 = tipocambioerp > 0 ? (tipocambioerp * montoerp) : montoerp;
                                 decimal t2 = tipocambiosat > 0 ? (tipocambiosat * montosat) : montosat;
 
-                                row["DiferenciaFactura"] = Math.Abs(t1 - t2);
+                                row["DiferenciaPago"] = Math.Abs(t1 - t2);
                                 if (t1 != t2 && Math.Abs(t1 - t2) > diferenciaMontos)
                                 {
                                     sMensajes += "Importes Pagado no coinciden| ";
