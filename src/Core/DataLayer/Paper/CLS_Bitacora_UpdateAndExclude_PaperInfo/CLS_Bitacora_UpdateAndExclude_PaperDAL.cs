@@ -213,7 +213,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper {
                 @"'SELECT FHA_MOD AS [FECHA MODIFICACION],USUARIO,UUID AS CFDIUUID,CDFINUMREGISTROSAP,PAYMENTNUMREGISTROSAP,MOTIVOCAMBIO AS [MOTIVO DE CAMBIO] FROM #TMPBITACORAEXCLUSION '+ @FILTRONUM");
             strSQl.AppendLine("EXEC(@SQL)");
             strSQl.AppendLine("");
-            strSQl.AppendLine("DROP TABLE #TMPBITACORAEXCLUSION\u2003");
+            strSQl.AppendLine("DROP TABLE #TMPBITACORAEXCLUSION");
 
             return strSQl.ToString();
 
