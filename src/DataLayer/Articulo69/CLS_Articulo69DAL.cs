@@ -940,7 +940,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     query.AppendLine("BEGIN  ");
                     query.AppendLine("insert into #Articulo69 ");
                     query.AppendLine("select top 1 A69.num_doc,A69.rfc,A69.RazonSocial,A69.Tipo,A69.IsArticulo69,");
-                    query.AppendLine("A69.EstatusInvestigacion,A69.[Message],A69.Persona,A69.FechaInicial,A69.FechaPublicacion,A69.FechaActualizacionLista,A69.FechaListaSAT,A69.Origen,0,Dc.Adjunto");
+                    query.AppendLine("A69.EstatusInvestigacion,A69.[Message],A69.Persona,A69.FechaInicial,A69.FechaPublicacion,A69.FechaListaSAT,A69.FechaActualizacionLista,A69.Origen,0,Dc.Adjunto");
                     query.AppendLine(string.Format("from {0} A69", HeaderTableName));
                     query.AppendLine(string.Format("left outer join  #DocDi Dc on A69.RFC collate SQL_Latin1_General_CP1_CI_AS =Dc.RFC "));
                     query.AppendLine(string.Format("where num_doc >0 and A69.RFC =@RFC order by A69.FHA_ALTA desc"));
@@ -1941,6 +1941,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
             while (!EncntroCoincidencia)
             {
                 linea = fichero.ReadLine();
+                if (linea == null) break;
                 //Verificar si existe coincidencia
                 if (linea.Contains("<td class=\"auto-style2\" ") && linea.Contains("Información actualizada"))
                 {
