@@ -47,16 +47,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     foreach (DataRow Row in TablaDatos.Rows)
                     {
                         SerieInfo = new CLS_SerieInfo();
-                        SerieInfo.Id = Row["num_doc"] != null ? Convert.ToInt32(Row["num_doc"]) : 0;
+                        SerieInfo.Id = Row["num_doc"] != DBNull.Value ? Convert.ToInt32(Row["num_doc"]) : 0;
                         SerieInfo.RFC = Row["rfc"] != null ? Row["rfc"].ToString() : "";
-                        SerieInfo.OperationType = Row["operationtype"] != null ? Convert.ToInt32(Row["operationtype"]) : 1;
+                        SerieInfo.OperationType = Row["operationtype"] != DBNull.Value ? Convert.ToInt32(Row["operationtype"]) : 1;
                         SerieInfo.Serie = Row["series"] != null ? Row["series"].ToString().Trim() : "";
-                        SerieInfo.Active = Row["active"] != null ? Convert.ToBoolean(Row["active"]) : false;
-                        SerieInfo.NextFolio = Row["nextFolio"] != null ? Convert.ToInt64(Row["nextFolio"]) : 1;
-                        SerieInfo.BookId = Row["BookId"] != null ? Convert.ToInt32(Row["BookId"]) : 0;
-                        SerieInfo.IsRetencion = Row["IsRetencion"] != null ? Convert.ToBoolean(Row["IsRetencion"]) : false;
+                        SerieInfo.Active = Row["active"] != DBNull.Value ? Convert.ToBoolean(Row["active"]) : false;
+                        SerieInfo.NextFolio = Row["nextFolio"] != DBNull.Value ? Convert.ToInt64(Row["nextFolio"]) : 1;
+                        SerieInfo.BookId = Row["BookId"] != DBNull.Value ? Convert.ToInt32(Row["BookId"]) : 0;
+                        SerieInfo.IsRetencion = Row["IsRetencion"] != DBNull.Value ? Convert.ToBoolean(Row["IsRetencion"]) : false;
                         SerieInfo.TimbraFactura = Row["TimbraFactura"] != null ? Row["TimbraFactura"].ToString() : "";
-                        SerieInfo.OmitirFactura = Row["OmitirFactura"] != null ? Convert.ToBoolean(Row["OmitirFactura"]) : true;
+                        SerieInfo.OmitirFactura = Row["OmitirFactura"] != DBNull.Value ? Convert.ToBoolean(Row["OmitirFactura"]) : true;
 
                         ListSeries.Add(SerieInfo);
                     }
