@@ -172,7 +172,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.MonitorSAT
                 Serializer.Serialize(xmlWriter, this);
 
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                streamReader = new StreamReader(memoryStream);
+                streamReader = new StreamReader(memoryStream, encoding);
 
                 return streamReader.ReadToEnd();
             }
@@ -302,7 +302,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.MonitorSAT
             {
                 string vXmlString = Serialize(encoding);
 
-                streamWriter = new StreamWriter(fileName, false, System.Text.Encoding.UTF8);
+                streamWriter = new StreamWriter(fileName, false, encoding);
                 streamWriter.WriteLine(vXmlString);
                 streamWriter.Close();
             }
