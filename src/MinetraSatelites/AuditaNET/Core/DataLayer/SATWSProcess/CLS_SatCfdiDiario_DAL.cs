@@ -779,7 +779,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATWSProcess
                     }
                     else if (!((int)_Dato.AnalisisExecutado != 0 && _Dato.CantidadEmitidosSAT != 0 && _Dato.CantidadRecibidoSAT != 0) || BD > SAT)
                     {                                                
-                        if (_Dato.CantidadEmitidosSAT == 0 && !(_Dato.AnalisisExecutado == Diario.TiposComprobante.Emitidos && _Dato.AnalisisExecutado == Diario.TiposComprobante.Ambos) || _Dato.CantidadRecibidoSAT != 0 && _Dato.CantidadEmitidosSAT < _Dato.CantidadEmitidosBD)
+                        if (_Dato.CantidadEmitidosSAT == 0 && !(_Dato.AnalisisExecutado == Diario.TiposComprobante.Emitidos || _Dato.AnalisisExecutado == Diario.TiposComprobante.Ambos) || _Dato.CantidadRecibidoSAT != 0 && _Dato.CantidadEmitidosSAT < _Dato.CantidadEmitidosBD)
                         {
                             row["Msj"] = "Metadatos[WS] [E]";
                         }
