@@ -101,19 +101,19 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             sb.AppendLine("declare @IdMaestra numeric(9,0); declare @Id numeric(9,0); declare @BookId numeric(9,0); declare @IdComprobante numeric(9,0); declare @cve_enc numeric(9,0); declare @IdDetalle numeric(9,0); declare @IdImpuestoDetalle numeric(9,0); ");
             sb.AppendLine("begin tran");
             sb.AppendLine("begin try");
-            sb.AppendLine(string.Format("select @IdMaestra = isnull(num_doc, 0) from gmaestraSAT where uuidSAT = '{0}' and num_doc > 0", MaestraInfo.uuid));
+            sb.AppendLine(string.Format("select @IdMaestra = isnull(num_doc, 0) from gmaestraSAT where uuidSAT = '{0}' and num_doc > 0", MaestraInfo.uuid.sqlEscape()));
             sb.AppendLine("if (@IdMaestra > 0)");
             sb.AppendLine("begin");
             sb.AppendLine(" UPDATE gMaestraSat SET ");
             sb.Append(fns.FechaTimbrado + " = '" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "',");
-            sb.Append(fns.Folio + " = '" + MaestraInfo.Folio + "',");
+            sb.Append(fns.Folio + " = '" + MaestraInfo.Folio.sqlEscape() + "',");
             sb.Append(fns.Origen + " = '" + MaestraInfo.Origen.sqlEscape() + "',");
             sb.Append(fns.IdPDF + " = " + MaestraInfo.IdPDF + ",");
-            sb.Append(fns.RazonSocialEmisor + " = '" + MaestraInfo.RazonSocialEmisor.Replace("'", "''").sqlEscape() + "',");
-            sb.Append(fns.RazonSocialReceptor + " = '" + MaestraInfo.RazonSocialReceptor.Replace("'", "''").sqlEscape() + "',");
+            sb.Append(fns.RazonSocialEmisor + " = '" + MaestraInfo.RazonSocialEmisor.sqlEscape() + "',");
+            sb.Append(fns.RazonSocialReceptor + " = '" + MaestraInfo.RazonSocialReceptor.sqlEscape() + "',");
             sb.Append(fns.RFCEmisor + " = '" + MaestraInfo.RFCEmisor.sqlEscape() + "',");
             sb.Append(fns.RFCReceptor + " = '" + MaestraInfo.RFCReceptor.sqlEscape() + "',");
-            sb.Append(fns.Serie + " = '" + MaestraInfo.Serie + "',");
+            sb.Append(fns.Serie + " = '" + MaestraInfo.Serie.sqlEscape() + "',");
             sb.Append(fns.Subtotal + " = " + MaestraInfo.Subtotal + ",");
             sb.Append(fns.Total + " = " + MaestraInfo.Total + ",");
             sb.Append(fns.TipoComprobante + " = '" + MaestraInfo.TipoComprobante.sqlEscape() + "',");
@@ -131,23 +131,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             sb.Append(fns.FechaPago + " = " + FechaPago + ",");
             sb.Append(fns.FechaFacturacion + " = '" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "',");
             sb.Append(fns.CanceladoContabilizado + " = " + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",");
-            sb.Append(fns.AcuseCancelado + " = '" + MaestraInfo.AcuseCancelado.Replace("'", "''").sqlEscape() + "',");
+            sb.Append(fns.AcuseCancelado + " = '" + MaestraInfo.AcuseCancelado.sqlEscape() + "',");
             sb.Append(fns.Iva + " = " + MaestraInfo.Iva + ",");
-            sb.Append(fns.uuid + " = '" + MaestraInfo.uuid + "',");
+            sb.Append(fns.uuid + " = '" + MaestraInfo.uuid.sqlEscape() + "',");
             sb.Append(fns.Descuento + " = " + MaestraInfo.Descuento + ",");
             sb.Append(fns.ISHPorcentaje + " = " + MaestraInfo.ISHPorcentaje + ",");
             sb.Append(fns.ISHImporte + " = " + MaestraInfo.ISHImporte + ",");
             sb.Append(fns.VersionCFDI + " = '" + MaestraInfo.VersionCFDI + "',");
-            sb.Append(fns.FormaDePago + " = '" + MaestraInfo.FormaDePago + "',");
-            sb.Append(fns.MetodoDePago + " = '" + MaestraInfo.MetodoDePago + "',");
+            sb.Append(fns.FormaDePago + " = '" + MaestraInfo.FormaDePago.sqlEscape() + "',");
+            sb.Append(fns.MetodoDePago + " = '" + MaestraInfo.MetodoDePago.sqlEscape() + "',");
             sb.Append(fns.MontoPago + " = " + MaestraInfo.MontoPago + ",");
             sb.Append(fns.LugarExpedicion + " = '" + MaestraInfo.LugarExpedicion.sqlEscape() + "',");
             if (MaestraInfo.uuid.Length == 36)
             {
-                sb.Append(fns.XML + " = '" + MaestraInfo.XML.Replace("'", "''").sqlEscape() + "',");
+                sb.Append(fns.XML + " = '" + MaestraInfo.XML.sqlEscape() + "',");
             }
             sb.Append("FHA_CAMBIO='" + DateTime.Now.ToString("yyyy-MM-dd H:mm:ss") + "', ULTIMOUSR='" + GLOBAL.gUsuario.Iniciales + "'");
-            sb.AppendLine("WHERE " + fns.uuid + "='" + MaestraInfo.uuid + "'");
+            sb.AppendLine("WHERE " + fns.uuid + "='" + MaestraInfo.uuid.sqlEscape() + "'");
             sb.AppendLine("end");
             sb.AppendLine("else");
             sb.AppendLine("begin");
@@ -166,23 +166,23 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             sb.Append(fns.FechaPago + "," + fns.FechaFacturacion + "," + fns.CanceladoContabilizado + "," + fns.AcuseCancelado + "," + fns.Descuento + "," + fns.ISHPorcentaje + "," + fns.ISHImporte + "," + fns.Iva + "," + fns.VersionCFDI + "," + fns.FormaDePago + "," + fns.MetodoDePago + "," + fns.MontoPago + "," + fns.LugarExpedicion + ",");
             sb.Append("CVE_BLOQ,FHA_ALTA,USUARIO,NUMDOCPADRE,BLQPADRE,NUM_DOC");
             sb.AppendLine(")VALUES(");
-            sb.Append("'" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "','" + MaestraInfo.Folio + "','" + MaestraInfo.Origen.sqlEscape() + "'," + MaestraInfo.IdPDF + ",'" + MaestraInfo.RazonSocialEmisor.Replace("'", "''").sqlEscape() + "',");
-            sb.Append("'" + MaestraInfo.RazonSocialReceptor.Replace("'", "''").sqlEscape() + "','" + MaestraInfo.RFCEmisor.sqlEscape() + "','" + MaestraInfo.RFCReceptor.sqlEscape() + "','" + MaestraInfo.Serie + "'," + MaestraInfo.Subtotal + ",");
-            sb.Append(MaestraInfo.Total + ",'" + MaestraInfo.uuid + "','");
+            sb.Append("'" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "','" + MaestraInfo.Folio.sqlEscape() + "','" + MaestraInfo.Origen.sqlEscape() + "'," + MaestraInfo.IdPDF + ",'" + MaestraInfo.RazonSocialEmisor.sqlEscape() + "',");
+            sb.Append("'" + MaestraInfo.RazonSocialReceptor.sqlEscape() + "','" + MaestraInfo.RFCEmisor.sqlEscape() + "','" + MaestraInfo.RFCReceptor.sqlEscape() + "','" + MaestraInfo.Serie.sqlEscape() + "'," + MaestraInfo.Subtotal + ",");
+            sb.Append(MaestraInfo.Total + ",'" + MaestraInfo.uuid.sqlEscape() + "','");
             if (MaestraInfo.uuid.Length == 36)
             {
-                sb.Append(MaestraInfo.XML.Replace("'", "''").sqlEscape() + "','");
+                sb.Append(MaestraInfo.XML.sqlEscape() + "','");
             }
             sb.Append(MaestraInfo.TipoComprobante.sqlEscape() + "'," + MaestraInfo.AgrupacionId + ",");
             sb.Append(MaestraInfo.Año + ",'" + MaestraInfo.Mes + "'," + (MaestraInfo.Cancelado ? "1" : "0") + ",'" + MaestraInfo.Moneda.sqlEscape() + "'," + MaestraInfo.TipoDeCambio + ",");
             sb.Append("'" + MaestraInfo.Informacion.sqlEscape() + "'," + (MaestraInfo.IsValid ? "1" : "0") + ",'" + Convert.ToString(MaestraInfo.ClaveNomina).sqlEscape() + "','" + Convert.ToString(MaestraInfo.TipoNomina).sqlEscape() + "','" + Convert.ToString(MaestraInfo.PeriodicidadPago).sqlEscape() + "',");
-            sb.Append("" + FechaPago + ",'" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "'," + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",'" + MaestraInfo.AcuseCancelado.Replace("'", "''").sqlEscape() + "'," + MaestraInfo.Descuento + "," + MaestraInfo.ISHPorcentaje + "," + MaestraInfo.ISHImporte + "," + MaestraInfo.Iva + ",'" + Convert.ToString(MaestraInfo.VersionCFDI) + "','" + Convert.ToString(MaestraInfo.FormaDePago) + "','" + Convert.ToString(MaestraInfo.MetodoDePago) + "'," + MaestraInfo.MontoPago + ",'" + MaestraInfo.LugarExpedicion + "',");
+            sb.Append("" + FechaPago + ",'" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "'," + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",'" + MaestraInfo.AcuseCancelado.sqlEscape() + "'," + MaestraInfo.Descuento + "," + MaestraInfo.ISHPorcentaje + "," + MaestraInfo.ISHImporte + "," + MaestraInfo.Iva + ",'" + Convert.ToString(MaestraInfo.VersionCFDI) + "','" + (Convert.ToString(MaestraInfo.FormaDePago) ?? "").sqlEscape() + "','" + (Convert.ToString(MaestraInfo.MetodoDePago) ?? "").sqlEscape() + "'," + MaestraInfo.MontoPago + ",'" + MaestraInfo.LugarExpedicion.sqlEscape() + "',");
             sb.Append("@BookId,'" + DateTime.Now.ToString("yyyy-MM-dd H:mm:ss") + "','" + GLOBAL.gUsuario.Iniciales + "',0,0,@IdMaestra");
             sb.AppendLine(")");
             sb.AppendLine("update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId");
             sb.AppendLine("end");
 
-            @sb.AppendLine( $"select @IdComprobante = num_doc, @cve_enc = cve_enc, @BookId = cve_bloq from {ComprobanteHeaderTableName} where uuidSAT = '{MaestraInfo.uuid}' and num_doc > 0" );
+            @sb.AppendLine( $"select @IdComprobante = num_doc, @cve_enc = cve_enc, @BookId = cve_bloq from {ComprobanteHeaderTableName} where uuidSAT = '{MaestraInfo.uuid.sqlEscape()}' and num_doc > 0" );
             @sb.AppendLine( "if (@IdComprobante > 0)" );
             @sb.AppendLine( "begin" );
             @sb.AppendLine( $"update {ComprobanteHeaderTableName} set fha_cambio = getdate(), ultimousr = '{GLOBAL.gUsuario.Iniciales}'," );
@@ -280,7 +280,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             @sb.Append( $"'{ComprobanteInfo.ReceptorEstado.sqlEscape()}','{ComprobanteInfo.ReceptorMunicipio.sqlEscape()}','{ComprobanteInfo.ReceptorNoExterior.sqlEscape()}'," );
             @sb.Append( $"'{ComprobanteInfo.ReceptorPais.sqlEscape()}','{ComprobanteInfo.ReceptorRazonSocial.sqlEscape()}','{ComprobanteInfo.ReceptorRFC.sqlEscape()}'," );
             @sb.Append( $"'{ComprobanteInfo.SelloCFD.sqlEscape()}','{ComprobanteInfo.SelloSAT.sqlEscape()}','{ComprobanteInfo.Serie}'," );
-            @sb.Append( $"{ComprobanteInfo.Subtotal},{ComprobanteInfo.Total},'{ComprobanteInfo.UUID}'," );
+            @sb.Append( $"{ComprobanteInfo.Subtotal},{ComprobanteInfo.Total},'{(ComprobanteInfo.UUID ?? "").sqlEscape()}'," );
             @sb.Append( $"'{ComprobanteInfo.Confirmacion.sqlEscape()}','{ComprobanteInfo.CfdiRelacionadoTipoRelacion.sqlEscape()}','{ComprobanteInfo.CfdiRelacionadoUUID.sqlEscape()}'," );
             @sb.Append( $"'{ComprobanteInfo.ReceptorResidenciafiscal.sqlEscape()}','{ComprobanteInfo.ReceptorNumregidtrib.sqlEscape()}','{ComprobanteInfo.ReceptorUsoCFDI.sqlEscape()}');" );
             @sb.AppendLine( "select @cve_enc = scope_identity();" );
@@ -306,9 +306,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     @sb.Append( "RetencionTasaoCuota,RetencionImporte)" );
                     @sb.AppendLine( $"values(@BookId,@cve_enc,@IdComprobante,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
                     @sb.Append( $"{concepto.Cantidad},'{concepto.Descripcion.sqlEscape()}'," );
-                    @sb.Append( $"{concepto.Importe},'{(!string.IsNullOrEmpty( concepto.NoIdentificacion ) ? concepto.NoIdentificacion.sqlEscape() : "Sin clasificar")}','{concepto.Unidad}'," );
+                    @sb.Append( $"{concepto.Importe},'{(!string.IsNullOrEmpty( concepto.NoIdentificacion ) ? concepto.NoIdentificacion.sqlEscape() : "Sin clasificar")}','{(concepto.Unidad ?? "").sqlEscape()}'," );
                     @sb.Append( $"{concepto.valorUnitario}," );
-                    @sb.Append( $"'{concepto.Clave}','{concepto.ClaveProdServ}','{concepto.ClaveUnidad}'," );
+                    @sb.Append( $"'{(concepto.Clave ?? "").sqlEscape()}','{(concepto.ClaveProdServ ?? "").sqlEscape()}','{(concepto.ClaveUnidad ?? "").sqlEscape()}'," );
                     @sb.Append( $"{concepto.DescuentoC},{concepto.Tras_Base},'{concepto.Tras_Impuesto}'," );
                     @sb.Append( $"'{concepto.Tras_TipoFactor}',{concepto.Tras_TasaoCuota},{concepto.Tras_Importe}," );
                     @sb.Append( $"{concepto.Tras_Iva},{concepto.Tras_IEPS}," );
@@ -445,12 +445,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         @sb.Append( "TipoCadPagoSAT," +
                         "TipoCambioPSAT)" );
                         @sb.AppendLine( $"values(@BookId_pago,@IdPago,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.CadPago ) ? pago.CadPago : "")}','{(!string.IsNullOrEmpty( pago.CertPago ) ? pago.CertPago : "")}','{ ( !string.IsNullOrEmpty( pago.CtaBeneficiario ) ? pago.CtaBeneficiario : "" ) }'," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.CtaOrdenante ) ? pago.CtaOrdenante : "")}','{(!string.IsNullOrEmpty( pago.FechaPago ) ? pago.FechaPago : "")}','{(!string.IsNullOrEmpty( pago.FormaDePagoP ) ? pago.FormaDePagoP : "")}'," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.MonedaP ) ? pago.MonedaP : "")}','{(!string.IsNullOrEmpty( pago.Monto ) ? pago.Monto : "0")}','{(!string.IsNullOrEmpty( pago.NomBancoOrdExt ) ? pago.NomBancoOrdExt : "")}'," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.NumOperacion ) ? pago.NumOperacion : "")}', " + "@IdMaestra" + " ,'" + ( !string.IsNullOrEmpty( pago.RFC ) ? pago.RFC : "" ) + "'," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.RfcEmisorCtaBen ) ? pago.RfcEmisorCtaBen : "")}','{(!string.IsNullOrEmpty( pago.RfcEmisorCtaOrd ) ? pago.RfcEmisorCtaOrd : "")}','{(!string.IsNullOrEmpty( pago.SelloPago ) ? pago.SelloPago : "")}'," );
-                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.TipoCadPago ) ? pago.TipoCadPago : "")}','{(!string.IsNullOrEmpty( pago.TipoCambioP ) ? pago.TipoCambioP : "1")}');" );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.CadPago ) ? pago.CadPago : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.CertPago ) ? pago.CertPago : "").sqlEscape()}','{ ( !string.IsNullOrEmpty( pago.CtaBeneficiario ) ? pago.CtaBeneficiario : "" ).sqlEscape() }'," );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.CtaOrdenante ) ? pago.CtaOrdenante : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.FechaPago ) ? pago.FechaPago : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.FormaDePagoP ) ? pago.FormaDePagoP : "").sqlEscape()}'," );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.MonedaP ) ? pago.MonedaP : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.Monto ) ? pago.Monto : "0").sqlEscape()}','{(!string.IsNullOrEmpty( pago.NomBancoOrdExt ) ? pago.NomBancoOrdExt : "").sqlEscape()}'," );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.NumOperacion ) ? pago.NumOperacion : "").sqlEscape()}', " + "@IdMaestra" + " ,'" + ( !string.IsNullOrEmpty( pago.RFC ) ? pago.RFC : "" ).sqlEscape() + "'," );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.RfcEmisorCtaBen ) ? pago.RfcEmisorCtaBen : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.RfcEmisorCtaOrd ) ? pago.RfcEmisorCtaOrd : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.SelloPago ) ? pago.SelloPago : "").sqlEscape()}'," );
+                        @sb.Append( $"'{(!string.IsNullOrEmpty( pago.TipoCadPago ) ? pago.TipoCadPago : "").sqlEscape()}','{(!string.IsNullOrEmpty( pago.TipoCambioP ) ? pago.TipoCambioP : "1").sqlEscape()}');" );
                         @sb.AppendLine( "update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId_pago" );
 
                         foreach ( var docto in pago.Documentos )
@@ -469,10 +469,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                             @sb.Append( "SerieSAT," +
                         "TipoCambioDRSAT)" );
                             @sb.AppendLine( $"values(@BookId_docto, @IdDocto,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
-                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.Folio ) ? docto.Folio : "")}','{(!string.IsNullOrEmpty( docto.IdDocumento ) ? docto.IdDocumento : "")}','{(!string.IsNullOrEmpty( docto.ImpPagado ) ? docto.ImpPagado : "0")}'," );
-                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.ImpSaldoAnt ) ? docto.ImpSaldoAnt : "0")}','{(!string.IsNullOrEmpty( docto.ImpSaldoInsoluto ) ? docto.ImpSaldoInsoluto : "0")}','{(!string.IsNullOrEmpty( docto.MetodoDePagoDR ) ? docto.MetodoDePagoDR : "")}'," );
-                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.MonedaDR ) ? docto.MonedaDR : "")}','{(!string.IsNullOrEmpty( docto.NumParcialidad ) ? docto.NumParcialidad : "")}', " + "@IdPago" + " ," );
-                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.Serie ) ? docto.Serie : "")}','{(!string.IsNullOrEmpty( docto.TipoCambioDR ) ? docto.TipoCambioDR : "1")}');" );
+                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.Folio ) ? docto.Folio : "").sqlEscape()}','{(!string.IsNullOrEmpty( docto.IdDocumento ) ? docto.IdDocumento : "").sqlEscape()}','{(!string.IsNullOrEmpty( docto.ImpPagado ) ? docto.ImpPagado : "0").sqlEscape()}'," );
+                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.ImpSaldoAnt ) ? docto.ImpSaldoAnt : "0").sqlEscape()}','{(!string.IsNullOrEmpty( docto.ImpSaldoInsoluto ) ? docto.ImpSaldoInsoluto : "0").sqlEscape()}','{(!string.IsNullOrEmpty( docto.MetodoDePagoDR ) ? docto.MetodoDePagoDR : "").sqlEscape()}'," );
+                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.MonedaDR ) ? docto.MonedaDR : "").sqlEscape()}','{(!string.IsNullOrEmpty( docto.NumParcialidad ) ? docto.NumParcialidad : "").sqlEscape()}', " + "@IdPago" + " ," );
+                            @sb.Append( $"'{(!string.IsNullOrEmpty( docto.Serie ) ? docto.Serie : "").sqlEscape()}','{(!string.IsNullOrEmpty( docto.TipoCambioDR ) ? docto.TipoCambioDR : "1").sqlEscape()}');" );
                             @sb.AppendLine( "update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId_docto" );
                         }
                         foreach ( var imp in pago.Impuestos )
@@ -484,7 +484,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         "TotalImpuestosTrasladadosSAT)" );
                             @sb.AppendLine( $"values(@BookId_impuesto, @IdImpuestoPago,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
                             @sb.Append( $"{"@IdPago"}," +
-                        $"'{(!string.IsNullOrEmpty( imp.TotalImpuestosRetenidos ) ? imp.TotalImpuestosRetenidos : "0")}','{(!string.IsNullOrEmpty( imp.TotalImpuestosTrasladados ) ? imp.TotalImpuestosTrasladados : "0")}');" );
+                        $"'{(!string.IsNullOrEmpty( imp.TotalImpuestosRetenidos ) ? imp.TotalImpuestosRetenidos : "0").sqlEscape()}','{(!string.IsNullOrEmpty( imp.TotalImpuestosTrasladados ) ? imp.TotalImpuestosTrasladados : "0").sqlEscape()}');" );
                             @sb.AppendLine( "update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId_impuesto" );
 
                             foreach ( var ret in imp.Retenciones )
@@ -496,7 +496,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                                     "ImpuestoSAT)" );
                                 @sb.AppendLine( $"values(@BookId_retencion, @IdRetencionPago,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
                                 @sb.Append( $"{"@IdImpuestoPago"}," +
-                        $"'{(!string.IsNullOrEmpty( ret.Importe ) ? ret.Importe : "0")}','{(!string.IsNullOrEmpty( ret.Impuesto ) ? ret.Impuesto : "")}');" );
+                        $"'{(!string.IsNullOrEmpty( ret.Importe ) ? ret.Importe : "0").sqlEscape()}','{(!string.IsNullOrEmpty( ret.Impuesto ) ? ret.Impuesto : "").sqlEscape()}');" );
                                 @sb.AppendLine( "update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId_retencion" );
                             }
                             foreach ( var tr in imp.Traslados )
@@ -510,8 +510,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                                     "TipoFactorSAT)" );
                                 @sb.AppendLine( $"values(@BookId_traslado, @IdTrasladoPago,getdate(),'{GLOBAL.gUsuario.Iniciales}',1," );
                                 @sb.Append( $" {"@IdImpuestoPago"} ," +
-                        $"'{(!string.IsNullOrEmpty( tr.Importe ) ? tr.Importe : "0")}','{(!string.IsNullOrEmpty( tr.Impuesto ) ? tr.Impuesto : "")}'," );
-                                @sb.Append( $"'{(!string.IsNullOrEmpty( tr.TasaOCuota ) ? tr.TasaOCuota : "0")}','{(!string.IsNullOrEmpty( tr.TipoFactor ) ? tr.TipoFactor : "0")}');" );
+                        $"'{(!string.IsNullOrEmpty( tr.Importe ) ? tr.Importe : "0").sqlEscape()}','{(!string.IsNullOrEmpty( tr.Impuesto ) ? tr.Impuesto : "").sqlEscape()}'," );
+                                @sb.Append( $"'{(!string.IsNullOrEmpty( tr.TasaOCuota ) ? tr.TasaOCuota : "0").sqlEscape()}','{(!string.IsNullOrEmpty( tr.TipoFactor ) ? tr.TipoFactor : "0").sqlEscape()}');" );
                                 @sb.AppendLine( "update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId_traslado" );
                             }
                         }
