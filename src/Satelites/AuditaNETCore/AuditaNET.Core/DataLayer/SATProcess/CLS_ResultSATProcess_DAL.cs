@@ -43,7 +43,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
             if (!string.IsNullOrEmpty(HeaderTableName))
             {
                 string sentence = string.Format("select * from {0} where NUM_DOC = {1} ;", HeaderTableName, num_doc);
-                DataTable dtSource = SqlHelper.ExecuteDatatable(sentence, LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString);
+                DataTable dtSource = SqlHelper.ExecuteDatatable(sentence, this.ConnectionString);
                 if (dtSource != null && dtSource.Rows.Count > 0)
                     return this.GetEntityObject(dtSource.Rows[0]);
             }
@@ -59,7 +59,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
             if (!string.IsNullOrEmpty(HeaderTableName))
             {
                 string sentence = string.Format("select top 1 * from {0} where {1}={2} order by num_doc desc;", HeaderTableName, "SessionId", SessionId);
-                DataTable dtSource = SqlHelper.ExecuteDatatable(sentence, LORVAVEX.PROCNASA.GLOBAL.CONFIG.SystemConnectionString);
+                DataTable dtSource = SqlHelper.ExecuteDatatable(sentence, this.ConnectionString);
                 if (dtSource != null && dtSource.Rows.Count > 0)
                     return this.GetEntityObject(dtSource.Rows[0]);
             }
