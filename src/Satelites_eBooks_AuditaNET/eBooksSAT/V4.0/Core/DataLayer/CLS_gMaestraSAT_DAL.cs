@@ -61,8 +61,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             l_builder.Append(_fields.Folio + " = '" + EscaparTexto(MaestraInfo.Folio) + "',");
             l_builder.Append(_fields.Origen + " = '" + Funciones.sqlEscape(MaestraInfo.Origen) + "',");
             l_builder.Append(_fields.IdPDF + " = " + MaestraInfo.IdPDF + ",");
-            l_builder.Append(_fields.RazonSocialEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor.Replace("'", "''")) + "',");
-            l_builder.Append(_fields.RazonSocialReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor.Replace("'", "''")) + "',");
+            l_builder.Append(_fields.RazonSocialEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor) + "',");
+            l_builder.Append(_fields.RazonSocialReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor) + "',");
             l_builder.Append(_fields.RFCEmisor + " = '" + Funciones.sqlEscape(MaestraInfo.RFCEmisor) + "',");
             l_builder.Append(_fields.RFCReceptor + " = '" + Funciones.sqlEscape(MaestraInfo.RFCReceptor) + "',");
             l_builder.Append(_fields.Serie + " = '" + EscaparTexto(MaestraInfo.Serie) + "',");
@@ -83,14 +83,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             l_builder.Append(_fields.FechaPago + " = '" + fha_pago + "',");
             l_builder.Append(_fields.FechaFacturacion + " = '" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "',");
             l_builder.Append(_fields.CanceladoContabilizado + " = " + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",");
-            l_builder.Append(_fields.AcuseCancelado + " = '" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado.Replace("'", "''")) + "',");
+            l_builder.Append(_fields.AcuseCancelado + " = '" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado) + "',");
             l_builder.Append(_fields.Iva + " = " + MaestraInfo.Iva + ",");
             l_builder.Append(_fields.uuid + " = '" + EscaparTexto(MaestraInfo.uuid) + "',");
             l_builder.Append(_fields.Descuento + " = " + MaestraInfo.Descuento + ",");
             l_builder.Append(_fields.ISHPorcentaje + " = " + MaestraInfo.ISHPorcentaje + ",");
             l_builder.Append(_fields.ISHImporte + " = " + MaestraInfo.ISHImporte + ",");
             l_builder.Append(_fields.VersionCFDI + " = '" + EscaparTexto(MaestraInfo.VersionCFDI) + "',");
-            l_builder.Append(_fields.XML + " = '" + Funciones.sqlEscape(MaestraInfo.XML.Replace("'", "''") ) + "',");
+            l_builder.Append(_fields.XML + " = '" + Funciones.sqlEscape(MaestraInfo.XML) + "',");
             l_builder.Append("FHA_CAMBIO='" + System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss") + "', ULTIMOUSR='" + GLOBAL.gUsuario.Iniciales + "'");
             l_builder.AppendLine("WHERE " + _fields.uuid + "='" + EscaparTexto(MaestraInfo.uuid) + "'");
             #endregion UPDATE gMaestraSAT
@@ -107,12 +107,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             l_builder.Append(_fields.FechaPago + "," + _fields.FechaFacturacion + "," + _fields.CanceladoContabilizado + "," + _fields.AcuseCancelado + "," + _fields.Descuento + "," + _fields.ISHPorcentaje + "," + _fields.ISHImporte + "," + _fields.Iva + "," + _fields.VersionCFDI + ",");
             l_builder.Append("CVE_BLOQ,FHA_ALTA,USUARIO,NUMDOCPADRE,BLQPADRE,NUM_DOC");
             l_builder.AppendLine(")VALUES(");
-            l_builder.Append("'" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "','" + EscaparTexto(MaestraInfo.Folio) + "','" + Funciones.sqlEscape(MaestraInfo.Origen) + "'," + MaestraInfo.IdPDF + ",'" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor.Replace("'", "''")) + "',");
-            l_builder.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor.Replace("'", "''")) + "','" + Funciones.sqlEscape(MaestraInfo.RFCEmisor) + "','" + Funciones.sqlEscape(MaestraInfo.RFCReceptor) + "','" + EscaparTexto(MaestraInfo.Serie) + "'," + MaestraInfo.Subtotal + ",");
-            l_builder.Append(MaestraInfo.Total + ",'" + EscaparTexto(MaestraInfo.uuid) + "','" + Funciones.sqlEscape(MaestraInfo.XML.Replace("'", "''")) + "','" + Funciones.sqlEscape(MaestraInfo.TipoComprobante) + "'," + MaestraInfo.AgrupacionId + ",");
+            l_builder.Append("'" + MaestraInfo.FechaTimbrado.ToString("yyyy-MM-dd H:mm:ss") + "','" + EscaparTexto(MaestraInfo.Folio) + "','" + Funciones.sqlEscape(MaestraInfo.Origen) + "'," + MaestraInfo.IdPDF + ",'" + Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor) + "',");
+            l_builder.Append("'" + Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor) + "','" + Funciones.sqlEscape(MaestraInfo.RFCEmisor) + "','" + Funciones.sqlEscape(MaestraInfo.RFCReceptor) + "','" + EscaparTexto(MaestraInfo.Serie) + "'," + MaestraInfo.Subtotal + ",");
+            l_builder.Append(MaestraInfo.Total + ",'" + EscaparTexto(MaestraInfo.uuid) + "','" + Funciones.sqlEscape(MaestraInfo.XML) + "','" + Funciones.sqlEscape(MaestraInfo.TipoComprobante) + "'," + MaestraInfo.AgrupacionId + ",");
             l_builder.Append(MaestraInfo.Año + ",'" + EscaparTexto(MaestraInfo.Mes) + "'," + (MaestraInfo.Cancelado ? "1" : "0") + ",'" + Funciones.sqlEscape(MaestraInfo.Moneda) + "'," + MaestraInfo.TipoDeCambio + ",");
             l_builder.Append("'" + Funciones.sqlEscape(MaestraInfo.Informacion) + "'," + (MaestraInfo.IsValid ? "1" : "0") + ",'" + Funciones.sqlEscape(Convert.ToString(MaestraInfo.ClaveNomina)) + "','" + Funciones.sqlEscape(Convert.ToString(MaestraInfo.TipoNomina)) + "','" + Funciones.sqlEscape(Convert.ToString(MaestraInfo.PeriodicidadPago)) + "',");
-            l_builder.Append("'" + fha_pago + "','" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "'," + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",'" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado.Replace("'", "''")) + "'," + MaestraInfo.Descuento + "," + MaestraInfo.ISHPorcentaje + "," + MaestraInfo.ISHImporte + "," + MaestraInfo.Iva + ",'" + EscaparTexto(Convert.ToString(MaestraInfo.VersionCFDI)) + "',");
+            l_builder.Append("'" + fha_pago + "','" + MaestraInfo.FechaFacturacion.ToString("yyyy-MM-dd H:mm:ss") + "'," + (MaestraInfo.CanceladoContabilizado ? "1" : "0") + ",'" + Funciones.sqlEscape(MaestraInfo.AcuseCancelado) + "'," + MaestraInfo.Descuento + "," + MaestraInfo.ISHPorcentaje + "," + MaestraInfo.ISHImporte + "," + MaestraInfo.Iva + ",'" + EscaparTexto(Convert.ToString(MaestraInfo.VersionCFDI)) + "',");
             l_builder.Append("@BookId,'" + System.DateTime.Now.ToString("yyyy-MM-dd H:mm:ss") + "','" + GLOBAL.gUsuario.Iniciales + "',0,0,@IdMaestra");
             l_builder.AppendLine(")");
             l_builder.AppendLine("update dbconf_bloq set fol_act = fol_act + 1 where cve_bloq = @BookId");
@@ -380,6 +380,10 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             l_builder.AppendLine("end try");
             l_builder.AppendLine("begin catch");
             l_builder.AppendLine("rollback tran");
+            l_builder.AppendLine("declare @ErrMsg nvarchar(4000);");
+            l_builder.AppendLine("set @ErrMsg = ERROR_MESSAGE();");
+            l_builder.AppendLine("raiserror(@ErrMsg, 16, 1);");
+            l_builder.AppendLine("return;");
             l_builder.AppendLine("end catch");
             l_builder.AppendLine("select @IdMaestra;");
 
