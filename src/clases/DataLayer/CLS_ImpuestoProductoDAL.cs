@@ -81,7 +81,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         string UUIDPago = row["uuidsat"].ToString().Trim();
                         int NumDoc = Convert.ToInt32(row["NUM_DOC"]);
                         string qrypago = string.Format("select {0} from {1} where {2} = '{3}' and num_doc > 0", "XmlSAT", "gMaestraSAT", "UUIDSAT", EscapeSql(UUIDPago));
-                        string PagoXML = SqlHelper.ExecuteScalar(qrypago, ConnectionString).ToString();
+                        string PagoXML = Convert.ToString(SqlHelper.ExecuteScalar(qrypago, ConnectionString));
                         string strXML = "";
                         if (PagoXML != null)
                             strXML = PagoXML.ToString().Trim();
@@ -100,7 +100,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                                 {
                                     if (Concepto.Impuestos == null) continue;
                                     if (Concepto.Impuestos.Traslados == null && Concepto.Impuestos.Retenciones == null) continue;
-                                    if (Concepto.Impuestos.Traslados.Count <= 0 && Concepto.Impuestos.Retenciones.Count <= 0) continue;
+                                    if ((Concepto.Impuestos.Traslados == null || Concepto.Impuestos.Traslados.Count <= 0) && (Concepto.Impuestos.Retenciones == null || Concepto.Impuestos.Retenciones.Count <= 0)) continue;
                                     qrypago = string.Format("select Det.iddet from {0} Det left outer join {1} Enc on (Enc.Num_Doc = Det.Num_doc) where Enc.{2} = {3} and Det.{4} = '{5}' and Det.{6} = '{7}' and Det.{8} = {9} and Det.{10} = {11} and enc.num_doc > 0",
                                         DetalleTableName, EncabezadoTableName, "IdgMaestraSAT", NumDoc, "noIdentificacion", EscapeSql(Concepto.NoIdentificacion), "Descripcion", EscapeSql(Concepto.Descripcion), "Cantidad", Concepto.Cantidad, "Importe", Concepto.Importe);
                                     object aux2 = SqlHelper.ExecuteScalar(qrypago, ConnectionString);
@@ -195,6 +195,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
 				            CallBack.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "PROGRESS", IntValue = i });
                         }
                     }
+                    if (dtImpuestos.Rows.Count > 0)
+                    {
+                        gMaestraSATDAL.GetFolio(BookName, n);
+                        InsertBulk(dtImpuestos, AuxTableName);
+                    }
                 }
                 
                 CallBack.FireEvent(new CLS_BackgroundResponseInfo(){ StepCustom = "FINISHED" });
@@ -235,7 +240,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         string UUID = row["uuid"].ToString().Trim();
                         int IdgMaestraSAT = Convert.ToInt32(row["NUM_DOC"]);
                         string strQry = string.Format("select {0} from {1} where {2} = '{3}' and num_doc > 0", "XmlSAT", "gMaestraSAT", "UUIDSAT", EscapeSql(UUID));
-                        string strXML = SqlHelper.ExecuteScalar(strQry, ConnectionString).ToString();
+                        string strXML = Convert.ToString(SqlHelper.ExecuteScalar(strQry, ConnectionString));
                         string XmlSAT = "";
                         if (strXML != null)
                             XmlSAT = strXML.ToString().Trim();
@@ -254,9 +259,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                             int j = 0;
                             foreach (ComprobanteConcepto Concepto in ComprobanteFacturaElectronica.Conceptos)
                             {
-                                if (Concepto.Impuestos == null) continue;
-                                if (Concepto.Impuestos.Traslados == null && Concepto.Impuestos.Retenciones == null) continue;
-                                if (Concepto.Impuestos.Traslados.Count <= 0 && Concepto.Impuestos.Retenciones.Count <= 0) continue;
+                                if (Concepto.Impuestos == null) { j++; continue; }
+                                if (Concepto.Impuestos.Traslados == null && Concepto.Impuestos.Retenciones == null) { j++; continue; }
+                                if ((Concepto.Impuestos.Traslados == null || Concepto.Impuestos.Traslados.Count <= 0) && (Concepto.Impuestos.Retenciones == null || Concepto.Impuestos.Retenciones.Count <= 0)) { j++; continue; }
                                 if (string.Compare(Concepto.NoIdentificacion, MasterCBL.dtDet.Rows[j]["noIdentificacion"].ToString().Trim(), true) != 0)
                                 {
                                     j++;
@@ -338,6 +343,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         if (BufferCount == buffer - 1 || i == dt.Rows.Count - 1)
                         {
                             CallBack.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "MESSAGE", StrValue = "Ejecutando Insersiones..." });
+                            InsertScript.AppendLine(string.Format("update {0} set [Actualizado] = 1 where num_doc = {1};", "gMaestraSAT", IdgMaestraSAT));
                             EjecutaInserciones(InsertScript);
                             InsertScript = new StringBuilder();
                             BufferCount = 0;
@@ -350,6 +356,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                         CallBack.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "UPDATEROW", BoolValue = true, Obj = row });
                         CallBack.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "PROGRESS", IntValue = i });
                     }
+                    if (InsertScript.Length > 0)
+                        EjecutaInserciones(InsertScript);
                 }
 
                 CallBack.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "FINISHED" });
@@ -382,6 +390,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             Script.AppendLine("end try");
             Script.AppendLine("begin catch");
             Script.AppendLine("rollback tran;");
+            Script.AppendLine("declare @ErrMsg nvarchar(4000);");
+            Script.AppendLine("set @ErrMsg = ERROR_MESSAGE();");
+            Script.AppendLine("raiserror('%s', 16, 1, @ErrMsg);");
             Script.AppendLine("end catch");
             if (!string.IsNullOrEmpty(Script.ToString()))
                 SqlHelper.ExecuteNonQuery(Script.ToString(), ConnectionString, 999);
