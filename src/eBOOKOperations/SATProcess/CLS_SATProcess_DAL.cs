@@ -175,6 +175,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -189,7 +190,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
                     bulk.WriteToServer(dt); // Write a block insert
                     bulk.Close();
                 }
-                catch (SqlException ex) { }
+                catch (SqlException ex) { throw; }
             }
         }
 
