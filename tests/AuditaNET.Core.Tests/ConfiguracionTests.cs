@@ -130,6 +130,10 @@ namespace AuditaNET.Core.Tests
             Assert.True(serie.Active);
             Assert.False(serie.OmitirFactura);
             Assert.Equal(4, serie.BookId);
+            SqlHelper.QueueResult("from Aud_Series", Table(new[] { "num_doc", "rfc", "operationtype", "series", "active", "nextFolio", "BookId", "IsRetencion", "TimbraFactura", "OmitirFactura" },
+                new object[] { 10, "AAA010101AAA", 1, "B", "True", 1, System.DBNull.Value, "False", "S", System.DBNull.Value }));
+            serie = Assert.Single(new CLS_SerieBAL().GetSeries());
+            Assert.Equal((0, true), (serie.BookId, serie.OmitirFactura));
         }
 
         [Fact]

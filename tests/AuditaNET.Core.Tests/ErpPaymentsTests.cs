@@ -198,6 +198,7 @@ namespace AuditaNET.Core.Tests
             }, proveedores.Tables["ALL"].Rows.Cast<DataRow>().Select(result));
             DataTable all = proveedores.Tables["ALL"];
             Assert.Equal("0.5", all.Rows[2]["Dif_Pago"]);
+            Assert.Equal("10", all.Rows[5]["Dif_Pago"].ToString());             // 5 USD at 18 against 100 MXN
             Assert.Equal(new object[] { false, 1, 1 }, new[] { all.Rows[0]["Notificar"], all.Rows[0]["ValidarExistencia"], all.Rows[0]["ValidarDatos"] });
             Assert.Equal(new object[] { true, 0, 0 }, new[] { all.Rows[8]["Notificar"], all.Rows[8]["ValidarExistencia"], all.Rows[8]["ValidarDatos"] });
             Assert.Equal(new object[] { false, 0, 0 }, new[] { all.Rows[10]["Notificar"], all.Rows[10]["ValidarExistencia"], all.Rows[10]["ValidarDatos"] });
@@ -288,7 +289,7 @@ namespace AuditaNET.Core.Tests
             SqlHelper.QueueResult("usp_PAGOSERP_CONCILIAR", enero);
             SqlHelper.QueueResult("usp_PAGOSERP_CONCILIAR", febreroMarzo);
             DataTable pagos = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "CVE_BLOQ", 0, "USUARIO", "", "NoDocumentoPago", "", "Mensajes", "", "Plantillas", "", "Obligatorio", false });
-            DataTable facturas = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "NoDocumentoPago", "", "UUIDFactura", "", "Mensajes", "" });
+            DataTable facturas = ReportFixtures.Rows(new object[] { "NUM_DOC", 0, "NoDocumentoPago", "", "UUIDFactura", "", "Mensajes", "", "DiferenciaPago", 0m });
             SqlHelper.QueueResult("FROM PagosConciliados WHERE 1=0", pagos);
             SqlHelper.QueueResult("FROM PagosConciliadosDET WHERE 1=0", facturas);
             SqlHelper.QueueScalar("dbconf_bloq", 200);
@@ -315,6 +316,7 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(new object[] { 52, "ADM", "D4", "Pago Cancelado", "4" }, new[] { pagos.Rows[3]["CVE_BLOQ"], pagos.Rows[3]["USUARIO"], pagos.Rows[3]["NoDocumentoPago"], pagos.Rows[3]["Mensajes"], pagos.Rows[3]["Plantillas"] });
             Assert.Equal("", pagos.Rows[10]["NoDocumentoPago"]);
             Assert.Equal(new object[] { 206, "D7", "F9" }, new[] { facturas.Rows[6]["NUM_DOC"], facturas.Rows[6]["NoDocumentoPago"], facturas.Rows[6]["UUIDFactura"] });
+            Assert.Equal(0m, facturas.Rows[5]["DiferenciaPago"]);                     // 5 USD at 20 against 100 MXN
             Assert.Contains("SaveResults: InsertBulk: ", error.Message);
             Assert.DoesNotContain(callBack.Responses, r => r.StepCustom == "FINISHED");
 

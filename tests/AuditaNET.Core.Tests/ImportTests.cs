@@ -51,11 +51,11 @@ namespace AuditaNET.Core.Tests
             return io.GetXMLInfo3_3(new CLS_gMaestraInfo(), cfdv3_3.Comprobante.LoadFromFile(Data(file)), new CLS_BitacoraInfo());
         }
 
-        static void Import(string file, DataRow result = null)
+        static bool Import(string file, DataRow result = null)
         {
             var info = new CLS_gMaestraInfo();
             var bitacora = new CLS_BitacoraInfo();
-            new CLS_gMaestraSAT_BAL().ImportComprobante(ref info, ref bitacora, Company, new FileInfo(file), result);
+            return new CLS_gMaestraSAT_BAL().ImportComprobante(ref info, ref bitacora, Company, new FileInfo(file), result);
         }
 
         #region 2.1 Parse a CFDI 3.2 / 3.3
@@ -77,7 +77,7 @@ namespace AuditaNET.Core.Tests
             var comprobante = cfdv3_3.Comprobante.LoadFromFile(Data("import/servicio33.xml"));
             io.SetRetencionesLocales33(comprobante);
             io.SetTrasladosLocales33(comprobante);
-            Assert.Equal(new[] { "IVA 60", "ISN 30" }, io.GetImpuestosRetenidos().Select(r => r.impuesto + " " + r.importe));
+            Assert.Equal(new[] { "IVA 60", "ISN 30", "ISN 10" }, io.GetImpuestosRetenidos().Select(r => r.impuesto + " " + r.importe));
             Assert.Equal(new[] { "IVA 160", "DERSAN 80" }, io.GetImpuestosTrasladados().Select(r => r.impuesto + " " + r.importe));
             Assert.Contains("'DERSAN'", Assert.Single(Sent("INSERT INTO gBitacoraSAT")).CommandText);
 
@@ -99,7 +99,7 @@ namespace AuditaNET.Core.Tests
 
             Assert.Equal(new object[] { "3.2", "ingreso", "0A1B2C3D-4E5F-4061-8273-94A5B6C7D8E9", 160.0, 1070.0, "Julio", 2016 },
                 new object[] { info.VersionCFDI, info.TipoComprobante, info.uuid, info.Iva, info.Total, info.Mes, info.Año });
-            Assert.Equal(new[] { "IVA 160", "DERSAN 10" }, io.GetImpuestosTrasladados().Select(r => r.impuesto + " " + r.importe));
+            Assert.Equal(new[] { "IVA 160", "DERSAN 10", "DERSAN 5" }, io.GetImpuestosTrasladados().Select(r => r.impuesto + " " + r.importe));
             Assert.Equal("ISR 100", io.GetImpuestosRetenidos().Select(r => r.impuesto + " " + r.importe).Single());
         }
 
@@ -117,7 +117,7 @@ namespace AuditaNET.Core.Tests
 
             string fake = Path.Combine(TempDir, "fake.xml");
             File.WriteAllText(fake, "<Comprobante version=\"3.2\"><Complemento><TimbreFiscalDigital UUID=\"" + Uuid + "\"/></Complemento></Comprobante>");
-            Import(fake, skipped);
+            Assert.False(Import(fake, skipped));
             Assert.Empty(SqlHelper.Log);
             Assert.Contains("XML", (string)skipped["Resultado"]);
 
@@ -351,6 +351,17 @@ namespace AuditaNET.Core.Tests
             var error = dal.CallBack.Responses.Single(r => r.StepCustom == "ERROR");
             Assert.StartsWith("ProcessData: InsertBulk:", error.StrValue);
             Assert.Equal(error.StrValue.Substring("ProcessData: ".Length), File.ReadAllText(Path.Combine(TempDir, "Bitacora.txt")));
+
+            // A last row whose XML the master table lacks: the taxes staged before it are still sent.
+            staged.Clear();
+            SqlHelper.QueueResult("FROM Aud_ImpuestoProducto WHERE 1=0", staged);
+            foreach (int folio in new[] { 310, 312 }) SqlHelper.QueueScalar("des_bloq = 'Aud_ImpuestoProducto'", folio);
+            SqlHelper.QueueScalar("select XmlSAT from gMaestraSAT where UUIDSAT = '7E8F9A0B", File.ReadAllText(Data("import/servicio33.xml")));
+            SqlHelper.QueueScalar("Enc.IdgMaestraSAT = 41 and Det.noIdentificacion = '' and Det.Descripcion = 'Personal de limpieza'", 801);
+            PaperHost.InFolder(TempDir, () => dal.GuardaImpuestosDeLosProductos(Table(new[] { "uuidsat", "NUM_DOC" },
+                new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }, new object[] { "SIN-XML", "42" }), 100));
+            Assert.Equal(2, staged.Rows.Count);
+            Assert.Equal(2, Sent("fol_act = (fol_act + 2) where des_bloq = 'Aud_ImpuestoProducto'").Length);
         }
 
         [Fact]
@@ -359,10 +370,11 @@ namespace AuditaNET.Core.Tests
             string concepto = "<cfdi:Concepto ClaveProdServ=\"80111604\"";
             string xml = File.ReadAllText(Data("import/servicio33.xml"));
             int start = xml.IndexOf(concepto), end = xml.IndexOf("</cfdi:Conceptos>");
-            xml = xml.Insert(end, xml.Substring(start, end - start).Replace(concepto, concepto + " NoIdentificacion=\"LIM-2\""));
+            xml = xml.Insert(end, "<cfdi:Concepto ClaveProdServ=\"80111604\" NoIdentificacion=\"SRV-0\" Cantidad=\"1\" ClaveUnidad=\"E48\" Descripcion=\"Visita\" ValorUnitario=\"0\" Importe=\"0\"/>"
+                + xml.Substring(start, end - start).Replace(concepto, concepto + " NoIdentificacion=\"LIM-2\""));
             SqlHelper.QueueScalar("select XmlSAT from gMaestraSAT where UUIDSAT = '7E8F9A0B", xml);
             SqlHelper.QueueScalar("where idgMaestraSAT = 41", 801);
-            SqlHelper.QueueResult("WHERE NUM_DOC = 801", Table(new[] { "Iddet", "noIdentificacion" }, new object[] { "901", "Sin clasificar" }, new object[] { "902", "LIM-2" }));
+            SqlHelper.QueueResult("WHERE NUM_DOC = 801", Table(new[] { "Iddet", "noIdentificacion" }, new object[] { "901", "Sin clasificar" }, new object[] { "903", "SRV-0" }, new object[] { "902", "LIM-2" }));
             var dal = new CLS_ImpuestoProductoDAL { CallBack = new LORVAVEX.PROCNASA.BackgroundTask.CLS_BackgroundCallBack() };
             dal.GuardaImpuestosDeLosProductosMismoDetalle(Table(new[] { "uuid", "NUM_DOC" }, new object[] { "7E8F9A0B-1C2D-4E3F-8A4B-5C6D7E8F9A0B", "41" }), 100);
 
@@ -419,6 +431,14 @@ namespace AuditaNET.Core.Tests
                 marks.Select(m => (m.CommandText.Contains("Imported=1") ? "Imported=1 OK " : "Imported=0 ") + m.Parameters[1].Value));
             Assert.Equal(new object[] { "OK", "OK" }, marks.Take(2).Select(m => m.Parameters[0].Value));
             Assert.NotEqual("OK", marks[2].Parameters[0].Value);
+
+            // The batch answers the server's error: the CFDI is marked as not imported, with that error.
+            SqlHelper.QueueResult("SATProcessCanc", Table(cols, new object[] { "NC-2", "2019-04-05 09:00:00", "2019-04-05 09:02:00", "", "", "", "", "290", "Egreso", "2019-06-02 10:00:00" }));
+            SqlHelper.QueueResult("INSERT INTO gMaestraSat", Table(new[] { "ErrorMessage" }, new object[] { "Violation of PRIMARY KEY" }));
+            dal.Save4(dal.GetComprobanteCancelado(8));
+            var failed = Sent("UPDATE SATProcessCFDI").Last();
+            Assert.Equal(new object[] { "Violation of PRIMARY KEY", "NC-2" }, new[] { failed.Parameters[0].Value, failed.Parameters[1].Value });
+            Assert.DoesNotContain("Imported=1", failed.CommandText);
         }
 
         [Fact]
@@ -528,6 +548,13 @@ namespace AuditaNET.Core.Tests
             Assert.Contains("Insert into ComercioExteriorSAT", sql);
             Assert.Contains("'CIF'", sql);
             Assert.DoesNotContain("Insert into ComercioExteriorMercanciaSAT", sql);
+
+            string sinDomicilio = Path.Combine(TempDir, "exportacion.xml");
+            File.WriteAllText(sinDomicilio, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Data("import/exportacion33.xml")),
+                "<cce11:Receptor>.*?</cce11:Receptor>", "<cce11:Receptor NumRegIdTrib=\"121585958\"/>", System.Text.RegularExpressions.RegexOptions.Singleline));
+            Assert.True(io.IsValid(sinDomicilio));
+            io.GetXMLInfo3_3(new CLS_gMaestraInfo(), cfdv3_3.Comprobante.LoadFromFile(sinDomicilio), new CLS_BitacoraInfo());
+            Assert.Equal("121585958", io.GetComercioExteriorList().Last().Receptor.NumRegIdTrib);
         }
 
         #endregion
