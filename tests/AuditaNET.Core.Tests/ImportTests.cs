@@ -58,7 +58,7 @@ namespace AuditaNET.Core.Tests
             return new CLS_gMaestraSAT_BAL().ImportComprobante(ref info, ref bitacora, Company, new FileInfo(file), result);
         }
 
-        #region 2.1 Parse a CFDI 3.2 / 3.3
+        #region Parse a CFDI 3.2 / 3.3
 
         [Fact]
         public void GetXMLInfo3_3_ReadsTypeTaxesAndThePeriodOfTheConfiguredDate()
@@ -105,7 +105,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 2.2 Import one CFDI file
+        #region Import one CFDI file
 
         [Fact]
         public void ImportComprobante_SendsOneBatchWithWhatTheFileHolds_SkipsANonCfdi_ReportsOneItCannotRead()
@@ -157,7 +157,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 2.3 Batch import: staged rows before the bulk copy
+        #region Batch import: staged rows before the bulk copy
 
         [Fact]
         public void ImportComprobante2_StagesTheRowsAndProcessdtsNumbersThemBeforeTheBulkCopy()
@@ -209,7 +209,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 2.4 - 2.9 Save, metadata, period, output name, product codes
+        #region Save, metadata, period, output name, product codes
 
         [Fact]
         public void Save_AttachesThePdfBesideTheXml()
@@ -329,7 +329,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 2.10 Taxes per concept, 2.11 look-ups
+        #region Taxes per concept, look-ups
 
         [Fact]
         public void GuardaImpuestosDeLosProductos_StagesOneRowPerConceptTaxBeforeTheBulkCopy()
@@ -406,7 +406,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 3. Cancellations
+        #region Cancellations
 
         [Fact]
         public void Save4_RegistersEachCancelledCfdiAndMarksItsProcessRow()
@@ -514,7 +514,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 7.1 Foreign-trade complement
+        #region Foreign-trade complement
 
         [Fact]
         public void ComercioExterior_IsParsedAndSavedWithItsMercancias()
@@ -559,7 +559,7 @@ namespace AuditaNET.Core.Tests
 
         #endregion
 
-        #region 8.1 CFDI relations
+        #region CFDI relations
 
         [Fact]
         public void ImportComprobante_KeepsTheRelatedCfdiInTheVoucher()
