@@ -421,8 +421,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._FechaActualizacionLista, nRow["FechaActualizacionLista"].ToString(), ModEnums.FieldType.DATE));
                     fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._FechaValidacionRFC, nRow["FechaValidacionRFC"].ToString(), ModEnums.FieldType.DATE));
 
-                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._EstatusInvestigacion, nRow["EstatusInvestigacion"].ToString().ToString(), ModEnums.FieldType.TEXT));
-                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._Origen, nRow["Origen"].ToString().ToString(), ModEnums.FieldType.TEXT));
+                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._EstatusInvestigacion, nRow["EstatusInvestigacion"].ToString(), ModEnums.FieldType.TEXT));
+                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._Origen, nRow["Origen"].ToString(), ModEnums.FieldType.TEXT));
 
 
                     CLS_MAESTRA clsMaestra = new CLS_MAESTRA();
@@ -524,8 +524,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._FechaActualizacionLista, nRow["FechaActualizacionLista"].ToString(), ModEnums.FieldType.DATE));
                     fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._FechaValidacionRFC, nRow["FechaValidacionRFC"].ToString(), ModEnums.FieldType.DATE));
 
-                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._EstatusInvestigacion, nRow["EstatusInvestigacion"].ToString().ToString(), ModEnums.FieldType.TEXT));
-                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._Origen, nRow["Origen"].ToString().ToString(), ModEnums.FieldType.TEXT));
+                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._EstatusInvestigacion, nRow["EstatusInvestigacion"].ToString(), ModEnums.FieldType.TEXT));
+                    fields.Add(new CLS_FieldValues(CLS_Articulo69BInfo._Origen, nRow["Origen"].ToString(), ModEnums.FieldType.TEXT));
 
 
                     CLS_MAESTRA clsMaestra = new CLS_MAESTRA();

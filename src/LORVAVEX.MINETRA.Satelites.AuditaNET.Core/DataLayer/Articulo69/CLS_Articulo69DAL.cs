@@ -400,17 +400,17 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     llistOfValues.Add(new CLS_FieldValues("RazonSocial", nRow["RazonSocial"].ToString(), ModEnums.FieldType.String));
                     llistOfValues.Add(new CLS_FieldValues("IsArticulo69", (Convert.ToBoolean(nRow["IsArticulo69"]) ? 1 : 0).ToString(), ModEnums.FieldType.Bool));
                     llistOfValues.Add(new CLS_FieldValues("Tipo", nRow["Tipo"].ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("EstatusInvestigacion", nRow["EstatusInvestigacion"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("Message", nRow["Message"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("Persona", nRow["Persona"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("FechaInicial", nRow["FechaInicial"].ToString().ToString(), ModEnums.FieldType.Date));
-                    llistOfValues.Add(new CLS_FieldValues("FechaPublicacion", nRow["FechaPublicacion"].ToString().ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("EstatusInvestigacion", nRow["EstatusInvestigacion"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Message", nRow["Message"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Persona", nRow["Persona"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("FechaInicial", nRow["FechaInicial"].ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("FechaPublicacion", nRow["FechaPublicacion"].ToString(), ModEnums.FieldType.Date));
 
-                    llistOfValues.Add(new CLS_FieldValues("FechaListaSAT", nRow["FechaListaSAT"].ToString().ToString(), ModEnums.FieldType.Date));
-                    llistOfValues.Add(new CLS_FieldValues("FechaActualizacionLista", nRow["FechaActualizacionLista"].ToString().ToString(), ModEnums.FieldType.Date));
-                    llistOfValues.Add(new CLS_FieldValues("FechaValidacionRFC", nRow["FechaValidacionRFC"].ToString().ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("FechaListaSAT", nRow["FechaListaSAT"].ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("FechaActualizacionLista", nRow["FechaActualizacionLista"].ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("FechaValidacionRFC", nRow["FechaValidacionRFC"].ToString(), ModEnums.FieldType.Date));
 
-                    llistOfValues.Add(new CLS_FieldValues("Origen", nRow["Origen"].ToString().ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Origen", nRow["Origen"].ToString(), ModEnums.FieldType.String));
 
                     CLS_MAESTRA MAESTRA = new CLS_MAESTRA { ConnectionString = this.ConnectionString };
                     HeaderTableName = MAESTRA.GetHeaderTableName(BookName);
@@ -473,16 +473,16 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Articulo69
                     llistOfValues.Add(new CLS_FieldValues("RazonSocial", nRow["RazonSocial"].ToString(), ModEnums.FieldType.String));
                     llistOfValues.Add(new CLS_FieldValues("IsArticulo69", (Convert.ToBoolean(nRow["IsArticulo69"]) ? 1 : 0).ToString(), ModEnums.FieldType.Bool));
                     llistOfValues.Add(new CLS_FieldValues("Tipo", nRow["Tipo"].ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("EstatusInvestigacion", nRow["EstatusInvestigacion"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("Message", nRow["Message"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("Persona", nRow["Persona"].ToString().ToString(), ModEnums.FieldType.String));
-                    llistOfValues.Add(new CLS_FieldValues("FechaInicial", nRow["FechaInicial"].ToString().ToString(), ModEnums.FieldType.Date));
-                    llistOfValues.Add(new CLS_FieldValues("FechaPublicacion", nRow["FechaPublicacion"].ToString().ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("EstatusInvestigacion", nRow["EstatusInvestigacion"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Message", nRow["Message"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Persona", nRow["Persona"].ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("FechaInicial", nRow["FechaInicial"].ToString(), ModEnums.FieldType.Date));
+                    llistOfValues.Add(new CLS_FieldValues("FechaPublicacion", nRow["FechaPublicacion"].ToString(), ModEnums.FieldType.Date));
 
                     llistOfValues.Add(new CLS_FieldValues("FechaListaSAT", nRow["FechaListaSAT"].ToString(), ModEnums.FieldType.Date));
                     llistOfValues.Add(new CLS_FieldValues("FechaActualizacionLista", nRow["FechaActualizacionLista"].ToString(), ModEnums.FieldType.Date));
                     llistOfValues.Add(new CLS_FieldValues("FechaValidacionRFC", nRow["FechaValidacionRFC"].ToString(), ModEnums.FieldType.Date));
-                    llistOfValues.Add(new CLS_FieldValues("Origen", nRow["Origen"].ToString().ToString(), ModEnums.FieldType.String));
+                    llistOfValues.Add(new CLS_FieldValues("Origen", nRow["Origen"].ToString(), ModEnums.FieldType.String));
 
                     CLS_MAESTRA MAESTRA = new CLS_MAESTRA { ConnectionString = this.ConnectionString };
                     HeaderTableName = MAESTRA.GetHeaderTableName(BookName);

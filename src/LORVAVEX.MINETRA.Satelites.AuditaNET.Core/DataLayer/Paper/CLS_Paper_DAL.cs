@@ -292,9 +292,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                     lstFields.Add(new CLS_FieldValues("VendorRFC", nRow["VendorRFC"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiDocumentType", nRow["CfdiDocumentType"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiUUID", nRow["CfdiUUID"].ToString(), ModEnums.FieldType.clsVarChar));
-                    lstFields.Add(new CLS_FieldValues("CfdiMontoTotal", nRow["CfdiMontoTotal"].ToString().ToString(), ModEnums.FieldType.clsNumeric));
+                    lstFields.Add(new CLS_FieldValues("CfdiMontoTotal", nRow["CfdiMontoTotal"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("CfdiMoneda", nRow["CfdiMoneda"].ToString(), ModEnums.FieldType.clsVarChar));
-                    lstFields.Add(new CLS_FieldValues("CfdiTipodecambio", nRow["CfdiTipodecambio"].ToString().ToString(), ModEnums.FieldType.clsNumeric));
+                    lstFields.Add(new CLS_FieldValues("CfdiTipodecambio", nRow["CfdiTipodecambio"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("fdiTaxCode", nRow["fdiTaxCode"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("CfdiPaymentTerms", nRow["CfdiPaymentTerms"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiNumRegistroSAP", nRow["CfdiNumRegistroSAP"].ToString(), ModEnums.FieldType.clsVarChar));
@@ -398,9 +398,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.Paper
                     lstFields.Add(new CLS_FieldValues("VendorRFC", nRow["VendorRFC"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiDocumentType", nRow["CfdiDocumentType"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiUUID", nRow["CfdiUUID"].ToString(), ModEnums.FieldType.clsVarChar));
-                    lstFields.Add(new CLS_FieldValues("CfdiMontoTotal", nRow["CfdiMontoTotal"].ToString().ToString(), ModEnums.FieldType.clsNumeric));
+                    lstFields.Add(new CLS_FieldValues("CfdiMontoTotal", nRow["CfdiMontoTotal"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("CfdiMoneda", nRow["CfdiMoneda"].ToString(), ModEnums.FieldType.clsVarChar));
-                    lstFields.Add(new CLS_FieldValues("CfdiTipodecambio", nRow["CfdiTipodecambio"].ToString().ToString(), ModEnums.FieldType.clsNumeric));
+                    lstFields.Add(new CLS_FieldValues("CfdiTipodecambio", nRow["CfdiTipodecambio"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("fdiTaxCode", nRow["fdiTaxCode"].ToString(), ModEnums.FieldType.clsNumeric));
                     lstFields.Add(new CLS_FieldValues("CfdiPaymentTerms", nRow["CfdiPaymentTerms"].ToString(), ModEnums.FieldType.clsVarChar));
                     lstFields.Add(new CLS_FieldValues("CfdiNumRegistroSAP", nRow["CfdiNumRegistroSAP"].ToString(), ModEnums.FieldType.clsVarChar));
