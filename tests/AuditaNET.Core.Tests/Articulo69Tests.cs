@@ -322,12 +322,19 @@ namespace AuditaNET.Core.Tests
 
             Queue("FROM eSupplier WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 3, "AAA010101AAA", "Proveedor Uno" });
             Queue("FROM eClient WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 8, "BBB020202BB1", "Cliente Uno" });
+            bal.ConnectionString = "Server=sucursal;Database=Norte";
             DataTable both = bal.GetSuppliersAndClient();
             Assert.Equal(new[] { "AAA010101AAA Proveedores 3", "BBB020202BB1 Clientes 8" }, both.Rows.Cast<DataRow>().Select(r => r["RFC"] + " " + r["Origen"] + " " + r["ID"]));
             Queue("FROM eClient WHERE NUM_DOC > 0", new[] { "NUM_DOC", "RFC", "RazonSocial" }, new object[] { 8, "BBB020202BB1", "Cliente Uno" });
             SqlHelper.ClearLog();
-            Assert.Equal("Clientes", new CLS_Articulo69B_BAL().GetSuppliersOrClient("Clientes").Rows.Cast<DataRow>().Single()["Origen"]);
+            var balB = new CLS_Articulo69B_BAL { ConnectionString = "Server=sucursal;Database=Sur" };
+            Assert.Equal("Clientes", balB.GetSuppliersOrClient("Clientes").Rows.Cast<DataRow>().Single()["Origen"]);
             Assert.Empty(Sent("eSupplier"));
+            // Reading the suppliers keeps the branch database for what the same object asks next.
+            SqlHelper.ClearLog();
+            bal.ValidarOrigenRFC("ZZZ990909ZZ9");
+            balB.ValidarOrigenRFC("ZZZ990909ZZ9");
+            Assert.Equal(new[] { "Server=sucursal;Database=Norte", "Server=sucursal;Database=Sur" }, SqlHelper.Log.Select(e => e.ConnectionString).Distinct());
 
             SqlHelper.QueueScalar("from ln69 where", DateTime.Today.AddHours(6));
             SqlHelper.QueueScalar("from ln69b where", DateTime.Today.AddDays(-1));
@@ -412,7 +419,8 @@ namespace AuditaNET.Core.Tests
 
             new CLS_ClientConfiguration().Save(new CLS_EstuderConfigurationInfo { SmtpLogin = "auditoria@empresa.example", SmtpServer = "smtp.empresa.example" });
             QueueCompany();
-            new CLS_Articulo69BAL().SendEmailResult("0", "1", "1");
+            refused = Assert.Throws<Exception>(() => new CLS_Articulo69BAL().SendEmailResult("0", "1", "1"));
+            Assert.Equal("SendEmailResult: GetEmpresasAuditaNET: Servicio de licencias: la licencia no es válida.", refused.Message);
             QueueCompany();
             refused = Assert.Throws<Exception>(() => new CLS_Articulo69B_BAL().SendEmailResult("1", "1", "0"));
             Assert.Equal("SendEmailResult: GetEmpresasAuditaNET: Servicio de licencias: la licencia no es válida. ", refused.Message);
@@ -590,7 +598,7 @@ namespace AuditaNET.Core.Tests
         }
 
         [Fact]
-        public void ValidateArticulo69B_MarksRowsAsCoded_TableAndRow()
+        public void ValidateArticulo69B_MarksListedRfcs_TableAndRow()
         {
             using (StartService())
             {
@@ -598,12 +606,12 @@ namespace AuditaNET.Core.Tests
                 suppliers.Columns.Add("IsArticulo69B", typeof(bool));
 
                 new CLS_Articulo69BAL().ValidateArticulo69B(suppliers);
-                Assert.Equal(false, suppliers.Rows[0]["IsArticulo69B"]);
-                Assert.Equal(true, suppliers.Rows[1]["IsArticulo69B"]);
+                Assert.Equal(true, suppliers.Rows[0]["IsArticulo69B"]);
+                Assert.Equal(false, suppliers.Rows[1]["IsArticulo69B"]);
 
                 DataRow row = Table(new[] { "RFC", "IsArticulo69B" }, new object[] { "DDD040404DD3", null }).Rows[0];
                 new CLS_Articulo69B_BAL().ValidateArticulo69B(row);
-                Assert.Equal("False", row["IsArticulo69B"]);
+                Assert.Equal("True", row["IsArticulo69B"]);
             }
         }
     }

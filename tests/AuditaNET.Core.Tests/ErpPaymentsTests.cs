@@ -398,6 +398,14 @@ namespace AuditaNET.Core.Tests
             Assert.Contains("ERP.OrigenComprobante = 'P'''  AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)", limpiar);
             Assert.Contains("DELETE CONCILIADOS FROM PagosConciliados CONCILIADOS INNER JOIN #PAGOSERP P ON P.PAGOSERP = CONCILIADOS.NoDocumentoPago", limpiar);
 
+            SqlHelper.ClearLog();
+            SqlHelper.QueueResult("FROM PagosConciliados ERP WHERE", Table(new[] { "NUM_DOC" }));
+            SqlHelper.QueueResult("FROM PagosConciliadosDET DET", Table(new[] { "NUM_DOC" }));
+            new CLS_PagoConciliado_DAL().GetConciliacionPagos("2024-01-01", "2024-01-31", "P");
+            const string periodo = "WHERE ERP.OrigenComprobante = 'P' AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('2024-01-01' AS DATE) AND CAST('2024-01-31' AS DATE)";
+            Assert.Equal("SELECT ERP.* FROM PagosConciliados ERP " + periodo, SqlHelper.Log[0].CommandText);
+            Assert.Equal("SELECT DET.* FROM PagosConciliadosDET DET INNER JOIN PagosConciliados ERP ON ERP.NUM_DOC = DET.NUM_DOC " + periodo, SqlHelper.Log[1].CommandText);
+
             new CLS_PagoConciliado_DAL().GetStatusProveedorByRFC("PRO'1", 10m);
             string estatus = SqlHelper.Log.Last().CommandText;
             Assert.Contains("WHERE RFC = 'PRO''1' GROUP BY RFC;", estatus);

@@ -544,10 +544,8 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(batch, "@IdMercanciaDescEspecifica = FOL_ACT[^\\n]*\\n *Insert into MercanciaDescripcionEspecificaSAT").Count);
 
             var sinMercancias = new LORVAVEX.MINETRA.Satelites.AuditaNET.Core.EntityObjects.Complementos.ComercioExterior.CLS_ComercioExteriorSATInfo { Version = "1.1", Incoterm = "CIF" };
-            string sql = dal.BuildComplementoComercioExterior(new[] { sinMercancias }.ToList(), "ComercioExteriorSAT", "ComercioExteriorMercanciaSAT", "MercanciaDescripcionEspecificaSAT");
-            Assert.Contains("Insert into ComercioExteriorSAT", sql);
-            Assert.Contains("'CIF'", sql);
-            Assert.DoesNotContain("Insert into ComercioExteriorMercanciaSAT", sql);
+            Assert.Equal("El complemento no tiene mercancias!", Assert.Throws<Exception>(() => dal.BuildComplementoComercioExterior(new[] { sinMercancias }.ToList(),
+                "ComercioExteriorSAT", "ComercioExteriorMercanciaSAT", "MercanciaDescripcionEspecificaSAT")).Message);
 
             string sinDomicilio = Path.Combine(TempDir, "exportacion.xml");
             File.WriteAllText(sinDomicilio, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Data("import/exportacion33.xml")),

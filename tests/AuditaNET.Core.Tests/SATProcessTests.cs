@@ -194,7 +194,8 @@ namespace AuditaNET.Core.Tests
             Assert.Equal(DBNull.Value, maestra[0]["FechaPagoSAT"]);
             Assert.Equal("2021-03-19 9:30:00", maestra[1]["FechaPagoSAT"]);
             Assert.Equal(580m, maestra[1]["MontoPagoSAT"]);
-            Assert.Contains("TimbreFiscalDigital", (string)maestra[0]["XmlSAT"]);
+            Assert.Equal(System.IO.File.ReadAllText(Data("SATDownload/factura.xml")), maestra[0]["XmlSAT"]);
+            Assert.Equal("Cliente D''Uno", maestra[0]["RazonSocialReceptorSAT"]);
 
             DataRow[] comprobantes = Rows(dal, "gComprobanteSATENC");
             Assert.Equal(new object[] { 0, 1, 2 }, comprobantes.Select(r => r["IdgMaestraSAT"]));

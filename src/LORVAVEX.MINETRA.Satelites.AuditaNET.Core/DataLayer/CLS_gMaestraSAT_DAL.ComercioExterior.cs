@@ -124,7 +124,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             return queryStr.ToString();

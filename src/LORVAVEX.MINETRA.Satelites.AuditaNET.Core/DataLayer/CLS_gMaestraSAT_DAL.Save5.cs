@@ -356,8 +356,8 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer
                     {
                         if (Nomina12Item.Receptor != null && Nomina12Item.Version == "1.2")
                         {
-                            ComprobanteNomina.total = Nomina12Item.TotalPercepciones - Nomina12Item.TotalDeducciones;
-                            ComprobanteNomina.subTotal = Nomina12Item.TotalPercepciones;
+                            ComprobanteNomina.total = Nomina12Item.TotalPercepciones - Nomina12Item.TotalDeducciones + Nomina12Item.TotalOtrosPagos;
+                            ComprobanteNomina.subTotal = Nomina12Item.TotalPercepciones + Nomina12Item.TotalOtrosPagos;
                             string TempSQL12 = BuildNomina12String(MaestraInfo, ComprobanteHeaderTableName, Nomina12Item, gReciboSATTablename, ComprobanteNomina);
                             sb.AppendLine(TempSQL12);
                         }

@@ -124,7 +124,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             {
                 DataTable dt = CreateDefaultResultTableStructureArticulo69();
                 DataRow drValidation;
-                _Articulo69DAO = new CLS_Articulo69DAL();
+                _Articulo69DAO = new CLS_Articulo69DAL() { ConnectionString = ConnectionString };
                 List<CoreFoundation.eBook.EntityObjects.DefaultBooks.CLS_SupplierInfo> lst = _Articulo69DAO.GetSuppliers();
                 if (lst != null && lst.Count > 0)
                 {
@@ -168,11 +168,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
                 response = serv.ValidateArticulo69BEx(row["RFC"].ToString());
                 if (response != null && response.IsArticulo69)
                 {
-                    row["IsArticulo69B"] = false;
+                    row["IsArticulo69B"] = true;
                 }
                 else
                 {
-                    row["IsArticulo69B"] = true;
+                    row["IsArticulo69B"] = false;
                 }
             }
         }
@@ -303,6 +303,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             
             dtInfo = CreateTableConcentrado();
             CreateTableSucursales();
+            dtConcentrado = new DataTable();
+            DsConcentrado = new DataSet();
+            DsFacturas = new DataSet();
 
             try
             {
@@ -416,7 +419,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
 
                                 dtInfo.TableName = InfoCompania.Rfc;
 
-                                DsConcentrado.Tables.Add(dtInfo);
+                                DsConcentrado.Merge(dtInfo);
 
 
                                 dtConcentrado.Merge(dtInfo);
@@ -428,7 +431,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
 
                                 dtFACTURAS.TableName = InfoCompania.Rfc;
 
-                                DsFacturas.Tables.Add(dtFACTURAS);
+                                DsFacturas.Merge(dtFACTURAS);
 
 
 
@@ -447,7 +450,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             }
             catch (Exception ex)
             {
-
+                throw new Exception($"GetEmpresasAuditaNET: {ex.Message}");
             }
 
 
@@ -1113,7 +1116,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             {
                 DataTable dt = CreateDefaultResultTableStructureArticulo69B();
                 DataRow drValidation;
-                _Articulo69DAO = new CLS_Articulo69DAL();
+                _Articulo69DAO = new CLS_Articulo69DAL() { ConnectionString = ConnectionString };
                 List<CoreFoundation.eBook.EntityObjects.DefaultBooks.CLS_SupplierInfo> lst = _Articulo69DAO.GetSuppliers();
                 List<CoreFoundation.eBook.EntityObjects.DefaultBooks.CLS_ClientInfo> lstClient = _Articulo69DAO.GetClients();
                 if (lst != null && lst.Count > 0)
@@ -1159,7 +1162,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             {
                 DataTable dt = CreateDefaultResultTableStructureArticulo69B();
                 DataRow drValidation;
-                _Articulo69DAO = new CLS_Articulo69DAL();
+                _Articulo69DAO = new CLS_Articulo69DAL() { ConnectionString = ConnectionString };
                 List<CoreFoundation.eBook.EntityObjects.DefaultBooks.CLS_SupplierInfo> lst = Origen == "Proveedores" ? _Articulo69DAO.GetSuppliers() : null;
 
                 List<CoreFoundation.eBook.EntityObjects.DefaultBooks.CLS_ClientInfo> lstClient = Origen == "Clientes" ? _Articulo69DAO.GetClients() : null;

@@ -102,7 +102,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             try
             {
                 DataTable resultTable = CreateDefaultResultTableStructureArticulo69B();
-                _Articulo69BDAO = new CLS_Articulo69BDAL();
+                _Articulo69BDAO = new CLS_Articulo69BDAL() { ConnectionString = ConnectionString };
 
                 var Lista = _Articulo69BDAO.GetSuppliers();
                 DataRow nRow;
@@ -143,11 +143,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
                 objResponse = objService.ValidateArticulo69BEx(row["RFC"].ToString());
                 if (objResponse!=null && objResponse.IsArticulo69)
                 {
-                    row["IsArticulo69B"] = false;
+                    row["IsArticulo69B"] = true;
                 }
                 else
                 {
-                    row["IsArticulo69B"] = true;
+                    row["IsArticulo69B"] = false;
                 }
             }
         }
@@ -263,6 +263,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
 
             dtAuditaNET = CreateTableConcentrado();
             CreateTableSucursales();
+            dtConcentrado = new DataTable();
+            DsConcentrado = new DataSet();
+            DsFacturas = new DataSet();
 
             try
             {
@@ -353,14 +356,14 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
 
                                 dtSucursalesConsolidado = GetListaRFCSucursales(cadConexionSucursales, nRow["Empresa"].ToString(), nRow["Division"].ToString());
                                 dtSucursalesConsolidado.TableName = objCompaniaInfo.Rfc;
-                                DsConcentrado.Tables.Add(dtSucursalesConsolidado);
+                                DsConcentrado.Merge(dtSucursalesConsolidado);
                                 dtConcentrado.Merge(dtSucursalesConsolidado);
 
                                 CLS_Articulo69DAL objArticulo69DAO = new CLS_Articulo69DAL();
                                 objArticulo69DAO.ConnectionString = cadConexionSucursales;
                                 dtFACTURAS = objArticulo69DAO.GetRelatedInvoicesCallBack(1, 0);
                                 dtFACTURAS.TableName = objCompaniaInfo.Rfc;
-                                DsFacturas.Tables.Add(dtFACTURAS);
+                                DsFacturas.Merge(dtFACTURAS);
 
                                 if (dtSucursalesConsolidado == null || dtSucursalesConsolidado.Rows.Count == 0)
                                     InsertarRegistroVacio(nRow["Empresa"].ToString(), nRow["Division"].ToString());
@@ -746,7 +749,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             try
             {
                 DataTable resultTable = CreateDefaultResultTableStructureArticulo69B();
-                _Articulo69BDAO = new CLS_Articulo69BDAL();
+                _Articulo69BDAO = new CLS_Articulo69BDAL() { ConnectionString = ConnectionString };
 
                 var Proveedores = _Articulo69BDAO.GetSuppliers();
                 var Clientes = _Articulo69BDAO.GetClients();
@@ -790,7 +793,7 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.BusinessLayer.Articulo69
             try
             {
                 DataTable resultTable = CreateDefaultResultTableStructureArticulo69B();
-                _Articulo69BDAO = new CLS_Articulo69BDAL();
+                _Articulo69BDAO = new CLS_Articulo69BDAL() { ConnectionString = ConnectionString };
 
                 var Proveedores = Origen == "Proveedores" ? _Articulo69BDAO.GetSuppliers() : null;
                 var Clientes = Origen == "Clientes" ? _Articulo69BDAO.GetClients() : null;

@@ -390,11 +390,12 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.ERP
             {
                 DataSet ds = new DataSet();
 
-                string sql = string.Format("SELECT * FROM {0}", HeaderTableName);
+                string filtro = string.Format("ERP.OrigenComprobante = '{0}' AND CAST(ERP.FechaPago AS DATE) BETWEEN CAST('{1}' AS DATE) AND CAST('{2}' AS DATE)", EscapeSqlValue(Tipo), EscapeSqlValue(inicio), EscapeSqlValue(final));
+                string sql = string.Format("SELECT ERP.* FROM {0} ERP WHERE {1}", HeaderTableName, filtro);
                 ds.Tables.Add(SqlHelper.ExecuteDatatable(sql, ConnectionString));
                 ds.Tables[0].TableName = "Pagos";
 
-                sql = string.Format("SELECT * FROM {0}", DetailTableName);
+                sql = string.Format("SELECT DET.* FROM {0} DET INNER JOIN {1} ERP ON ERP.NUM_DOC = DET.NUM_DOC WHERE {2}", DetailTableName, HeaderTableName, filtro);
                 ds.Tables.Add(SqlHelper.ExecuteDatatable(sql, ConnectionString));
                 ds.Tables[1].TableName = "Facturas";
 

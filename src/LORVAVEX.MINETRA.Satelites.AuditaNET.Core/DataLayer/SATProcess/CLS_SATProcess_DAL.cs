@@ -625,9 +625,9 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
                 rwMaestraSAT["TipoComprobanteSAT"] = Funciones.sqlEscape(MaestraInfo.TipoComprobante);
                 rwMaestraSAT["AgrupacionIdSAT"] = MaestraInfo.AgrupacionId;
                 rwMaestraSAT["RFCEmisorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RFCEmisor), 300, string.Empty);
-                rwMaestraSAT["RazonSocialEmisorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor.Replace("'", "''")), 500, string.Empty);
+                rwMaestraSAT["RazonSocialEmisorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RazonSocialEmisor), 500, string.Empty);
                 rwMaestraSAT["RFCReceptorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RFCReceptor), 300, string.Empty);
-                rwMaestraSAT["RazonSocialReceptorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor.Replace("'", "''")), 500, string.Empty);
+                rwMaestraSAT["RazonSocialReceptorSAT"] = Funciones.StringLimit(Funciones.sqlEscape(MaestraInfo.RazonSocialReceptor), 500, string.Empty);
                 rwMaestraSAT["SubtotalSAT"] = MaestraInfo.Subtotal;
                 rwMaestraSAT["DescuentoSAT"] = MaestraInfo.Descuento;
                 rwMaestraSAT["IvaSAT"] = MaestraInfo.Iva;
@@ -647,11 +647,11 @@ namespace LORVAVEX.MINETRA.Satelites.AuditaNET.Core.DataLayer.SATProcess
                 rwMaestraSAT["IsValidSAT"] = MaestraInfo.IsValid ? "1" : "0";
                 if (MaestraInfo.uuid.Length == 36)
                 {
-                    rwMaestraSAT["XmlSAT"] = Funciones.sqlEscape(MaestraInfo.XML.Replace("'", "''"));
+                    rwMaestraSAT["XmlSAT"] = MaestraInfo.XML;
                 }
                 rwMaestraSAT["IdPDFSAT"] = MaestraInfo.IdPDF;
                 rwMaestraSAT["CanceladoContabilizadoSAT"] = MaestraInfo.CanceladoContabilizado ? "1" : "0";
-                rwMaestraSAT["AcuseCanceladoSAT"] = Funciones.sqlEscape(MaestraInfo.AcuseCancelado.Replace("'", "''"));
+                rwMaestraSAT["AcuseCanceladoSAT"] = MaestraInfo.AcuseCancelado;
                 rwMaestraSAT["VersionSAT"] = MaestraInfo.VersionCFDI;
                 rwMaestraSAT["FormaDePagoSAT"] = MaestraInfo.FormaDePago;
                 rwMaestraSAT["MetodoDePagoSAT"] = MaestraInfo.MetodoDePago;
